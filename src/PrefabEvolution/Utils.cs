@@ -1,0 +1,18 @@
+namespace PrefabEvolution {
+	public static class Utils {
+
+		public static T Create<T>() where T : class, new() {
+
+			T target = null;
+
+			return target;
+		}
+
+
+		/// <summary>
+		/// Always false here, so callers never take a player-build-only path.
+		/// </summary>
+		public static bool IsBuildingPlayer { get { return false; } }
+	}
+
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Serializable so Unity shows and saves it in the inspector.
+/// </summary>
+[Serializable]
+public class WorldOfMaps
+{
+    public string name;
+
+    public int id;
+
+    public List<TextAsset> maps;
+}
