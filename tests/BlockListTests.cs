@@ -1,0 +1,11 @@
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class BlockListTests
+{
+    [Fact]
+    public void Placeholder()
+    {
+    }
+}
