@@ -1,0 +1,447 @@
+// Stand-in machinery: the running world behind the engine stand-in — the live objects, the frame
+// loop (Start, Update, coroutines, LateUpdate, end of frame, destroys), scene loading and queries.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    /// <summary>Stand-in only: the engine's world state and frame loop, driven through EngineHost.</summary>
+    internal static class World
+    {
+        internal static readonly List<GameObject> Objects = new List<GameObject>();
+        internal static readonly List<Behaviour> Behaviours = new List<Behaviour>();
+        internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
+        internal static readonly List<(Object obj, float time)> PendingDestroy = new List<(Object, float)>();
+        internal static readonly List<Invocation> Invokes = new List<Invocation>();
+        internal static readonly List<ScriptableObject> ScriptableObjects = new List<ScriptableObject>();
+        internal static readonly List<string> SceneNames = new List<string>();
+        internal static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, Object> Resources = new Dictionary<string, Object>();
+        private static readonly List<GameObject> s_Deferred = new List<GameObject>();
+
+        internal static int BuildDepth;
+        internal static int AssetDepth;
+        internal static bool InFrame;
+        internal static bool Loading;
+        internal static string PendingScene;
+        internal static LoadSceneMode PendingMode;
+        internal static Scene ActiveScene;
+
+        /// <summary>A pending Invoke/InvokeRepeating call.</summary>
+        internal sealed class Invocation
+        {
+            public readonly MonoBehaviour Owner;
+            public readonly string Method;
+            public float Time;
+            public readonly float Repeat;
+
+            public Invocation(MonoBehaviour owner, string method, float time, float repeat)
+            {
+                Owner = owner;
+                Method = method;
+                Time = time;
+                Repeat = repeat;
+            }
+        }
+
+        internal static void Register(GameObject go)
+        {
+            if (AssetDepth > 0)
+            {
+                go.m_IsAsset = true;
+                return;
+            }
+            Objects.Add(go);
+            if (BuildDepth > 0)
+            {
+                go.m_Deferred = true;
+                s_Deferred.Add(go);
+            }
+        }
+
+        internal static void AddBehaviour(Behaviour b)
+        {
+            if (!b.gameObject.m_IsAsset)
+            {
+                Behaviours.Add(b);
+            }
+        }
+
+        internal static IEnumerable<GameObject> LiveObjects() => Objects.Where(o => !o.m_Destroyed).ToArray();
+
+        /// <summary>Re-evaluates the life-cycle state of every behaviour in the subtree after an active/parent change.</summary>
+        internal static void RefreshTree(GameObject go)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                if (c is Behaviour b)
+                {
+                    b.RefreshState();
+                }
+            }
+            if (!go.activeInHierarchy)
+            {
+                StopCoroutines(co => co.m_Owner.m_GameObject == go);
+            }
+            foreach (Transform child in go.transform.m_Children.ToArray())
+            {
+                RefreshTree(child.gameObject);
+            }
+        }
+
+        internal static void StopCoroutines(Predicate<Coroutine> match)
+        {
+            foreach (Coroutine co in Coroutines.Where(c => match(c)).ToArray())
+            {
+                co.Stop();
+            }
+        }
+
+        /// <summary>Components of the subtree, depth first, skipping inactive objects unless asked.</summary>
+        internal static IEnumerable<Component> InChildren(Transform t, bool includeInactive)
+        {
+            if (!includeInactive && !t.gameObject.activeInHierarchy)
+            {
+                yield break;
+            }
+            foreach (Component c in t.gameObject.m_Components.ToArray())
+            {
+                yield return c;
+            }
+            foreach (Transform child in t.m_Children.ToArray())
+            {
+                foreach (Component c in InChildren(child, includeInactive))
+                {
+                    yield return c;
+                }
+            }
+        }
+
+        internal static bool MatchesPath(Transform t, string[] parts, bool rooted)
+        {
+            for (int i = parts.Length - 1; i >= 0; i--)
+            {
+                if (t == null || t.gameObject.m_Name != parts[i])
+                {
+                    return false;
+                }
+                t = t.m_Parent;
+            }
+            return !rooted || t == null;
+        }
+
+        internal static IEnumerable<Object> FindObjects(Type type)
+        {
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                return ScriptableObjects.Where(s => !s.m_Destroyed && type.IsInstanceOfType(s)).ToArray();
+            }
+            IEnumerable<GameObject> active = LiveObjects().Where(o => o.activeInHierarchy);
+            if (type == typeof(GameObject))
+            {
+                return active.ToArray();
+            }
+            return active.SelectMany(o => o.m_Components).Where(c => type.IsInstanceOfType(c)).ToArray();
+        }
+
+        // ---- scene building -------------------------------------------------------------------
+
+        /// <summary>Runs build with messages held back; afterwards Awake/OnEnable in creation order.</summary>
+        internal static void Build(Action build)
+        {
+            BuildDepth++;
+            try
+            {
+                build();
+            }
+            finally
+            {
+                BuildDepth--;
+            }
+            if (BuildDepth == 0)
+            {
+                GameObject[] built = s_Deferred.ToArray();
+                s_Deferred.Clear();
+                foreach (GameObject go in built)
+                {
+                    go.m_Deferred = false;
+                }
+                foreach (GameObject go in built)
+                {
+                    if (!go.m_Destroyed && go.activeInHierarchy)
+                    {
+                        foreach (Component c in go.m_Components.ToArray())
+                        {
+                            (c as Behaviour)?.RefreshState();
+                        }
+                    }
+                }
+            }
+        }
+
+        internal static void RequestScene(string name, LoadSceneMode mode)
+        {
+            if (InFrame || Loading)
+            {
+                PendingScene = name;
+                PendingMode = mode;
+            }
+            else
+            {
+                LoadSceneNow(name, mode);
+            }
+        }
+
+        internal static void LoadSceneNow(string name, LoadSceneMode mode)
+        {
+            if (!SceneBuilders.TryGetValue(name, out Action build))
+            {
+                Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings");
+                return;
+            }
+            Loading = true;
+            try
+            {
+                int index = SceneNames.IndexOf(name);
+                bool first = ActiveScene.name == null;
+                if (mode == LoadSceneMode.Single)
+                {
+                    foreach (GameObject go in LiveObjects())
+                    {
+                        if (go.transform.m_Parent == null && !go.m_DontDestroy)
+                        {
+                            DestroyNow(go);
+                        }
+                    }
+                    Compact();
+                    ActiveScene = new Scene(name, index);
+                }
+                Build(build);
+                // As in Unity, the first scene of the run gets no OnLevelWasLoaded.
+                foreach (Behaviour b in first ? new Behaviour[0] : Behaviours.ToArray())
+                {
+                    if (b.m_Awoken && !b.m_Destroyed && b.gameObject.activeInHierarchy)
+                    {
+                        Messages.Send(b, "OnLevelWasLoaded", index);
+                    }
+                }
+            }
+            finally
+            {
+                Loading = false;
+            }
+        }
+
+        // ---- destroying -----------------------------------------------------------------------
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (!Object.IsAlive(obj))
+            {
+                return;
+            }
+            if (obj is GameObject go)
+            {
+                if (go.m_Destroying)
+                {
+                    return;
+                }
+                var all = new List<GameObject>();
+                Collect(go.transform, all);
+                all.ForEach(g => g.m_Destroying = true);
+                var behaviours = all.SelectMany(g => g.m_Components.OfType<Behaviour>()).ToArray();
+                foreach (Behaviour b in behaviours)
+                {
+                    if (b.m_Running)
+                    {
+                        b.m_Running = false;
+                        Messages.Send(b, "OnDisable");
+                    }
+                }
+                StopCoroutines(co => co.m_Owner.m_GameObject.m_Destroying);
+                Invokes.RemoveAll(i => i.Owner.m_GameObject.m_Destroying);
+                foreach (Behaviour b in behaviours)
+                {
+                    if (b.m_Awoken)
+                    {
+                        Messages.Send(b, "OnDestroy");
+                    }
+                }
+                go.transform.m_Parent?.m_Children.Remove(go.transform);
+                foreach (GameObject g in all)
+                {
+                    g.m_Destroyed = true;
+                    g.m_Components.ForEach(c => c.m_Destroyed = true);
+                }
+            }
+            else if (obj is Component c)
+            {
+                if (c is Transform)
+                {
+                    Debug.LogError("Can't destroy Transform component of '" + c.name + "'.");
+                    return;
+                }
+                if (c is Behaviour b)
+                {
+                    if (b.m_Running)
+                    {
+                        b.m_Running = false;
+                        Messages.Send(b, "OnDisable");
+                    }
+                    StopCoroutines(co => co.m_Owner == b);
+                    Invokes.RemoveAll(i => i.Owner == b);
+                    if (b.m_Awoken)
+                    {
+                        Messages.Send(b, "OnDestroy");
+                    }
+                }
+                c.m_GameObject.m_Components.Remove(c);
+                c.m_Destroyed = true;
+            }
+            else
+            {
+                Messages.Send(obj, "OnDisable");
+                Messages.Send(obj, "OnDestroy");
+                obj.m_Destroyed = true;
+            }
+        }
+
+        private static void Collect(Transform t, List<GameObject> into)
+        {
+            into.Add(t.gameObject);
+            foreach (Transform child in t.m_Children)
+            {
+                Collect(child, into);
+            }
+        }
+
+        private static void Compact()
+        {
+            Objects.RemoveAll(o => o.m_Destroyed);
+            Behaviours.RemoveAll(b => b.m_Destroyed);
+            ScriptableObjects.RemoveAll(s => s.m_Destroyed);
+        }
+
+        // ---- the frame loop -------------------------------------------------------------------
+
+        internal static void Frame()
+        {
+            InFrame = true;
+            try
+            {
+                Time.Advance();
+                Input.BeginFrame();
+                foreach (Behaviour b in Behaviours.ToArray())
+                {
+                    if (b.m_Running && !b.m_Started)
+                    {
+                        b.m_Started = true;
+                        Messages.Send(b, "Start");
+                    }
+                }
+                Call("FixedUpdate");
+                Call("Update");
+                RunInvokes();
+                foreach (Coroutine co in Coroutines.ToArray())
+                {
+                    if (co.Ready())
+                    {
+                        co.Step();
+                    }
+                }
+                Call("LateUpdate");
+                foreach (Coroutine co in Coroutines.ToArray())
+                {
+                    if (!co.m_Done && co.WaitsForEndOfFrame)
+                    {
+                        co.Step();
+                    }
+                }
+                for (int i = 0; i < PendingDestroy.Count; i++)
+                {
+                    if (PendingDestroy[i].time <= Time.time + 1e-5f)
+                    {
+                        Object obj = PendingDestroy[i].obj;
+                        PendingDestroy.RemoveAt(i--);
+                        DestroyNow(obj);
+                    }
+                }
+                Compact();
+            }
+            finally
+            {
+                InFrame = false;
+            }
+            if (PendingScene != null)
+            {
+                string scene = PendingScene;
+                PendingScene = null;
+                LoadSceneNow(scene, PendingMode);
+            }
+        }
+
+        private static void Call(string message)
+        {
+            foreach (Behaviour b in Behaviours.ToArray())
+            {
+                if (b.m_Running && b.m_Started && Messages.Has(b, message))
+                {
+                    Messages.Send(b, message);
+                }
+            }
+        }
+
+        private static void RunInvokes()
+        {
+            foreach (Invocation inv in Invokes.ToArray())
+            {
+                if (!Invokes.Contains(inv) || inv.Time > Time.time + 1e-5f)
+                {
+                    continue;
+                }
+                if (inv.Repeat >= 0f)
+                {
+                    inv.Time += Math.Max(inv.Repeat, Time.deltaTime);
+                }
+                else
+                {
+                    Invokes.Remove(inv);
+                }
+                Messages.Send(inv.Owner, inv.Method);
+            }
+        }
+
+        /// <summary>Forgets everything at once, without messages.</summary>
+        internal static void Reset()
+        {
+            foreach (GameObject go in Objects)
+            {
+                go.m_Destroyed = true;
+                go.m_Components.ForEach(c => c.m_Destroyed = true);
+            }
+            foreach (Coroutine co in Coroutines.ToArray())
+            {
+                co.m_Done = true;
+            }
+            ScriptableObjects.ForEach(s => s.m_Destroyed = true);
+            Objects.Clear();
+            Behaviours.Clear();
+            Coroutines.Clear();
+            PendingDestroy.Clear();
+            Invokes.Clear();
+            ScriptableObjects.Clear();
+            SceneNames.Clear();
+            SceneBuilders.Clear();
+            Resources.Clear();
+            s_Deferred.Clear();
+            BuildDepth = 0;
+            AssetDepth = 0;
+            InFrame = false;
+            Loading = false;
+            PendingScene = null;
+            ActiveScene = default;
+        }
+    }
+}

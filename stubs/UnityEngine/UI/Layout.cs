@@ -1,0 +1,115 @@
+// Stand-in for UnityEngine.UI's layout groups, ScrollRect and the Shadow/Outline effects: they keep
+// their settings; ScrollRect's normalized position moves its content as Unity's does.
+namespace UnityEngine.UI
+{
+    /// <summary>Stand-in for Unity's LayoutGroup (children are not rearranged).</summary>
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class LayoutGroup : MonoBehaviour
+    {
+    }
+
+    /// <summary>Stand-in for Unity's HorizontalOrVerticalLayoutGroup.</summary>
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        [SerializeField]
+        protected float m_Spacing;
+
+        public float spacing
+        {
+            get => m_Spacing;
+            set => m_Spacing = value;
+        }
+    }
+
+    /// <summary>Stand-in for Unity's HorizontalLayoutGroup.</summary>
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+
+    /// <summary>Stand-in for Unity's VerticalLayoutGroup.</summary>
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+
+    /// <summary>Stand-in for Unity's Shadow effect.</summary>
+    public class Shadow : MonoBehaviour
+    {
+        [SerializeField]
+        private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
+
+        public Color effectColor
+        {
+            get => m_EffectColor;
+            set => m_EffectColor = value;
+        }
+    }
+
+    /// <summary>Stand-in for Unity's Outline effect.</summary>
+    public class Outline : Shadow
+    {
+    }
+
+    /// <summary>Stand-in for Unity's ScrollRect (vertical scrolling of content inside viewport).</summary>
+    [RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : MonoBehaviour
+    {
+        [SerializeField]
+        private RectTransform m_Content;
+
+        [SerializeField]
+        private RectTransform m_Viewport;
+
+        public RectTransform content
+        {
+            get => m_Content;
+            set => m_Content = value;
+        }
+
+        /// <summary>The visible area; the ScrollRect's own rect when none is set.</summary>
+        public RectTransform viewport
+        {
+            get => m_Viewport;
+            set => m_Viewport = value;
+        }
+
+        private RectTransform ViewRect => m_Viewport != null ? m_Viewport : (RectTransform)transform;
+
+        /// <summary>0 shows the bottom of the content, 1 its top.</summary>
+        public float verticalNormalizedPosition
+        {
+            get
+            {
+                GetBounds(out float viewMin, out float viewSize, out float contentMin, out float contentSize);
+                if (contentSize <= viewSize)
+                {
+                    return viewMin > contentMin ? 1f : 0f;
+                }
+                return (viewMin - contentMin) / (contentSize - viewSize);
+            }
+            set
+            {
+                GetBounds(out float viewMin, out float viewSize, out float contentMin, out float contentSize);
+                float wantedMin = viewMin - value * (contentSize - viewSize);
+                Vector3 p = m_Content.localPosition;
+                // Local offset in the view converted to the content parent's space.
+                float scale = ViewRect.lossyScale.y / m_Content.parent.lossyScale.y;
+                p.y += (wantedMin - contentMin) * scale;
+                m_Content.localPosition = p;
+            }
+        }
+
+        /// <summary>Bottom and height of the view and of the content, in the view's local space.</summary>
+        private void GetBounds(out float viewMin, out float viewSize, out float contentMin, out float contentSize)
+        {
+            RectTransform view = ViewRect;
+            Rect vr = view.rect;
+            viewMin = vr.yMin;
+            viewSize = vr.height;
+            Rect cr = m_Content.rect;
+            float a = view.InverseTransformPoint(m_Content.TransformPoint(new Vector3(cr.xMin, cr.yMin))).y;
+            float b = view.InverseTransformPoint(m_Content.TransformPoint(new Vector3(cr.xMin, cr.yMax))).y;
+            contentMin = Mathf.Min(a, b);
+            contentSize = Mathf.Abs(b - a);
+        }
+    }
+}

@@ -1,0 +1,146 @@
+// Stand-in for UnityEngine.UI.Selectable, Navigation, Button and Toggle: interactable state (also
+// off under a CanvasGroup that is not interactable), the click events and the toggle's value.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    /// <summary>Stand-in for Unity's Navigation (only the mode is kept).</summary>
+    [Serializable]
+    public struct Navigation
+    {
+        [Flags]
+        public enum Mode
+        {
+            None = 0,
+            Horizontal = 1,
+            Vertical = 2,
+            Automatic = 3,
+            Explicit = 4
+        }
+
+        [SerializeField]
+        private Mode m_Mode;
+
+        public Mode mode
+        {
+            get => m_Mode;
+            set => m_Mode = value;
+        }
+
+        public static Navigation defaultNavigation => new Navigation { m_Mode = Mode.Automatic };
+    }
+
+    /// <summary>Stand-in for Unity's Selectable.</summary>
+    [RequireComponent(typeof(RectTransform))]
+    public class Selectable : MonoBehaviour
+    {
+        [SerializeField]
+        private Navigation m_Navigation = Navigation.defaultNavigation;
+
+        [SerializeField]
+        private bool m_Interactable = true;
+
+        public Navigation navigation
+        {
+            get => m_Navigation;
+            set => m_Navigation = value;
+        }
+
+        public bool interactable
+        {
+            get => m_Interactable;
+            set => m_Interactable = value;
+        }
+
+        /// <summary>Interactable itself and not blocked by a non-interactable CanvasGroup above it.</summary>
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable)
+            {
+                return false;
+            }
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+                {
+                    if (g.enabled && !g.interactable)
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
+        /// <summary>Active in the hierarchy and enabled, so it takes clicks.</summary>
+        public bool IsActive() => isActiveAndEnabled;
+    }
+
+    /// <summary>Stand-in for Unity's Button: a click invokes onClick when active and interactable.</summary>
+    public class Button : Selectable, IPointerClickHandler
+    {
+        /// <summary>The event a click raises.</summary>
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField]
+        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get => m_OnClick;
+            set => m_OnClick = value;
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable())
+            {
+                return;
+            }
+            m_OnClick.Invoke();
+        }
+    }
+
+    /// <summary>Stand-in for Unity's Toggle: setting isOn to a new value raises onValueChanged.</summary>
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        /// <summary>The event a value change raises, with the new value.</summary>
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField]
+        private bool m_IsOn;
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn != value)
+                {
+                    m_IsOn = value;
+                    onValueChanged.Invoke(m_IsOn);
+                }
+            }
+        }
+
+        /// <summary>A left click flips isOn when active and interactable.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable())
+            {
+                return;
+            }
+            isOn = !isOn;
+        }
+    }
+}
