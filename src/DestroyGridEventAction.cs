@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DestroyGridEventAction : ActionWithGridEvent
 {
-    public DestroyGridEventAction(GameObject prefab)
+    public DestroyGridEventAction(GameObject prefab = null)
     {
         effectPrefab = prefab;
         Type = GridEventActionType.Destroy;

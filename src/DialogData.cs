@@ -36,7 +36,7 @@ public class DialogData
         
         for (int i = POSEIDON_KEYS.Length-2; i >= 0; --i)
         {
-            nextNode = new DialogNode[] { new DialogNode(POSEIDON_KEYS[i], newNode) };
+            nextNode = new DialogNode[] { new DialogNode(POSEIDON_KEYS[i], newNode, null) };
             newNode = nextNode;
         }
 

@@ -630,7 +630,7 @@ public class GameData
         if (currentMap == null)
         {
             Debug.LogWarning("We are trying to load old maps! ");
-            var worldOfMaps = worldsConfig.worlds[CurrentWorldId];
+            var worldOfMaps = worldsConfig.worlds.Find(m => (m.id == CurrentWorldId));
             if (worldOfMaps != null)
             {
                 TextAsset levelFile = null;
@@ -924,7 +924,6 @@ public class GameData
             catch (Exception e)
             {
                 Debug.LogError("Load error: " + e);
-                Reset();
                 return this;
             }
 			DateTime time2 = DateTime.UtcNow;

@@ -913,7 +913,7 @@ public class GameManager : MonoBehaviour
         if (newLevelId == GameData.Get().GetCurrentWorld().GetLevelsCount())
         {
             GameData.CurrentLevelId = 0;
-            SceneManager.LoadScene("map");
+            SceneManager.LoadScene("MapScene");
         }
         else
         {
@@ -948,7 +948,7 @@ public class GameManager : MonoBehaviour
         hideFader();
         yield return GlobalActions._wait1dot5Seconds;
 
-        SceneManager.LoadScene("map");
+        SceneManager.LoadScene("MapScene");
     }
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using App42PushNotificationPlugin;
 using rg;
 
 public class InfoOverlay : MonoBehaviour 

@@ -78,7 +78,7 @@ public class InputManager : MonoBehaviour
 					Loc.Get(descr),
 					delegate
 					{
-						SceneManager.LoadScene(rg.Constants.SceneNames.MapScene.ToString());
+						SceneManager.LoadScene(Constants.SceneNames.MapScene.ToString());
 						EnableGameMoves();
 						StatsPanelView.ShowExtraLife = false;
 					}
@@ -250,7 +250,7 @@ public class InputManager : MonoBehaviour
 	{
 		get
 		{
-			return SceneManager.GetActiveScene ().name.Equals (rg.Constants.SceneNames.InGame.ToString());
+			return SceneManager.GetActiveScene ().name.Equals (Constants.SceneNames.InGame.ToString());
 		}
 	}
 

@@ -75,7 +75,7 @@ public class NoLivesView : BasePopupView
     {
         LivesManager lm = GameData.Get().PlayerLives;
         // Refill time in minutes and seconds, e.g. 125.7 s floors to 125 and shows "02:05".
-        timeLeftText.text = string.Format("{0:D2}:{1:D2}", Mathf.FloorToInt(lm.LifeRefillTimer) / 60, Mathf.FloorToInt(lm.LifeRefillTimer) % 60);
+        timeLeftText.text = string.Format("{0:D2}:{1:D2}", Mathf.FloorToInt((float)lm.LifeRefillTimer) / 60, Mathf.FloorToInt((float)lm.LifeRefillTimer) % 60);
 
         // Once a life exists the popup closes itself, but only while the manager is idle and this
         // popup is on top.

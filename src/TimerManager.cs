@@ -72,7 +72,8 @@ public class TimerManager : MonoBehaviour {
 
     void Update(){
         if(isRunning){
-            foreach (KeyValuePair<float, TimerEvent> pair in m_TimerEvents) {
+            // A snapshot, because a listener may add a timer with a new period while it fires.
+            foreach (KeyValuePair<float, TimerEvent> pair in new List<KeyValuePair<float, TimerEvent>>(m_TimerEvents)) {
                 pair.Value.Tick(RealTime.deltaTime);
             }
         }

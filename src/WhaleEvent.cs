@@ -72,7 +72,7 @@ public class WhaleEvent : FishEvent
         SFX.WhaleFountain();
 
         var lac = effect.GetComponent<LineAnimationController>();
-        lac.ReturnEffect (effectStartPos);
+        lac.ReturnEffect (effectStartPos, false);
         var startPosition = Grid.GetTilesPosition (Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].Y);
         lac.SetLineEffectStartPos (startPosition);
 
@@ -86,7 +86,7 @@ public class WhaleEvent : FishEvent
         whaleMovement.y -= Grid.CellSizeUnits;
 
         lac.SetHeight (Map.height);
-        lac.MoveMainEffect (whaleMovement);
+        lac.MoveMainEffect (whaleMovement, false);
 
         // Walks rows from the whale's Y down to 0, then one more call with -1 to finish.
         DoIteration (lac, Map.enemies [enemyIndex].Y);

@@ -13,4 +13,12 @@ public class WorldOfMaps
     public int id;
 
     public List<TextAsset> maps;
+
+    /// <summary>
+    /// The number of levels in this world, one per map file.
+    /// </summary>
+    public int GetLevelsCount()
+    {
+        return maps.Count;
+    }
 }

@@ -16,12 +16,13 @@ namespace rg
         private static GameAnalytics _instance;
 
         /// <summary>
-        /// Protected so outside code goes through Instance; the list starts empty, so the Init loop
-        /// below runs over nothing until proxies are added here.
+        /// Protected so outside code goes through Instance; the proxies are added here, then
+        /// initialised in registration order.
         /// </summary>
         protected GameAnalytics()
         {
             analyticsLst = new List<AbstractAnalyticProxy>();
+            analyticsLst.Add(new FBAnalyticsProxy());
 
             foreach (AbstractAnalyticProxy proxy in analyticsLst) 
             {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Characters that have a dialog in DialogData.
+/// </summary>
+public enum CharactersType
+{
+    Poseidon
+}
