@@ -29,6 +29,7 @@ public static class HostCommands
             case "click": Click(string.Join(" ", a.Skip(1))); break;
             case "tap": Tap(new Vector3(F(a[1]), F(a[2]))); break;
             case "drag": Drag(new Vector3(F(a[1]), F(a[2])), new Vector3(F(a[3]), F(a[4]))); break;
+            case "drag-cells" when GameGrid.Instance == null: Console.WriteLine("No board on screen."); break;
             case "drag-cells": Drag(CellToScreen(int.Parse(a[1]), int.Parse(a[2])), CellToScreen(int.Parse(a[3]), int.Parse(a[4]))); break;
             case "key":
                 EngineHost.PressKey(Enum.Parse<KeyCode>(a[1], true));
@@ -66,8 +67,8 @@ public static class HostCommands
             var toggle = go.GetComponent<Toggle>();
             if (toggle != null && toggle.IsActive() && toggle.IsInteractable())
             {
-                Console.WriteLine("Click: " + name + " (toggle " + (toggle.isOn ? "off" : "on") + ")");
                 toggle.isOn = !toggle.isOn;
+                Console.WriteLine("Click: " + name + " (toggle " + (toggle.isOn ? "on" : "off") + ")");
                 EngineHost.RunFrames(1);
                 return true;
             }

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class MapScene
 {
     /// <summary>Levels per map block (a block of ten levels, as the bonus carrot counts them).</summary>
-    public const int LevelsPerBlock = 10;
+    public const int LevelsPerBlock = 5;
 
     /// <summary>Height of one map block in canvas units (one screen).</summary>
     public const float BlockHeight = Cam.Height;

@@ -91,7 +91,7 @@ public static class Popups
         Build.Set(view, "m_RestartObj", Build.Button("RestartButton", t, view.DoRestart, "FailPopup_RestartButton").gameObject,
             "m_LevelLabel", Build.Text("LevelLabel", t, "Level {0}"),
             "m_MessageText", Build.Text("FailMessage", t),
-            "m_WatchAdsObj", Build.Button("WatchAdButton", t, view.DoBuySomeMoves).gameObject);
+            "m_WatchAdsObj", Build.PPButton("WatchAdButton", t, view.DoBuySomeMoves).gameObject);
         Build.Button("MainMenuButton", t, view.DoMainMenu);
         return view.gameObject;
     }
@@ -142,9 +142,17 @@ public static class Popups
     {
         var view = Root<SettingsScreenView>("SettingsPopup");
         var t = view.transform;
-        Build.Set(view, "m_MusicOnToggle", Build.Toggle("MusicOn", t), "m_MusicOffToggle", Build.Toggle("MusicOff", t),
-            "m_SoundOnToggle", Build.Toggle("SoundOn", t), "m_SoundOffToggle", Build.Toggle("SoundOff", t),
-            "m_VibrationOnToggle", Build.Toggle("VibrationOn", t), "m_VibrationOffToggle", Build.Toggle("VibrationOff", t));
+        // Each On/Off pair is a toggle group, so choosing Off turns On off (the setting follows On).
+        Toggle[] Pair(string name)
+        {
+            var on = Build.Toggle(name + "On", t);
+            var off = Build.Toggle(name + "Off", t);
+            on.group = off.group = on.gameObject.AddComponent<ToggleGroup>();
+            return new[] { on, off };
+        }
+        Toggle[] music = Pair("Music"), sound = Pair("Sound"), vibration = Pair("Vibration");
+        Build.Set(view, "m_MusicOnToggle", music[0], "m_MusicOffToggle", music[1], "m_SoundOnToggle", sound[0],
+            "m_SoundOffToggle", sound[1], "m_VibrationOnToggle", vibration[0], "m_VibrationOffToggle", vibration[1]);
         Build.Button("QuitButton", t, view.ApplicationQuit);
         Build.Button("RestorePurchasesButton", t, view.RestorePurchases);
         Build.Button("CloseButton", t, view.Close);

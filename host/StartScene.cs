@@ -17,7 +17,7 @@ public static class StartScene
 
         Build.Go("InputManager").AddComponent<InputManager>();
         Build.Go("GlobalActions").AddComponent<GlobalActions>();
-        Build.Go("TimerManager").AddComponent<TimerManager>();
+        // No TimerManager here: TimerManager.Instance makes its own, kept across scene loads with the lives timers.
         Build.Go("RemoteConfig").AddComponent<RemoteConfig>();
         Build.Add<RemoteLevelsConfig>(Build.Go("RemoteLevelsConfig"),
             "url", HostSetup.LevelsUrl, "chinaUrl", HostSetup.LevelsUrl,
@@ -47,6 +47,11 @@ public static class StartScene
         var image = Build.Image("Splash", splashCanvas.transform);
         Build.Add<SplashController>(splashCanvas,
             "screens", new[] { Build.Sprite("splash") }, "screensChina", new[] { Build.Sprite("splash_cn") }, "mainImg", image);
+
+        // The developers' screenshot tools (keys L, K, B, N); HiResScreenShots keeps this object across scene loads.
+        var tools = Build.Go("ScreenshotTools");
+        tools.AddComponent<HiResScreenShots>();
+        tools.AddComponent<ToolScreenShot>();
     }
 
     /// <summary>The obstacle and booster briefing lists (parallel lists, one entry per type).</summary>

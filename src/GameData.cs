@@ -938,7 +938,7 @@ public class GameData
     {
         var saveStr = Application.persistentDataPath;
 
-        saveStr += "\\elemSaveFile.ele";
+        saveStr += "/elemSaveFile.ele";
 
         return saveStr;
     }

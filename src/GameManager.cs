@@ -621,15 +621,15 @@ public class GameManager : MonoBehaviour
                     MasterAudio.PlaySound("Elementix_Win");
                     gameGrid.DisabledControl = true;
                     isAboutToLeave = false;
-                    // The passed result is saved before the best-moves value is read again, so the
-                    // comparison below uses the stored best.
-                    bool isNewBest = gameData.SetLevelPassedStat(GameData.CurrentLevelId, gameData.GetLevelStars(), gameData.GetLevelScore(), gameGrid.MovesSinceStart, true);
                     LevelStat levelstat = gameData.GetLevelStat(GameData.CurrentLevelId);
                     int movesLimit = 0;
                     if (levelstat != null)
                     {
                         movesLimit = levelstat.BestMoves;
                     }
+                    // The earlier best is read before the passed result is saved, so the
+                    // comparison below uses the best from before this run.
+                    bool isNewBest = gameData.SetLevelPassedStat(GameData.CurrentLevelId, gameData.GetLevelStars(), gameData.GetLevelScore(), gameGrid.MovesSinceStart, true);
 
                     // The best-moves message is shown only if an earlier best exists, this run
                     // used fewer moves, and theme trial mode is off.

@@ -6,6 +6,11 @@ public class IngameUIView : BasePopupView
 	private GameManager m_GameMgr = null;
 	public override ScreenType Type { get { return ScreenType.IngameUI; } }
 
+	void Start()
+	{
+		UIViewManager.Instance.ShowScreen(gameObject);
+	}
+
 
 	/// <summary>
 	/// Besides pausing, refunds an active booster's price in carrots and deactivates it.

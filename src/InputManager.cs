@@ -81,7 +81,8 @@ public class InputManager : MonoBehaviour
 						SceneManager.LoadScene(Constants.SceneNames.MapScene.ToString());
 						EnableGameMoves();
 						StatsPanelView.ShowExtraLife = false;
-					}
+					},
+					cancelCallback: EnableGameMoves
 				);
 				UIViewManager.Instance.ShowScreen(ScreenType.Confirm);
 			}
@@ -115,7 +116,7 @@ public class InputManager : MonoBehaviour
             m_DisabledButtons.Clear();
             m_DisabledPPButtons.ForEach(disPP => disPP.Interactable = false);
             m_DisabledPPButtons.Clear();
-            m_boosters.ForEach(b => b.ResolveEnabledStatus());
+            m_boosters.ForEach(b => b.ResolveEnabledStatus(false));
             Debug.Log("Input was fully enabled!");
         }
 	}

@@ -113,7 +113,7 @@ public class PausePopupView : BasePopupView
 
 
 	/// <summary>
-	/// Resumes the game only after the hide animation when the popup was closed with Continue.
+	/// Resumes the game only after the hide animation when the popup was closed with Continue or the back key.
 	/// </summary>
 	protected override void OnHideAnimationEnd ()
 	{
@@ -157,6 +157,7 @@ public class PausePopupView : BasePopupView
     }
     public override void SafeClose()
     {
+        m_CloseState = 2;
         Close();
     }
     public override void Close()

@@ -19,7 +19,7 @@ public class SplashController : MonoBehaviour
         StartCoroutine(MoveToMap());
         var r = new System.Random();
         // Picks one of the images at random on every launch.
-        mainImg.sprite = screensChina[r.Next(screens.Length)];
+        mainImg.sprite = screensChina[r.Next(screensChina.Length)];
     }
 
     /// <summary>Keeps the splash up for Constants.kSplashSeconds, then moves on to the map.</summary>

@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> Invokes = new List<Invocation>();
         internal static readonly List<ScriptableObject> ScriptableObjects = new List<ScriptableObject>();
         internal static readonly List<string> SceneNames = new List<string>();
-        internal static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         internal static readonly Dictionary<string, Object> Resources = new Dictionary<string, Object>();
         private static readonly List<GameObject> s_Deferred = new List<GameObject>();
 
@@ -201,6 +201,8 @@ namespace UnityEngine
                 Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings");
                 return;
             }
+            // As in Unity, the name is matched case-insensitively; the scene keeps its registered name.
+            name = SceneNames.Find(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
             Loading = true;
             try
             {
@@ -329,6 +331,8 @@ namespace UnityEngine
         internal static void Frame()
         {
             InFrame = true;
+            var context = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(MainThreadContext.Instance);
             try
             {
                 Time.Advance();
@@ -343,6 +347,7 @@ namespace UnityEngine
                 }
                 Call("FixedUpdate");
                 Call("Update");
+                MainThreadContext.Instance.RunPosted();
                 RunInvokes();
                 foreach (Coroutine co in Coroutines.ToArray())
                 {
@@ -373,6 +378,7 @@ namespace UnityEngine
             finally
             {
                 InFrame = false;
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
             }
             if (PendingScene != null)
             {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI's layout groups, ScrollRect and the Shadow/Outline effects: they keep
-// their settings; ScrollRect's normalized position moves its content as Unity's does.
+// their settings; ScrollRect's normalized position and a mouse drag over it move its content as Unity's do.
 namespace UnityEngine.UI
 {
     /// <summary>Stand-in for Unity's LayoutGroup (children are not rearranged).</summary>
@@ -96,6 +96,35 @@ namespace UnityEngine.UI
                 p.y += (wantedMin - contentMin) * scale;
                 m_Content.localPosition = p;
             }
+        }
+
+        private bool m_Dragging;
+        private Vector3 m_DragFrom;
+
+        /// <summary>
+        /// Stand-in for the drag events: a mouse drag that starts over the view moves the content
+        /// vertically with the pointer, kept inside the content's bounds (Clamped movement).
+        /// </summary>
+        private void Update()
+        {
+            RectTransform view = ViewRect;
+            Vector3 mouse = view.InverseTransformPoint(Input.mousePosition);
+            if (Input.GetMouseButtonDown(0))
+            {
+                m_Dragging = view.rect.Contains(new Vector2(mouse.x, mouse.y));
+            }
+            else if (m_Dragging && Input.GetMouseButton(0))
+            {
+                Vector3 p = m_Content.localPosition;
+                p.y += (mouse.y - m_DragFrom.y) * view.lossyScale.y / m_Content.parent.lossyScale.y;
+                m_Content.localPosition = p;
+                verticalNormalizedPosition = Mathf.Clamp01(verticalNormalizedPosition);
+            }
+            else
+            {
+                m_Dragging = false;
+            }
+            m_DragFrom = mouse;
         }
 
         /// <summary>Bottom and height of the view and of the content, in the view's local space.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Selectable, Navigation, Button and Toggle: interactable state (also
+// Stand-in for UnityEngine.UI.Selectable, Navigation, Button, Toggle and ToggleGroup: interactable state (also
 // off under a CanvasGroup that is not interactable), the click events and the toggle's value.
 using System;
 using UnityEngine.Events;
@@ -120,6 +120,9 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
+        /// <summary>The group whose other toggles go off when this one goes on.</summary>
+        public ToggleGroup group;
+
         public bool isOn
         {
             get => m_IsOn;
@@ -128,7 +131,16 @@ namespace UnityEngine.UI
                 if (m_IsOn != value)
                 {
                     m_IsOn = value;
-                    onValueChanged.Invoke(m_IsOn);
+                    // As in Unity: in a group that allows no switch-off, the last toggle on stays on.
+                    if (group != null && IsActive() && (m_IsOn || (!group.AnyTogglesOn() && !group.allowSwitchOff)))
+                    {
+                        m_IsOn = true;
+                        group.NotifyToggleOn(this);
+                    }
+                    if (m_IsOn == value)
+                    {
+                        onValueChanged.Invoke(m_IsOn);
+                    }
                 }
             }
         }
@@ -141,6 +153,28 @@ namespace UnityEngine.UI
                 return;
             }
             isOn = !isOn;
+        }
+    }
+
+    /// <summary>Stand-in for Unity's ToggleGroup: of the active toggles naming it as their group, at most one is on.</summary>
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+
+        internal void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle other in FindObjectsOfType<Toggle>())
+            {
+                if (other.group == this && other != toggle)
+                {
+                    other.isOn = false;
+                }
+            }
+        }
+
+        internal bool AnyTogglesOn()
+        {
+            return Array.Exists(FindObjectsOfType<Toggle>(), t => t.group == this && t.isOn);
         }
     }
 }

@@ -1,0 +1,209 @@
+// Issue 8 jobs 4, 5, 6 and 9 through the host's scenes: a level played to the debriefing, a level
+// failed (extra moves for an ad, restart), the pause popup and the back key, and the tutorial level.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class PlayJobsTests
+{
+    private static void RunUntil(Func<bool> condition, int frames = 2000)
+    {
+        for (int i = 0; i < frames && !condition(); i++)
+        {
+            EngineHost.RunFrames(1);
+        }
+        Assert.True(condition());
+    }
+
+    private static bool Top(ScreenType type)
+    {
+        return UIViewManager.Instance != null && UIViewManager.Instance.TopScreen != null
+            && UIViewManager.Instance.TopScreen.Type == type && !UIViewManager.Instance.IsBusy;
+    }
+
+    private static bool Running()
+    {
+        return SceneManager.GetActiveScene().name == "InGame" && GameManager.Instance != null
+            && GameManager.Instance.CurrentState == GameManager.State.RUNNING && !GameGrid.Instance.isInMove()
+            && !GameGrid.Instance.DisabledControl && !InputManager.Instance.IsInputBlocked;
+    }
+
+    /// <summary>Boots to the map (tutorial passed unless told), lets the test edit the save, and presses Play on level 1.</summary>
+    private static void PressPlay(bool tutorialPassed = true, Action<GameData> save = null)
+    {
+        HostFixture.BootToMap();
+        if (tutorialPassed)
+        {
+            GameData.Get().tutorialSteps.AddRange(new[] { TutorialStep.Finished, TutorialStep.BonusCarrot });
+        }
+        save?.Invoke(GameData.Get());
+        HostFixture.Do("click Level1");
+        RunUntil(() => Top(ScreenType.Briefing));
+        HostFixture.Do("click PlayButton");
+    }
+
+    /// <summary>Puts the board's tiles in the target picture with the top row turned one cell right.</summary>
+    private static GameGrid OneDragFromWin()
+    {
+        RunUntil(Running);
+        GameGrid g = GameGrid.Instance;
+        var pools = UnityEngine.Object.FindObjectsOfType<TileView>().GroupBy(t => t.Id).ToDictionary(p => p.Key, p => p.ToList());
+        var state = new TileView[g.Width, g.Height];
+        for (int row = 0; row < g.Height; row++)
+        {
+            for (int x = 0; x < g.Width; x++)
+            {
+                int id = g.CurrentMap.getMapData(row == g.Height - 1 ? (x + g.Width - 1) % g.Width : x, g.Height - 1 - row);
+                state[x, row] = pools[id][0];
+                pools[id].RemoveAt(0);
+            }
+        }
+        g.RestoreToState(state);
+        RunUntil(() => !g.isInMove());
+        return g;
+    }
+
+    private static void Win(GameGrid g)
+    {
+        HostFixture.Do($"drag-cells 1 {g.Height - 1} 0 {g.Height - 1}");
+    }
+
+    /// <summary>Drags the bottom row (never the top one that is out of place) until the moves run out.</summary>
+    private static void SpendMoves(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            HostFixture.Do(i % 2 == 0 ? "drag-cells 0 0 1 0" : "drag-cells 1 0 0 0");
+            EngineHost.RunFrames(3);
+            RunUntil(() => !GameGrid.Instance.isInMove());
+        }
+    }
+
+    [Fact]
+    public void WonLevelShowsDebriefingWithScoreStarsBonusCarrotAndOpensTheNext()
+    {
+        PressPlay(save: d => { d.lastCalculatedWinBonus = 10; d.currentWinBonusLevel = 1; });
+        RunUntil(() => GameManager.Instance != null && HostFixture.Show().Contains("CenterMessageText: Shuffle!"));
+        HostFixture.Do("drag-cells 0 0 1 0");
+        Assert.Equal(0, GameGrid.Instance.MovesSinceStart);
+        double carrots = GameData.Get().Carrots;
+
+        Win(OneDragFromWin());
+        RunUntil(() => Top(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
+        LevelStat stat = GameData.Get().GetLevelStat(0);
+        Assert.Equal((3, 22, 1), (stat.BestStars, stat.BestScore, stat.BestMoves));
+        Assert.Equal(1, GameData.Get().lastUnlockLevelId);
+        Assert.Equal(carrots + 1, GameData.Get().Carrots);
+        Assert.Contains("ScoreLabel: 22", HostFixture.Show());
+
+        HostFixture.Do("click NextButton");
+        RunUntil(() => Top(ScreenType.Briefing));
+        int lives = GameData.Get().PlayerLives.LivesCount;
+        HostFixture.Do("click PlayButton");
+        RunUntil(Running);
+        Assert.Equal((1, lives - 1), (GameData.CurrentLevelId, GameData.Get().PlayerLives.LivesCount));
+        Assert.Equal(12, GameManager.Instance.MovesLeft);
+    }
+
+    [Fact]
+    public void BetterWinShowsBestMovesAndRestartOfACompletedLevelAsksFirst()
+    {
+        PressPlay(save: d => d.SetLevelPassedStat(0, 1, 0, 5));
+        Win(OneDragFromWin());
+        RunUntil(() => Top(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
+        Assert.True(GameManager.Instance.bestInfo.gameObject.activeSelf);
+        Assert.Equal(1, GameData.Get().GetLevelStat(0).BestMoves);
+
+        int lives = GameData.Get().PlayerLives.LivesCount;
+        HostFixture.Do("click RestartButton");
+        RunUntil(() => Top(ScreenType.Confirm));
+        HostFixture.Do("click ConfirmButton");
+        RunUntil(() => Running() && GameManager.Instance.MovesCount == 0);
+        Assert.Equal((0, lives - 1), (GameData.CurrentLevelId, GameData.Get().PlayerLives.LivesCount));
+    }
+
+    [Fact]
+    public void MovesRunOutToFailPopupAdGivesFiveMovesOnceThenRestartSpendsALife()
+    {
+        PressPlay();
+        OneDragFromWin();
+        SpendMoves(10);
+        RunUntil(() => Top(ScreenType.Fail));
+        Assert.Equal(GameManager.State.FAILED, GameManager.Instance.CurrentState);
+
+        HostFixture.Do("click WatchAdButton");
+        RunUntil(() => Top(ScreenType.IngameUI) && Running());
+        Assert.Equal(5, GameManager.Instance.MovesLeft);
+
+        SpendMoves(5);
+        RunUntil(() => Top(ScreenType.Fail));
+        Assert.DoesNotContain("WatchAdButton", HostFixture.Show());
+        int lives = GameData.Get().PlayerLives.LivesCount;
+        HostFixture.Do("click RestartButton");
+        RunUntil(() => Running() && GameManager.Instance.MovesLeft == 10);
+        Assert.Equal(lives - 1, GameData.Get().PlayerLives.LivesCount);
+    }
+
+    [Fact]
+    public void PauseContinuesOrBacksOutAndTheBackKeyAsksBeforeLeaving()
+    {
+        PressPlay();
+        RunUntil(Running);
+        HostFixture.Do("click PauseButton");
+        RunUntil(() => Top(ScreenType.Pause));
+        Assert.Equal((GameManager.State.PAUSE, 0f), (GameManager.Instance.CurrentState, Time.timeScale));
+        HostFixture.Do("click ContinueButton");
+        RunUntil(Running);
+        Assert.Equal(1f, Time.timeScale);
+
+        // The back key over the pause popup continues too; in game it asks before leaving.
+        HostFixture.Do("click PauseButton");
+        RunUntil(() => Top(ScreenType.Pause));
+        HostFixture.Do("key Escape");
+        RunUntil(() => Running() && Top(ScreenType.IngameUI));
+        HostFixture.Do("key Escape");
+        RunUntil(() => Top(ScreenType.Confirm));
+        HostFixture.Do("click CancelButton");
+        RunUntil(() => Top(ScreenType.IngameUI));
+
+        // Restart of a level never passed asks first, then spends a life.
+        int lives = GameData.Get().PlayerLives.LivesCount;
+        HostFixture.Do("click PauseButton");
+        RunUntil(() => Top(ScreenType.Pause));
+        HostFixture.Do("click RestartButton");
+        RunUntil(() => Top(ScreenType.Confirm));
+        HostFixture.Do("click ConfirmButton");
+        RunUntil(() => Running() && Top(ScreenType.IngameUI));
+        Assert.Equal(lives - 1, GameData.Get().PlayerLives.LivesCount);
+
+        // Quit to the map with its confirm.
+        HostFixture.Do("click PauseButton");
+        RunUntil(() => Top(ScreenType.Pause));
+        HostFixture.Do("click MainMenuButton");
+        RunUntil(() => Top(ScreenType.Confirm));
+        HostFixture.Do("click ConfirmButton");
+        RunUntil(() => SceneManager.GetActiveScene().name == "MapScene" && Top(ScreenType.MainUI));
+    }
+
+    [Fact]
+    public void TutorialLevelIsPlayedFirstAndItsWinFinishesTheTutorial()
+    {
+        PressPlay(tutorialPassed: false);
+        RunUntil(Running);
+        Assert.True(GameData.Get().isTutorialStarted);
+        Assert.DoesNotContain("Moves:", HostFixture.Show());
+
+        // The pause popup offers no restart during the tutorial.
+        HostFixture.Do("click PauseButton");
+        RunUntil(() => Top(ScreenType.Pause));
+        Assert.DoesNotContain("RestartButton", HostFixture.Show());
+        HostFixture.Do("click ContinueButton");
+
+        Win(OneDragFromWin());
+        RunUntil(() => Top(ScreenType.BonusCarrot));
+        Assert.Equal(new[] { TutorialStep.Finished, TutorialStep.BonusCarrot }, GameData.Get().tutorialSteps);
+        Assert.True(GameData.Get().IsTutorialPassed);
+    }
+}
