@@ -190,7 +190,7 @@ public static class HostCommands
         var cols = new StringBuilder("     ");
         for (int x = 0; x < grid.Width; x++)
         {
-            cols.Append((grid.blockLst.IsColBlocked(x) ? "#" : "") + x.ToString().PadLeft(5 - (grid.blockLst.IsColBlocked(x) ? 1 : 0)));
+            cols.Append(x.ToString().PadLeft(4) + (grid.blockLst.IsColBlocked(x) ? "#" : " "));
         }
         sb.AppendLine(cols.ToString());
         for (int row = grid.Height - 1; row >= 0; row--)

@@ -19,6 +19,7 @@ public class HiddenEnemyController : MonoBehaviour {
 
     private bool isHideStep2Started = false;
     private bool isShowStep2Started = false;
+    private int sequenceCount = 0;
 
     public void PlayAnimation(bool hide, AfterAnimationAction action = null) {
         StartCoroutine(PlayAnimationCoroutine(hide, action));
@@ -108,8 +109,10 @@ public class HiddenEnemyController : MonoBehaviour {
     /// completion.
     /// </summary>
     private IEnumerator CheckCoroutine() {
+        int sequence = ++sequenceCount;
         yield return GlobalActions._wait5Seconds;
-        if (isAnimationPlaying) {
+        // Only the sequence this watchdog was started for, not a later one.
+        if (isAnimationPlaying && sequence == sequenceCount) {
             Debug.LogWarning("Attention! Something stops animation from playing");
             if (isHide) {
                 if (isHideStep2Started) {

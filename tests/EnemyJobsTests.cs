@@ -7,6 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static HostFixture;
 
 public class EnemyJobsTests
 {
@@ -15,15 +16,6 @@ public class EnemyJobsTests
     {
         public override int Next(int min, int max) { return max == 4 ? (int)MoveEnum.Right : min; }
         public override int Next(int max) { return 0; }
-    }
-
-    private static void RunUntil(Func<bool> condition, int frames = 1500)
-    {
-        for (int i = 0; i < frames && !condition(); i++)
-        {
-            EngineHost.RunFrames(1);
-        }
-        Assert.True(condition());
     }
 
     private static bool Idle(GameGrid g)
@@ -80,19 +72,10 @@ public class EnemyJobsTests
         RunUntil(() => Idle(g));
     }
 
-    /// <summary>Puts the board's own tiles so that cell (x, row) holds idAt(x, row).</summary>
-    private static void Arrange(GameGrid g, Func<int, int, int> idAt)
+    /// <summary>Arranges the board (HostFixture.Arrange) and waits until it takes drags again.</summary>
+    private static void ArrangeIdle(GameGrid g, Func<int, int, int> idAt)
     {
-        var pools = UnityEngine.Object.FindObjectsOfType<TileView>().GroupBy(t => t.Id).ToDictionary(p => p.Key, p => new Queue<TileView>(p));
-        var state = new TileView[g.Width, g.Height];
-        for (int row = 0; row < g.Height; row++)
-        {
-            for (int x = 0; x < g.Width; x++)
-            {
-                state[x, row] = pools[idAt(x, row)].Dequeue();
-            }
-        }
-        g.RestoreToState(state);
+        Arrange(g, idAt);
         RunUntil(() => Idle(g));
     }
 
@@ -107,7 +90,7 @@ public class EnemyJobsTests
     {
         // The tiles on the picture's 2x2, columns swapped: every other cell is empty now and in the target.
         var g = StartLevel(8);
-        Arrange(g, (x, row) => g.CurrentMap.getMapData(x < 2 ? 1 - x : x, 3 - row));
+        ArrangeIdle(g, (x, row) => g.CurrentMap.getMapData(x < 2 ? 1 - x : x, 3 - row));
         var enemies = g.CurrentMap.enemies;
         var before = enemies.Select(e => (e.X, e.Y)).ToArray();
         Assert.All(enemies, e => AssertBlocksFollow(g, e));
@@ -134,7 +117,7 @@ public class EnemyJobsTests
         // FrozenRoad on column 1: three hits per piece, one piece per row; a row drag hits its piece.
         // The picture upside down, so no row drag can solve it.
         var g = StartLevel(4);
-        Arrange(g, (x, row) => g.CurrentMap.getMapData(x, row));
+        ArrangeIdle(g, (x, row) => g.CurrentMap.getMapData(x, row));
         Assert.True(g.blockLst.IsColBlocked(1));
         HostFixture.Do("drag-cells 1 0 1 1");
         RunUntil(() => Idle(g));
@@ -148,7 +131,7 @@ public class EnemyJobsTests
 
         // Volcano on column 2: a column drag refunds its growth; the third row drag sweeps and shifts each row by one.
         g = StartLevel(5);
-        Arrange(g, (x, row) => g.CurrentMap.getMapData(x, row));
+        ArrangeIdle(g, (x, row) => g.CurrentMap.getMapData(x, row));
         HostFixture.Do("drag-cells 0 0 0 1");
         EngineHost.RunFrames(3);
         RunUntil(() => Idle(g));
@@ -171,23 +154,25 @@ public class EnemyJobsTests
     {
         // Wolf and Fox: shown on an empty cell after one move (row and column blocked), hidden after the next.
         var g = StartLevel(10);
+        float start = Time.time;
         DragRow(g);
         Assert.All(Events(), e => Assert.False(e.IsHidden()));
         Assert.All(g.CurrentMap.enemies, e => AssertBlocksFollow(g, e));
         DragRow(g);
         Assert.All(Events(), e => Assert.True(e.IsHidden()));
+        Assert.True(Time.time - start < 5f, "the show and hide tweens, not the 5 s watchdog, ended both sequences");
         Assert.All(Enumerable.Range(0, 4), i => Assert.False(g.blockLst.IsRowBlocked(i) || g.blockLst.IsColBlocked(i)));
 
         // Mushroom at (1, row 2) on a solved board: a move repaints its tile and hides it.
         g = StartLevel(11);
-        Arrange(g, (x, row) => g.CurrentMap.getMapData(x, 3 - row));
+        ArrangeIdle(g, (x, row) => g.CurrentMap.getMapData(x, 3 - row));
         DragRow(g, 0);
         Assert.NotEqual(0, g.GetTilesId(1, 2));
         Assert.True(Events()[0].IsHidden());
 
         // Whale on the bottom row moving right: its fountain shifts every other row whose cell in its column holds a tile.
         g = StartLevel(9);
-        Arrange(g, (x, row) => x == 1 && row > 0 ? row - 1 : x == 3 && row == 3 ? 3 : -1);
+        ArrangeIdle(g, (x, row) => x == 1 && row > 0 ? row - 1 : x == 3 && row == 3 ? 3 : -1);
         var whale = Events().OfType<WhaleEvent>().Single();
         typeof(FishEvent).GetField("generator", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(whale, new RightAlways());
         whale.MoveEvent(0, 3);

@@ -6,18 +6,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static HostFixture;
 
 public class GameGridTests
 {
-    private static void RunUntil(Func<bool> condition)
-    {
-        for (int i = 0; i < 900 && !condition(); i++)
-        {
-            EngineHost.RunFrames(1);
-        }
-        Assert.True(condition());
-    }
-
     /// <summary>Level 1 (3x3 plus sign) from the map, run until the shuffled board takes drags.</summary>
     private static GameGrid StartLevel1()
     {
@@ -33,22 +25,6 @@ public class GameGridTests
     private static int Target(GameGrid g, int x, int row)
     {
         return g.CurrentMap.getMapData(x, g.Height - 1 - row);
-    }
-
-    /// <summary>Puts the board's own tiles so cell (x, row) holds idAt(x, row).</summary>
-    private static void Arrange(GameGrid g, Func<int, int, int> idAt)
-    {
-        var pools = UnityEngine.Object.FindObjectsOfType<TileView>().GroupBy(t => t.Id).ToDictionary(p => p.Key, p => new Queue<TileView>(p));
-        var state = new TileView[g.Width, g.Height];
-        for (int row = 0; row < g.Height; row++)
-        {
-            for (int x = 0; x < g.Width; x++)
-            {
-                state[x, row] = pools[idAt(x, row)].Dequeue();
-            }
-        }
-        g.RestoreToState(state);
-        RunUntil(() => !g.isInMove());
     }
 
     private static int[] Row(GameGrid g, int row)

@@ -1,6 +1,9 @@
 // Shared test helper: boots the host's scenes on a fresh data folder, as the app starts.
 using System;
 using System.IO;
+using System.Linq;
+using UnityEngine.SceneManagement;
+using Xunit;
 using UnityEngine;
 
 /// <summary>
@@ -42,5 +45,46 @@ public static class HostFixture
     public static string Show()
     {
         return HostCommands.Show();
+    }
+
+    /// <summary>Runs frames until the condition holds (at most that many frames), then asserts it.</summary>
+    public static void RunUntil(Func<bool> condition, int frames = 2000)
+    {
+        for (int i = 0; i < frames && !condition(); i++)
+        {
+            EngineHost.RunFrames(1);
+        }
+        Assert.True(condition());
+    }
+
+    /// <summary>The screen of that type is on top of the popup stack and the stack is idle.</summary>
+    public static bool IsOnTop(ScreenType type)
+    {
+        var manager = UIViewManager.Instance;
+        return manager != null && manager.TopScreen != null && manager.TopScreen.Type == type && !manager.IsBusy;
+    }
+
+    /// <summary>A level is played and its board takes drags.</summary>
+    public static bool Running()
+    {
+        return SceneManager.GetActiveScene().name == "InGame" && GameManager.Instance != null
+            && GameManager.Instance.CurrentState == GameManager.State.RUNNING && !GameGrid.Instance.isInMove()
+            && !GameGrid.Instance.DisabledControl && !InputManager.Instance.IsInputBlocked;
+    }
+
+    /// <summary>Puts the board's own tiles so that cell (x, row) holds idAt(x, row).</summary>
+    public static void Arrange(GameGrid g, Func<int, int, int> idAt)
+    {
+        var pools = UnityEngine.Object.FindObjectsOfType<TileView>().GroupBy(t => t.Id).ToDictionary(p => p.Key, p => new System.Collections.Generic.Queue<TileView>(p));
+        var state = new TileView[g.Width, g.Height];
+        for (int row = 0; row < g.Height; row++)
+        {
+            for (int x = 0; x < g.Width; x++)
+            {
+                state[x, row] = pools[idAt(x, row)].Dequeue();
+            }
+        }
+        g.RestoreToState(state);
+        RunUntil(() => !g.isInMove());
     }
 }

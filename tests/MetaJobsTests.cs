@@ -10,31 +10,10 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static HostFixture;
 
 public class MetaJobsTests
 {
-    private static void RunUntil(Func<bool> condition, int frames = 2000)
-    {
-        for (int i = 0; i < frames && !condition(); i++)
-        {
-            EngineHost.RunFrames(1);
-        }
-        Assert.True(condition());
-    }
-
-    private static bool Top(ScreenType type)
-    {
-        return UIViewManager.Instance != null && UIViewManager.Instance.TopScreen != null
-            && UIViewManager.Instance.TopScreen.Type == type && !UIViewManager.Instance.IsBusy;
-    }
-
-    private static bool Running()
-    {
-        return SceneManager.GetActiveScene().name == "InGame" && GameManager.Instance != null
-            && GameManager.Instance.CurrentState == GameManager.State.RUNNING && !GameGrid.Instance.isInMove()
-            && !GameGrid.Instance.DisabledControl && !InputManager.Instance.IsInputBlocked;
-    }
-
     /// <summary>The active, interactable buttons `show` lists.</summary>
     private static string[] Buttons()
     {
@@ -75,7 +54,7 @@ public class MetaJobsTests
     private static void StartLevel(int levelNumber)
     {
         HostFixture.Do("click Level" + levelNumber);
-        RunUntil(() => Top(ScreenType.Briefing));
+        RunUntil(() => IsOnTop(ScreenType.Briefing));
         HostFixture.Do("click PlayButton");
         RunUntil(Running);
     }
@@ -100,7 +79,7 @@ public class MetaJobsTests
         g.RestoreToState(state);
         RunUntil(() => !g.isInMove());
         HostFixture.Do($"drag-cells 1 {g.Height - 1} 0 {g.Height - 1}");
-        RunUntil(() => Top(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
+        RunUntil(() => IsOnTop(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
     }
 
     [Fact]
@@ -108,17 +87,17 @@ public class MetaJobsTests
     {
         BootWithSave(s => s["lastUnlockLevelId"] = 3);
         HostFixture.Do("click Level4");
-        RunUntil(() => Top(ScreenType.Briefing));
+        RunUntil(() => IsOnTop(ScreenType.Briefing));
         Assert.Contains("ObstacleText:", HostFixture.Show());
 
         HostFixture.Do("click CloseButton");
-        RunUntil(() => Top(ScreenType.MainUI));
+        RunUntil(() => IsOnTop(ScreenType.MainUI));
         HostFixture.Do("click Level4");
-        RunUntil(() => Top(ScreenType.Briefing));
+        RunUntil(() => IsOnTop(ScreenType.Briefing));
         Assert.Contains("ObstacleText:", HostFixture.Show());
         // Play registers the obstacle (then the Undo booster's popup comes first).
         HostFixture.Do("click PlayButton");
-        RunUntil(() => Top(ScreenType.NewBooster));
+        RunUntil(() => IsOnTop(ScreenType.NewBooster));
         Assert.True(GameData.Get().HasTutorialUsedEffector(MapLineEffectors.FrozenRoad));
     }
 
@@ -126,11 +105,11 @@ public class MetaJobsTests
     private static void QuitLevel()
     {
         HostFixture.Do("click PauseButton");
-        RunUntil(() => Top(ScreenType.Pause));
+        RunUntil(() => IsOnTop(ScreenType.Pause));
         HostFixture.Do("click MainMenuButton");
-        RunUntil(() => Top(ScreenType.Confirm));
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
         HostFixture.Do("click ConfirmButton");
-        RunUntil(() => Top(ScreenType.MainUI));
+        RunUntil(() => IsOnTop(ScreenType.MainUI));
     }
 
     [Fact]
@@ -151,13 +130,13 @@ public class MetaJobsTests
         Assert.Equal(0, lives.LivesCount);
 
         HostFixture.Do("click Level1");
-        RunUntil(() => Top(ScreenType.NoLives));
+        RunUntil(() => IsOnTop(ScreenType.NoLives));
         Assert.Contains("WatchAdButtonText: Free life", HostFixture.Show());
         HostFixture.Do("click WatchAdButton");
-        RunUntil(() => Top(ScreenType.Confirm));
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
         HostFixture.Do("click ConfirmButton");
         // The rewarded video gives the life, and the popup closes itself once there is one.
-        RunUntil(() => Top(ScreenType.MainUI));
+        RunUntil(() => IsOnTop(ScreenType.MainUI));
         Assert.Equal(1, lives.LivesCount);
         Assert.False(lives.CanGetFreeLife);
         Assert.DoesNotContain("FreeLifeButton", Buttons());
@@ -228,13 +207,13 @@ public class MetaJobsTests
         });
         PlayAndWin(1);
         // Score 22 + 250 passes the thresholds 100 and 200.
-        RunUntil(() => Top(ScreenType.BonusCarrot));
+        RunUntil(() => IsOnTop(ScreenType.BonusCarrot));
         Assert.Contains("CarrotsLabel: +2", HostFixture.Show());
         Assert.Equal(3, GameData.Get().Carrots);
         Assert.Equal(400, GameData.Get().NextBonusCarrotScore);
         Assert.True(TutorialManager.Instance.IsStepCompleted(TutorialStep.BonusCarrot));
         HostFixture.Do("click OkButton");
-        RunUntil(() => Top(ScreenType.Debriefing));
+        RunUntil(() => IsOnTop(ScreenType.Debriefing));
         Assert.False(GameData.Get().IsScoreCarrotEarned);
     }
 
@@ -262,7 +241,7 @@ public class MetaJobsTests
         HostFixture.BootToMap();
         EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         HostFixture.Do("click ShopButton");
-        RunUntil(() => Top(ScreenType.Shop));
+        RunUntil(() => IsOnTop(ScreenType.Shop));
         string log = Log(() =>
         {
             foreach (string button in new[] { "BuyLivesButton", "BuyCarrots5", "BuyCarrots25", "BuyCarrots50" })
@@ -285,7 +264,7 @@ public class MetaJobsTests
         EngineHost.Reachability = NetworkReachability.NotReachable;
         HostFixture.Do("click LifePanelClose");
         HostFixture.Do("click ShopButton");
-        RunUntil(() => Top(ScreenType.Shop));
+        RunUntil(() => IsOnTop(ScreenType.Shop));
         Assert.DoesNotContain("Purchasing", Log(() => HostFixture.Do("click BuyCarrots5")));
         Assert.Contains("No-internet view: shown", HostFixture.Show());
     }
@@ -295,7 +274,7 @@ public class MetaJobsTests
     {
         string data = HostFixture.BootToMap();
         HostFixture.Do("click SettingsButton");
-        RunUntil(() => Top(ScreenType.Settings));
+        RunUntil(() => IsOnTop(ScreenType.Settings));
         HostFixture.Do("click MusicOff");
         HostFixture.Do("click SoundOff");
         HostFixture.Do("click VibrationOff");
@@ -306,18 +285,18 @@ public class MetaJobsTests
         HostFixture.BootToMap(data);
         Assert.True(MasterAudio.PlaylistsMuted && MasterAudio.MixerMuted);
         HostFixture.Do("click SettingsButton");
-        RunUntil(() => Top(ScreenType.Settings));
+        RunUntil(() => IsOnTop(ScreenType.Settings));
         HostFixture.Do("click MusicOn");
         Assert.Equal((1, 0), (GameData.Get().musicEnabled, GameData.Get().sfxEnabled));
         Assert.False(MasterAudio.PlaylistsMuted);
 
         HostFixture.Do("click QuitButton");
-        RunUntil(() => Top(ScreenType.Confirm));
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
         HostFixture.Do("click CancelButton");
-        RunUntil(() => Top(ScreenType.Settings));
+        RunUntil(() => IsOnTop(ScreenType.Settings));
         Assert.False(EngineHost.QuitRequested);
         HostFixture.Do("click QuitButton");
-        RunUntil(() => Top(ScreenType.Confirm));
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
         HostFixture.Do("click ConfirmButton");
         Assert.True(EngineHost.QuitRequested);
     }
@@ -334,7 +313,7 @@ public class MetaJobsTests
         // Levels 1-10: every third level number.
         Assert.DoesNotContain("interstitial shown", Log(() => PlayAndWin(2)));
         HostFixture.Do("click MainMenuButton");
-        RunUntil(() => Top(ScreenType.MainUI));
+        RunUntil(() => IsOnTop(ScreenType.MainUI));
         Assert.Contains("Ads stand-in: interstitial shown", Log(() => PlayAndWin(3)));
     }
 }

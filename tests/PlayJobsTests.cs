@@ -5,31 +5,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static HostFixture;
 
 public class PlayJobsTests
 {
-    private static void RunUntil(Func<bool> condition, int frames = 2000)
-    {
-        for (int i = 0; i < frames && !condition(); i++)
-        {
-            EngineHost.RunFrames(1);
-        }
-        Assert.True(condition());
-    }
-
-    private static bool Top(ScreenType type)
-    {
-        return UIViewManager.Instance != null && UIViewManager.Instance.TopScreen != null
-            && UIViewManager.Instance.TopScreen.Type == type && !UIViewManager.Instance.IsBusy;
-    }
-
-    private static bool Running()
-    {
-        return SceneManager.GetActiveScene().name == "InGame" && GameManager.Instance != null
-            && GameManager.Instance.CurrentState == GameManager.State.RUNNING && !GameGrid.Instance.isInMove()
-            && !GameGrid.Instance.DisabledControl && !InputManager.Instance.IsInputBlocked;
-    }
-
     /// <summary>Boots to the map (tutorial passed unless told), lets the test edit the save, and presses Play on level 1.</summary>
     private static void PressPlay(bool tutorialPassed = true, Action<GameData> save = null)
     {
@@ -40,7 +19,7 @@ public class PlayJobsTests
         }
         save?.Invoke(GameData.Get());
         HostFixture.Do("click Level1");
-        RunUntil(() => Top(ScreenType.Briefing));
+        RunUntil(() => IsOnTop(ScreenType.Briefing));
         HostFixture.Do("click PlayButton");
     }
 
@@ -91,7 +70,7 @@ public class PlayJobsTests
         double carrots = GameData.Get().Carrots;
 
         Win(OneDragFromWin());
-        RunUntil(() => Top(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
+        RunUntil(() => IsOnTop(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
         LevelStat stat = GameData.Get().GetLevelStat(0);
         Assert.Equal((3, 22, 1), (stat.BestStars, stat.BestScore, stat.BestMoves));
         Assert.Equal(1, GameData.Get().lastUnlockLevelId);
@@ -99,7 +78,7 @@ public class PlayJobsTests
         Assert.Contains("ScoreLabel: 22", HostFixture.Show());
 
         HostFixture.Do("click NextButton");
-        RunUntil(() => Top(ScreenType.Briefing));
+        RunUntil(() => IsOnTop(ScreenType.Briefing));
         int lives = GameData.Get().PlayerLives.LivesCount;
         HostFixture.Do("click PlayButton");
         RunUntil(Running);
@@ -112,13 +91,13 @@ public class PlayJobsTests
     {
         PressPlay(save: d => d.SetLevelPassedStat(0, 1, 0, 5));
         Win(OneDragFromWin());
-        RunUntil(() => Top(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
+        RunUntil(() => IsOnTop(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
         Assert.True(GameManager.Instance.bestInfo.gameObject.activeSelf);
         Assert.Equal(1, GameData.Get().GetLevelStat(0).BestMoves);
 
         int lives = GameData.Get().PlayerLives.LivesCount;
         HostFixture.Do("click RestartButton");
-        RunUntil(() => Top(ScreenType.Confirm));
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
         HostFixture.Do("click ConfirmButton");
         RunUntil(() => Running() && GameManager.Instance.MovesCount == 0);
         Assert.Equal((0, lives - 1), (GameData.CurrentLevelId, GameData.Get().PlayerLives.LivesCount));
@@ -130,15 +109,15 @@ public class PlayJobsTests
         PressPlay();
         OneDragFromWin();
         SpendMoves(10);
-        RunUntil(() => Top(ScreenType.Fail));
+        RunUntil(() => IsOnTop(ScreenType.Fail));
         Assert.Equal(GameManager.State.FAILED, GameManager.Instance.CurrentState);
 
         HostFixture.Do("click WatchAdButton");
-        RunUntil(() => Top(ScreenType.IngameUI) && Running());
+        RunUntil(() => IsOnTop(ScreenType.IngameUI) && Running());
         Assert.Equal(5, GameManager.Instance.MovesLeft);
 
         SpendMoves(5);
-        RunUntil(() => Top(ScreenType.Fail));
+        RunUntil(() => IsOnTop(ScreenType.Fail));
         Assert.DoesNotContain("WatchAdButton", HostFixture.Show());
         int lives = GameData.Get().PlayerLives.LivesCount;
         HostFixture.Do("click RestartButton");
@@ -152,7 +131,7 @@ public class PlayJobsTests
         PressPlay();
         RunUntil(Running);
         HostFixture.Do("click PauseButton");
-        RunUntil(() => Top(ScreenType.Pause));
+        RunUntil(() => IsOnTop(ScreenType.Pause));
         Assert.Equal((GameManager.State.PAUSE, 0f), (GameManager.Instance.CurrentState, Time.timeScale));
         HostFixture.Do("click ContinueButton");
         RunUntil(Running);
@@ -160,31 +139,31 @@ public class PlayJobsTests
 
         // The back key over the pause popup continues too; in game it asks before leaving.
         HostFixture.Do("click PauseButton");
-        RunUntil(() => Top(ScreenType.Pause));
+        RunUntil(() => IsOnTop(ScreenType.Pause));
         HostFixture.Do("key Escape");
-        RunUntil(() => Running() && Top(ScreenType.IngameUI));
+        RunUntil(() => Running() && IsOnTop(ScreenType.IngameUI));
         HostFixture.Do("key Escape");
-        RunUntil(() => Top(ScreenType.Confirm));
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
         HostFixture.Do("click CancelButton");
-        RunUntil(() => Top(ScreenType.IngameUI));
+        RunUntil(() => IsOnTop(ScreenType.IngameUI));
 
         // Restart of a level never passed asks first, then spends a life.
         int lives = GameData.Get().PlayerLives.LivesCount;
         HostFixture.Do("click PauseButton");
-        RunUntil(() => Top(ScreenType.Pause));
+        RunUntil(() => IsOnTop(ScreenType.Pause));
         HostFixture.Do("click RestartButton");
-        RunUntil(() => Top(ScreenType.Confirm));
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
         HostFixture.Do("click ConfirmButton");
-        RunUntil(() => Running() && Top(ScreenType.IngameUI));
+        RunUntil(() => Running() && IsOnTop(ScreenType.IngameUI));
         Assert.Equal(lives - 1, GameData.Get().PlayerLives.LivesCount);
 
         // Quit to the map with its confirm.
         HostFixture.Do("click PauseButton");
-        RunUntil(() => Top(ScreenType.Pause));
+        RunUntil(() => IsOnTop(ScreenType.Pause));
         HostFixture.Do("click MainMenuButton");
-        RunUntil(() => Top(ScreenType.Confirm));
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
         HostFixture.Do("click ConfirmButton");
-        RunUntil(() => SceneManager.GetActiveScene().name == "MapScene" && Top(ScreenType.MainUI));
+        RunUntil(() => SceneManager.GetActiveScene().name == "MapScene" && IsOnTop(ScreenType.MainUI));
     }
 
     [Fact]
@@ -197,12 +176,12 @@ public class PlayJobsTests
 
         // The pause popup offers no restart during the tutorial.
         HostFixture.Do("click PauseButton");
-        RunUntil(() => Top(ScreenType.Pause));
+        RunUntil(() => IsOnTop(ScreenType.Pause));
         Assert.DoesNotContain("RestartButton", HostFixture.Show());
         HostFixture.Do("click ContinueButton");
 
         Win(OneDragFromWin());
-        RunUntil(() => Top(ScreenType.BonusCarrot));
+        RunUntil(() => IsOnTop(ScreenType.BonusCarrot));
         Assert.Equal(new[] { TutorialStep.Finished, TutorialStep.BonusCarrot }, GameData.Get().tutorialSteps);
         Assert.True(GameData.Get().IsTutorialPassed);
     }

@@ -3,25 +3,10 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static HostFixture;
 
 public class UiFlowTests
 {
-    /// <summary>Runs frames until the condition holds (at most about ten seconds).</summary>
-    private static void RunUntil(Func<bool> condition)
-    {
-        for (int i = 0; i < 600 && !condition(); i++)
-        {
-            EngineHost.RunFrames(1);
-        }
-        Assert.True(condition());
-    }
-
-    private static bool IsOnTop(ScreenType type)
-    {
-        var manager = UIViewManager.Instance;
-        return manager != null && manager.TopScreen != null && manager.TopScreen.Type == type && !manager.IsBusy;
-    }
-
     [Fact]
     public void PopupShowsOverTheMapAndClosesBackToIt()
     {
