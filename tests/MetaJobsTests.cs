@@ -65,19 +65,7 @@ public class MetaJobsTests
         StartLevel(levelNumber);
         // The tiles in the target picture, the top row turned one cell right.
         GameGrid g = GameGrid.Instance;
-        var pools = UnityEngine.Object.FindObjectsOfType<TileView>().GroupBy(t => t.Id).ToDictionary(p => p.Key, p => p.ToList());
-        var state = new TileView[g.Width, g.Height];
-        for (int row = 0; row < g.Height; row++)
-        {
-            for (int x = 0; x < g.Width; x++)
-            {
-                int id = g.CurrentMap.getMapData(row == g.Height - 1 ? (x + g.Width - 1) % g.Width : x, g.Height - 1 - row);
-                state[x, row] = pools[id][0];
-                pools[id].RemoveAt(0);
-            }
-        }
-        g.RestoreToState(state);
-        RunUntil(() => !g.isInMove());
+        Arrange(g, (x, row) => g.CurrentMap.getMapData(row == g.Height - 1 ? (x + g.Width - 1) % g.Width : x, g.Height - 1 - row));
         HostFixture.Do($"drag-cells 1 {g.Height - 1} 0 {g.Height - 1}");
         RunUntil(() => IsOnTop(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
     }
