@@ -87,12 +87,6 @@ public static class Build
             }
             return list;
         }
-        if (value is Array source && type.IsArray && source.GetType() != type)
-        {
-            var copy = Array.CreateInstance(type.GetElementType(), source.Length);
-            Array.Copy(source, copy, source.Length);
-            return copy;
-        }
         return value;
     }
 
@@ -157,15 +151,10 @@ public static class Build
         return b;
     }
 
-    /// <summary>A Toggle child named name, its onValueChanged wired to onChange.</summary>
-    public static Toggle Toggle(string name, Transform parent, UnityAction<bool> onChange = null)
+    /// <summary>A Toggle child named name.</summary>
+    public static Toggle Toggle(string name, Transform parent)
     {
-        var t = UI(name, parent).AddComponent<Toggle>();
-        if (onChange != null)
-        {
-            t.onValueChanged.AddListener(onChange);
-        }
-        return t;
+        return UI(name, parent).AddComponent<Toggle>();
     }
 }
 

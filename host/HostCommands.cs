@@ -52,7 +52,7 @@ public static class HostCommands
     }
 
     /// <summary>Presses the active, interactable Button or Toggle whose GameObject is named name.</summary>
-    public static bool Click(string name)
+    private static void Click(string name)
     {
         foreach (var go in EngineHost.AllObjects.Where(g => g != null && g.name == name && g.activeInHierarchy).ToList())
         {
@@ -62,7 +62,7 @@ public static class HostCommands
                 Console.WriteLine("Click: " + name);
                 button.onClick.Invoke();
                 EngineHost.RunFrames(1);
-                return true;
+                return;
             }
             var toggle = go.GetComponent<Toggle>();
             if (toggle != null && toggle.IsActive() && toggle.IsInteractable())
@@ -70,15 +70,14 @@ public static class HostCommands
                 toggle.isOn = !toggle.isOn;
                 Console.WriteLine("Click: " + name + " (toggle " + (toggle.isOn ? "on" : "off") + ")");
                 EngineHost.RunFrames(1);
-                return true;
+                return;
             }
         }
         Console.WriteLine("Click: no active, interactable Button or Toggle named \"" + name + "\"");
-        return false;
     }
 
     /// <summary>Mouse down and up at a screen point, one frame each.</summary>
-    public static void Tap(Vector3 pos)
+    private static void Tap(Vector3 pos)
     {
         EngineHost.MousePosition = pos;
         EngineHost.MouseButton = true;
@@ -88,7 +87,7 @@ public static class HostCommands
     }
 
     /// <summary>Mouse down at from, moved to to over several frames, released there, then a few frames.</summary>
-    public static void Drag(Vector3 from, Vector3 to)
+    private static void Drag(Vector3 from, Vector3 to)
     {
         EngineHost.MousePosition = from;
         EngineHost.MouseButton = true;
@@ -103,7 +102,7 @@ public static class HostCommands
     }
 
     /// <summary>The screen point of the board cell (column, tile row): its tile's place under "PlayRoot" through Camera.main.</summary>
-    public static Vector3 CellToScreen(int col, int row)
+    private static Vector3 CellToScreen(int col, int row)
     {
         var world = GameGrid.Instance.GetTilesParent().TransformPoint(GameGrid.Instance.GetTilesPosition(col, row));
         var screen = Camera.main.WorldToScreenPoint(world);

@@ -30,7 +30,7 @@ public static class HostSetup
     }
 
     /// <summary>Registers the scenes, the prefabs and the `mapworlds` asset by the names the code loads.</summary>
-    public static void Register()
+    private static void Register()
     {
         EngineHost.RegisterResource("mapworlds", MapWorlds());
         Popups.BuildAll();

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class MapScene
 {
-    /// <summary>Levels per map block (a block of ten levels, as the bonus carrot counts them).</summary>
+    /// <summary>Levels per map block (five, so the shipped levels fill more blocks than MapManager loads at once).</summary>
     public const int LevelsPerBlock = 5;
 
     /// <summary>Height of one map block in canvas units (one screen).</summary>
@@ -33,7 +33,7 @@ public static class MapScene
         var scrollRect = Build.Add<ScrollRect>(scroll, "m_Content", mapRoot);
 
         var blocks = MapBlocks(HostSetup.LevelFiles().Length);
-        var manager = Build.Add<MapManager>(Build.Go("MapManager"),
+        Build.Add<MapManager>(Build.Go("MapManager"),
             "mapBlockPrefabs", blocks, "mapRoot", mapRoot, "canv", canvas, "scrollRect", scrollRect);
 
         var avatar = EngineHost.BuildAsset(() =>
@@ -43,7 +43,7 @@ public static class MapScene
             return go;
         });
         Build.Add<HeroController>(Build.UI("Hero", mapRoot),
-            "mapManager", manager, "avatarsPrefabs", new[] { avatar }, "canv", canvas, "mapRoot", mapRoot);
+            "avatarsPrefabs", new[] { avatar }, "canv", canvas, "mapRoot", mapRoot);
 
         MapUI(canvasGo.transform);
 
@@ -71,15 +71,10 @@ public static class MapScene
         Stretch((RectTransform)go.transform);
         var view = go.AddComponent<MapUIView>();
         var t = go.transform;
-        var timer = Build.UI("FreeLifeTimer", t);
-        timer.SetActive(false);
         Build.Set(view, "lifeIcon", Build.Sprite("life"),
-            "m_timeLeftText", Build.Text("FreeLifeTimeLeft", timer.transform),
-            "m_timerPanel", timer,
             "m_extraLifeBtn", Build.PPButton("FreeLifeButton", t, view.ShowExtraLifePopup),
             "m_SettingsButton", Build.Button("SettingsButton", t, view.ShowSettings, "MapPane_SettingsButton"),
             "m_MarketButton", Build.Button("ShopButton", t, view.ShowMarket),
-            "m_WindowsButton", Build.Button("WindowsButton", t, view.ShowWindows),
             "m_NoAdsButton", Build.Button("NoAdsButton", t, view.RemoveAds));
     }
 

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Popups
 {
-    private static Dictionary<ScreenType, GameObject> s_Prefabs = new Dictionary<ScreenType, GameObject>();
+    private static Dictionary<ScreenType, GameObject> s_Prefabs;
 
     /// <summary>The loading bar prefab (UIViewManager.loadBarPrefab).</summary>
     public static GameObject LoadingBarPrefab { get; private set; }
@@ -35,19 +35,13 @@ public static class Popups
         LoadingBarPrefab = EngineHost.BuildAsset(() => LoadingBar(null).gameObject);
     }
 
-    /// <summary>The popup prefab of a type, or null.</summary>
-    public static GameObject Get(ScreenType type)
-    {
-        return s_Prefabs.TryGetValue(type, out var prefab) ? prefab : null;
-    }
-
     /// <summary>A UIScreensList asset holding the prefabs of the given types.</summary>
     public static UIScreensList ScreensList(params ScreenType[] types)
     {
         return EngineHost.BuildAsset(() =>
         {
             var list = ScriptableObject.CreateInstance<UIScreensList>();
-            return Build.Set(list, "m_AvaliableScreens", types.Select(Get).Where(p => p != null).ToArray());
+            return Build.Set(list, "m_AvaliableScreens", types.Select(t => s_Prefabs[t]).ToArray());
         });
     }
 
@@ -79,8 +73,7 @@ public static class Popups
         Build.Button("SettingsButton", t, view.DoSettings);
         Build.Button("ShopButton", t, view.DoShop);
         Build.Button("MainMenuButton", t, view.DoMainMenu);
-        Build.Set(view, "m_RestartBtn", restart, "m_RestartImage", restart.GetComponent<Image>(),
-            "m_RestartText", Build.Text("RestartText", restart.transform, "Restart"), "m_InactiveColor", Color.gray);
+        Build.Set(view, "m_RestartBtn", restart);
         return view.gameObject;
     }
 
@@ -88,8 +81,8 @@ public static class Popups
     {
         var view = Root<FailPopupView>("FailPopup");
         var t = view.transform;
-        Build.Set(view, "m_RestartObj", Build.Button("RestartButton", t, view.DoRestart, "FailPopup_RestartButton").gameObject,
-            "m_LevelLabel", Build.Text("LevelLabel", t, "Level {0}"),
+        Build.Button("RestartButton", t, view.DoRestart, "FailPopup_RestartButton");
+        Build.Set(view, "m_LevelLabel", Build.Text("LevelLabel", t, "Level {0}"),
             "m_MessageText", Build.Text("FailMessage", t),
             "m_WatchAdsObj", Build.PPButton("WatchAdButton", t, view.DoBuySomeMoves).gameObject);
         Build.Button("MainMenuButton", t, view.DoMainMenu);
@@ -122,8 +115,7 @@ public static class Popups
     {
         var go = Build.UI(name, parent);
         var tween = Build.Add<DG.Tweening.DOTweenAnimation>(go, "duration", 0.3f, "autoPlay", false);
-        return Build.Add<Star>(go, "activeImg", Build.Image(name + "On", go.transform),
-            "placeholderImg", Build.Image(name + "Off", go.transform), "tween", tween);
+        return Build.Add<Star>(go, "activeImg", Build.Image(name + "On", go.transform), "tween", tween);
     }
 
     private static GameObject Confirm()

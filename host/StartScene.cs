@@ -133,8 +133,7 @@ public static class StartScene
     public static BaseImageDisplayerElement Element(string name, Transform parent)
     {
         var go = Build.UI(name, parent);
-        return Build.Add<BaseImageDisplayerElement>(go,
-            "activeImg", Build.Image(name + "On", go.transform), "placeholderImg", Build.Image(name + "Off", go.transform));
+        return Build.Add<BaseImageDisplayerElement>(go, "activeImg", Build.Image(name + "On", go.transform));
     }
 
     /// <summary>The no-internet overlay on its own root, kept across scenes.</summary>
@@ -144,7 +143,6 @@ public static class StartScene
         root.AddComponent<Canvas>();
         var view = root.AddComponent<NoInternetConnectionView>();
         var panel = Build.UI("NoInternetPanel", root.transform);
-        Build.Text("NoInternetText", panel.transform, "NO_INTERNET");
         Build.Button("NoInternetClose", panel.transform, view.OnCloseClick);
         panel.SetActive(false);
         Build.Set(view, "m_Panel", panel);
@@ -158,12 +156,11 @@ public static class Cam
     public const float Height = 1280f;
 
     /// <summary>A "Main Camera" at (0, 0, -10), orthographic size 6.4 (7.2 x 12.8 world units).</summary>
-    public static Camera Create()
+    public static void Create()
     {
         var cam = Build.Go("Main Camera", null, "MainCamera").AddComponent<Camera>();
         cam.orthographic = true;
         cam.orthographicSize = 6.4f;
         cam.transform.position = new Vector3(0f, 0f, -10f);
-        return cam;
     }
 }

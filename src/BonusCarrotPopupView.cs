@@ -20,7 +20,7 @@ public class BonusCarrotPopupView : BasePopupView
     {
         base.PreviewSetup();
 
-        if (TutorialManager.Instance != null && !TutorialManager.Instance.IsStepCompleted(TutorialStep.BonusCarrot))
+        if (TutorialManager.Instance != null)
         {
             TutorialManager.Instance.RegisterStep(TutorialStep.BonusCarrot, stepOneTime: true);
         }

@@ -40,6 +40,7 @@ public class BriefingScreenView : BasePopupView
         if (hasNewObstacle)
         {
             m_ObstacleImage.sprite = BriefingTutorialManager.Instance.GetObstacleSprite();
+            m_ObstacleImage.transform.localScale = BriefingTutorialManager.Instance.GetObstacleSize();
             m_ObstacleText.text = Loc.Get(BriefingTutorialManager.Instance.GetObstaclesDescription());
         }
     }

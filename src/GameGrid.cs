@@ -33,8 +33,8 @@ public class GameGrid : MonoBehaviour
             Y = y;
         }
 
-        public int X { get; set; }
-        public int Y { get; set; }
+        public int X { get; private set; }
+        public int Y { get; private set; }
     }
 
     /// <summary>

@@ -13,14 +13,6 @@ namespace com.shephertz.app42.paas.sdk.csharp
         void OnException(Exception e);
     }
 
-    /// <summary>Stand-in for App42's error.</summary>
-    public class App42Exception : Exception
-    {
-        public App42Exception(string message) : base(message)
-        {
-        }
-    }
-
     /// <summary>Stand-in for App42's log switch.</summary>
     public static class App42Log
     {
@@ -109,7 +101,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
             {
                 if (s_Games.ContainsKey(gameName))
                 {
-                    callBack.OnException(new App42Exception("Game with the name '" + gameName + "' already exists."));
+                    callBack.OnException(new Exception("Game with the name '" + gameName + "' already exists."));
                     return;
                 }
                 var game = new Game(gameName, gameDescription);

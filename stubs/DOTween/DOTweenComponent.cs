@@ -15,7 +15,7 @@ namespace DG.Tweening
         private readonly List<Tween> m_Tweens = new List<Tween>();
 
         /// <summary>Registers a new tween with the runner (creating the runner if needed).</summary>
-        internal static T Add<T>(T tween) where T : Tween
+        internal static Tween Add(Tween tween)
         {
             if (s_Instance == null)
             {

@@ -22,9 +22,9 @@ namespace DG.Tweening
         private static readonly System.Random s_Random = new System.Random(1);
 
         /// <summary>Moves localPosition to endValue.</summary>
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTweenComponent.Add(new Tweener(target, duration, () =>
+            return DOTweenComponent.Add(new Tween(target, duration, () =>
             {
                 Vector3 start = target.localPosition;
                 return t => target.localPosition = Vector3.LerpUnclamped(start, endValue, t);
@@ -32,9 +32,9 @@ namespace DG.Tweening
         }
 
         /// <summary>Scales localScale to endValue.</summary>
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTweenComponent.Add(new Tweener(target, duration, () =>
+            return DOTweenComponent.Add(new Tween(target, duration, () =>
             {
                 Vector3 start = target.localScale;
                 return t => target.localScale = Vector3.LerpUnclamped(start, endValue, t);
@@ -42,7 +42,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Scales localScale uniformly to endValue.</summary>
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        public static Tween DOScale(this Transform target, float endValue, float duration)
         {
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
@@ -51,9 +51,9 @@ namespace DG.Tweening
         /// Shakes localPosition: vibrato * duration random offsets of up to strength (fading out),
         /// each turned from the previous direction by up to randomness degrees; ends where it began.
         /// </summary>
-        public static Tweener DOShakePosition(this Transform target, float duration, float strength, int vibrato, float randomness)
+        public static Tween DOShakePosition(this Transform target, float duration, float strength, int vibrato, float randomness)
         {
-            var tween = new Tweener(target, duration, () =>
+            var tween = new Tween(target, duration, () =>
             {
                 Vector3 start = target.localPosition;
                 int count = Math.Max(2, (int)(vibrato * duration));
@@ -83,9 +83,9 @@ namespace DG.Tweening
         /// Moves localPosition from where it is through the waypoints along straight lines at
         /// constant speed (Linear path; the resolution only matters for curved paths).
         /// </summary>
-        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution)
+        public static Tween DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode, int resolution)
         {
-            return DOTweenComponent.Add(new Tweener(target, duration, () =>
+            return DOTweenComponent.Add(new Tween(target, duration, () =>
             {
                 var points = new Vector3[path.Length + 1];
                 points[0] = target.localPosition;

@@ -7,9 +7,9 @@ namespace DG.Tweening
     public static class ShortcutExtensionsTk2d
     {
         /// <summary>Tweens the sprite's colour to endValue.</summary>
-        public static Tweener DOColor(this tk2dSprite target, Color endValue, float duration)
+        public static Tween DOColor(this tk2dSprite target, Color endValue, float duration)
         {
-            return DOTweenComponent.Add(new Tweener(target, duration, () =>
+            return DOTweenComponent.Add(new Tween(target, duration, () =>
             {
                 Color start = target.color;
                 return t => target.color = Color.LerpUnclamped(start, endValue, t);

@@ -4,33 +4,22 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    /// <summary>Stand-in for DOTween's callback delegate.</summary>
-    public delegate void TweenCallback();
-
-    /// <summary>Stand-in for DOTween's loop types (Incremental is not used).</summary>
-    public enum LoopType
-    {
-        Restart,
-        Yoyo
-    }
-
     /// <summary>
     /// Stand-in for DOTween's Tween: a timed change of one value, advanced by the runner each frame
     /// (scaled time). Start values are taken when it first updates; the default ease is OutQuad.
     /// </summary>
-    public abstract class Tween
+    public class Tween
     {
         internal object target;
         internal object id;
         internal float duration;
         internal int loops = 1;
-        internal LoopType loopType = LoopType.Restart;
         internal bool linearEase;
         internal bool autoKill = true;
         internal bool isPlaying = true;
         internal bool isComplete;
         internal bool active = true;
-        internal TweenCallback onComplete;
+        internal Action onComplete;
 
         private float m_Position;
         private int m_CompletedLoops;
@@ -46,23 +35,19 @@ namespace DG.Tweening
         }
 
         /// <summary>Total duration; loops included, infinity for infinite loops (DOTween).</summary>
-        public float Duration(bool includeLoops = true)
+        public float Duration()
         {
-            if (!includeLoops)
-            {
-                return duration;
-            }
             return loops == -1 ? Mathf.Infinity : duration * loops;
         }
 
-        /// <summary>Sends the tween to the given time (loops included); it stays paused unless andPlay.</summary>
-        public void Goto(float to, bool andPlay = false)
+        /// <summary>Sends the tween to the given time (loops included); it stays paused.</summary>
+        public void Goto(float to)
         {
             if (!active)
             {
                 return;
             }
-            isPlaying = andPlay;
+            isPlaying = false;
             int toLoops = duration <= 0 ? 1 : Mathf.FloorToInt(to / duration);
             float toPosition = duration <= 0 ? 0 : to % duration;
             if (loops != -1 && toLoops >= loops)
@@ -81,20 +66,18 @@ namespace DG.Tweening
         }
 
         /// <summary>Pauses the tween.</summary>
-        public Tween Pause()
+        public void Pause()
         {
             isPlaying = false;
-            return this;
         }
 
         /// <summary>Plays the tween unless it is killed or already complete (DOTween's rule).</summary>
-        public Tween Play()
+        internal void Play()
         {
             if (active && !isComplete)
             {
                 isPlaying = true;
             }
-            return this;
         }
 
         /// <summary>Kills the tween: it stops at once and never runs again.</summary>
@@ -179,12 +162,6 @@ namespace DG.Tweening
         private void Apply()
         {
             float t = duration > 0 ? m_Position / duration : 1f;
-            // A Yoyo loop of odd index runs backwards.
-            bool backwards = loopType == LoopType.Yoyo && (isComplete ? (m_CompletedLoops - 1) % 2 == 1 : m_CompletedLoops % 2 == 1);
-            if (backwards)
-            {
-                t = 1f - t;
-            }
             if (!linearEase)
             {
                 t = -t * (t - 2f);
@@ -193,27 +170,18 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>Stand-in for DOTween's Tweener (a tween of one value).</summary>
-    public class Tweener : Tween
-    {
-        internal Tweener(object target, float duration, Func<Action<float>> startup)
-            : base(target, duration, startup)
-        {
-        }
-    }
-
     /// <summary>Stand-in for DOTween's chained settings.</summary>
     public static class TweenSettingsExtensions
     {
         /// <summary>Called once when the tween completes, loops included.</summary>
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        public static Tween OnComplete(this Tween t, Action action)
         {
             t.onComplete = action;
             return t;
         }
 
         /// <summary>Number of loops; -1 loops forever.</summary>
-        public static T SetLoops<T>(this T t, int loops) where T : Tween
+        public static Tween SetLoops(this Tween t, int loops)
         {
             t.loops = loops;
             return t;

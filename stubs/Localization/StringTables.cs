@@ -42,17 +42,16 @@ namespace StandIns.Localization
             return key;
         }
 
-        /// <summary>Switches to a supported language; returns false (no change) for others.</summary>
-        internal static bool SetLanguage(string code)
+        /// <summary>Switches to a supported language; others are refused with an error (no change).</summary>
+        internal static void SetLanguage(string code)
         {
             if (!Languages().Exists(l => l.Key == code))
             {
                 Debug.LogError("Language not supported: " + code);
-                return false;
+                return;
             }
             Current = code;
             Changed?.Invoke();
-            return true;
         }
 
         /// <summary>Forgets the tables read so far; they are read again on next use.</summary>

@@ -17,6 +17,7 @@ namespace SmartLocalization
             this.englishName = englishName;
         }
 
+        /// <summary>As logged by the game ("Change to: " + culture).</summary>
         public override string ToString()
         {
             return englishName + " (" + languageCode + ")";

@@ -9,36 +9,24 @@ namespace UnityEngine.Purchasing
     public enum ProductType
     {
         Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     /// <summary>Stand-in for Unity IAP's answer to ProcessPurchase.</summary>
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
-    /// <summary>Stand-in for Unity IAP's purchase failure reasons.</summary>
+    /// <summary>Stand-in for Unity IAP's purchase failure reasons (the one this store gives).</summary>
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PurchasingUnavailable
     }
 
-    /// <summary>Stand-in for Unity IAP's initialisation failure reasons.</summary>
+    /// <summary>Stand-in for Unity IAP's initialisation failure reasons (this store never fails to start).</summary>
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
     }
 
     /// <summary>Stand-in for Unity IAP's store listener (implemented by the game).</summary>
@@ -57,13 +45,8 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(Product product);
     }
 
-    /// <summary>Stand-in for Unity IAP's store extension marker.</summary>
-    public interface IStoreExtension
-    {
-    }
-
     /// <summary>Stand-in for Unity IAP's Apple store extension.</summary>
-    public interface IAppleExtensions : IStoreExtension
+    public interface IAppleExtensions
     {
         void RestoreTransactions(Action<bool> callback);
     }
@@ -71,16 +54,11 @@ namespace UnityEngine.Purchasing
     /// <summary>Stand-in for Unity IAP's access to store extensions.</summary>
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
-    }
-
-    /// <summary>Stand-in for Unity IAP's purchasing module marker.</summary>
-    public interface IPurchasingModule
-    {
+        T GetExtension<T>();
     }
 
     /// <summary>Stand-in for Unity IAP's standard module (the platform's store).</summary>
-    public class StandardPurchasingModule : IPurchasingModule
+    public class StandardPurchasingModule
     {
         public static StandardPurchasingModule Instance()
         {
@@ -93,14 +71,15 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> m_Products = new List<ProductDefinition>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(StandardPurchasingModule module)
         {
             return new ConfigurationBuilder();
         }
 
+        /// <summary>Adds a product; its type would only matter to restoring, which finds nothing here.</summary>
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            m_Products.Add(new ProductDefinition(id, type));
+            m_Products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -108,24 +87,22 @@ namespace UnityEngine.Purchasing
     /// <summary>Stand-in for Unity IAP's product definition.</summary>
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
             storeSpecificId = id;
-            this.type = type;
         }
 
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     /// <summary>Stand-in for Unity IAP's store metadata of a product (this store has no prices).</summary>
     public class ProductMetadata
     {
-        public string localizedPriceString { get; internal set; } = "";
-        public decimal localizedPrice { get; internal set; }
-        public string isoCurrencyCode { get; internal set; } = "";
+        public string localizedPriceString { get; } = "";
+        public decimal localizedPrice { get; }
+        public string isoCurrencyCode { get; } = "";
     }
 
     /// <summary>Stand-in for Unity IAP's product.</summary>
@@ -230,7 +207,7 @@ namespace UnityEngine.Purchasing
             });
         }
 
-        public T GetExtension<T>() where T : IStoreExtension
+        public T GetExtension<T>()
         {
             return (T)(object)this;
         }

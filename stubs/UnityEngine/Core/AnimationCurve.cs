@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.AnimationCurve and Keyframe: a curve evaluated linearly between its keys.
+// Keys come only from serialized data (Instantiate copies them); none is given here, so a curve is empty.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -11,24 +11,6 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-        public float inTangent;
-        public float outTangent;
-
-        public Keyframe(float time, float value)
-        {
-            this.time = time;
-            this.value = value;
-            inTangent = 0f;
-            outTangent = 0f;
-        }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     /// <summary>Stand-in for Unity's AnimationCurve (linear between keys, clamped outside them).</summary>
@@ -38,17 +20,7 @@ namespace UnityEngine
         [SerializeField]
         private List<Keyframe> m_Keys = new List<Keyframe>();
 
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            m_Keys = keys.OrderBy(k => k.time).ToList();
-        }
-
-        public Keyframe[] keys
-        {
-            get => m_Keys.ToArray();
-            set => m_Keys = value.OrderBy(k => k.time).ToList();
-        }
-
+        /// <summary>The value at time; 0 for an empty curve.</summary>
         public float Evaluate(float time)
         {
             if (m_Keys.Count == 0)

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Camera: an orthographic camera converting screen, viewport and world
-// points for real; Render draws nothing.
+// Stand-in for UnityEngine.Camera: an orthographic camera converting screen and world points for
+// real (through the viewport); Render draws nothing.
 using System.Linq;
 
 namespace UnityEngine
@@ -7,10 +7,8 @@ namespace UnityEngine
     /// <summary>Stand-in for Unity's Camera (orthographic projection only).</summary>
     public class Camera : Behaviour
     {
-        private float m_Aspect = -1f;
-
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
-        public static Camera main => World.Behaviours.OfType<Camera>().FirstOrDefault(c => !c.m_Destroyed && c.isActiveAndEnabled && c.CompareTag("MainCamera"));
+        public static Camera main => World.Behaviours.OfType<Camera>().FirstOrDefault(c => !c.m_Destroyed && c.isActiveAndEnabled && c.gameObject.tag == "MainCamera");
 
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
@@ -19,61 +17,48 @@ namespace UnityEngine
         /// <summary>Normalized viewport rectangle on the screen.</summary>
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
-        public Rect pixelRect
-        {
-            get
-            {
-                Vector2 full = TargetSize();
-                Rect r = rect;
-                return new Rect(r.x * full.x, r.y * full.y, r.width * full.x, r.height * full.y);
-            }
-            set
-            {
-                Vector2 full = TargetSize();
-                rect = new Rect(value.x / full.x, value.y / full.y, value.width / full.x, value.height / full.y);
-            }
-        }
+        public int pixelHeight => (int)PixelRect().height;
 
-        public int pixelHeight => (int)pixelRect.height;
-
-        public float aspect
-        {
-            get => m_Aspect > 0f ? m_Aspect : pixelRect.width / pixelRect.height;
-            set => m_Aspect = value;
-        }
+        /// <summary>Width over height of the camera's pixel rectangle.</summary>
+        public float aspect => PixelRect().width / PixelRect().height;
 
         /// <summary>When set, pixel sizes are the texture's (nothing is drawn into it).</summary>
         public RenderTexture targetTexture { get; set; }
 
-        private Vector2 TargetSize() => targetTexture != null ? new Vector2(targetTexture.width, targetTexture.height) : new Vector2(Screen.width, Screen.height);
+        /// <summary>The viewport rectangle in pixels of the screen (or of the target texture).</summary>
+        private Rect PixelRect()
+        {
+            Vector2 full = targetTexture != null ? new Vector2(targetTexture.width, targetTexture.height) : new Vector2(Screen.width, Screen.height);
+            Rect r = rect;
+            return new Rect(r.x * full.x, r.y * full.y, r.width * full.x, r.height * full.y);
+        }
 
-        public Vector3 ViewportToWorldPoint(Vector3 v)
+        private Vector3 ViewportToWorldPoint(Vector3 v)
         {
             Vector3 local = new Vector3((v.x * 2f - 1f) * orthographicSize * aspect, (v.y * 2f - 1f) * orthographicSize, v.z);
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 w)
+        private Vector3 WorldToViewportPoint(Vector3 w)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
             return new Vector3(local.x / (orthographicSize * aspect) / 2f + 0.5f, local.y / orthographicSize / 2f + 0.5f, local.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 p)
+        /// <summary>The world point at screen pixel (x, y) and z world units in front of the camera.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            Rect r = pixelRect;
-            return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z);
+            Rect r = PixelRect();
+            return ViewportToWorldPoint(new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z));
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 v)
+        /// <summary>The screen pixel of a world point; z is its distance in front of the camera.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 w)
         {
-            Rect r = pixelRect;
+            Vector3 v = WorldToViewportPoint(w);
+            Rect r = PixelRect();
             return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
-
-        public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
 
         /// <summary>Draws nothing.</summary>
         public void Render()

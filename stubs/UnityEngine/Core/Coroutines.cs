@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds,
-// WaitForSecondsRealtime, WaitForEndOfFrame, WaitWhile, CustomYieldInstruction; the engine resumes them each frame.
+// WaitForSecondsRealtime, WaitForEndOfFrame, CustomYieldInstruction; the engine resumes them each frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,14 +44,13 @@ namespace UnityEngine
     /// <summary>Resume after the given seconds of unscaled (real) time.</summary>
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
+        private readonly float m_WaitTime;
         private float m_WaitUntil = -1f;
 
         public WaitForSecondsRealtime(float time)
         {
-            waitTime = time;
+            m_WaitTime = time;
         }
-
-        public float waitTime { get; set; }
 
         public override bool keepWaiting
         {
@@ -59,7 +58,7 @@ namespace UnityEngine
             {
                 if (m_WaitUntil < 0f)
                 {
-                    m_WaitUntil = Time.realtimeSinceStartup + waitTime;
+                    m_WaitUntil = Time.realtimeSinceStartup + m_WaitTime;
                 }
                 bool wait = Time.realtimeSinceStartup < m_WaitUntil - 1e-5f;
                 if (!wait)
@@ -71,36 +70,19 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Resume when the predicate becomes false.</summary>
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting => m_Predicate();
-    }
-
     /// <summary>Stand-in for Unity's Coroutine: a running IEnumerator (with nested ones) owned by a MonoBehaviour.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
-        internal string m_MethodName;
         internal bool m_Done;
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         private object m_Wait;
         private float m_ResumeAt;
         private int m_SteppedFrame = -1;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Root = routine;
-            m_MethodName = methodName;
             m_Stack.Push(routine);
         }
 

@@ -2,8 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -55,8 +53,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Loads a scene now (Single mode).</summary>
-        public static void LoadScene(string name) => World.LoadSceneNow(name, LoadSceneMode.Single);
+        /// <summary>Loads a scene now.</summary>
+        public static void LoadScene(string name) => World.LoadSceneNow(name);
 
         public static void RunFrames(int count)
         {
@@ -81,7 +79,7 @@ namespace UnityEngine
         }
 
         /// <summary>Folder of shipped resources (Resources.Load text files).</summary>
-        public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string ResourcesPath { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>Application.internetReachability.</summary>
         public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -95,7 +93,7 @@ namespace UnityEngine
         /// <summary>Mouse button 0 held; Input derives Down/Up per frame.</summary>
         public static bool MouseButton { get; set; }
 
-        /// <summary>GetKeyDown(key) and GetKey(key) are true during the next frame.</summary>
+        /// <summary>GetKeyDown(key) is true during the next frame, GetKeyUp(key) during the one after.</summary>
         public static void PressKey(KeyCode key) => Input.Press(key);
 
         /// <summary>Sends OnApplicationPause(paused) to every live MonoBehaviour.</summary>

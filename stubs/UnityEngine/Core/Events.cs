@@ -6,8 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     /// <summary>Stand-in for Unity's UnityEventBase: the list of listeners, called in the order added.</summary>
     [Serializable]
@@ -29,8 +27,6 @@ namespace UnityEngine.Events
         protected Delegate[] Calls => m_Calls.ToArray();
 
         public void RemoveAllListeners() => m_Calls.Clear();
-
-        public int GetPersistentEventCount() => 0;
 
         /// <summary>Copies the listeners into a clone, re-targeting those whose target was cloned (stand-in for Instantiate).</summary>
         internal void CopyListenersFrom(UnityEventBase source, Func<object, object> remap)
@@ -66,29 +62,12 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {
             foreach (Delegate d in Calls)
             {
                 ((UnityAction<T0>)d)(arg0);
-            }
-        }
-    }
-
-    /// <summary>Stand-in for Unity's UnityEvent with two arguments.</summary>
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (Delegate d in Calls)
-            {
-                ((UnityAction<T0, T1>)d)(arg0, arg1);
             }
         }
     }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -15,10 +14,6 @@ namespace UnityEngine
         internal bool m_Deferred;
         internal bool m_DontDestroy;
         internal bool m_Destroying;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, Type.EmptyTypes)
         {
@@ -46,8 +41,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public int layer { get; set; }
-
         public bool activeSelf => m_ActiveSelf;
 
         public bool activeInHierarchy
@@ -68,8 +61,6 @@ namespace UnityEngine
         /// <summary>In the running world (not an asset, not waiting for its scene build to finish, not destroyed).</summary>
         internal bool IsLive => !m_IsAsset && !m_Deferred && !m_Destroyed;
 
-        public bool CompareTag(string tag) => this.tag == tag;
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value)
@@ -86,12 +77,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                if (GetComponent(req.m_Type0) == null)
                 {
-                    if (t != null && GetComponent(t) == null)
-                    {
-                        AddComponent(t);
-                    }
+                    AddComponent(req.m_Type0);
                 }
             }
             if (typeof(Transform).IsAssignableFrom(componentType))
@@ -116,27 +104,22 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        /// <summary>The first T on this object or its descendants, active ones only.</summary>
+        public T GetComponentInChildren<T>() => World.InChildren(transform).OfType<T>().FirstOrDefault();
 
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>() => World.InChildren(transform).OfType<T>().ToArray();
 
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => World.InChildren(transform, includeInactive).OfType<T>().ToArray();
-
-        public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        /// <summary>The first T on this object or its ancestors, active ones only.</summary>
+        public T GetComponentInParent<T>()
         {
-            var list = new List<T>();
             for (Transform t = transform; t != null; t = t.m_Parent)
             {
-                if (includeInactive || t.gameObject.activeInHierarchy)
+                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent(typeof(T)) is T found)
                 {
-                    list.AddRange(t.gameObject.m_Components.OfType<T>());
+                    return found;
                 }
             }
-            return list.ToArray();
+            return default;
         }
 
         /// <summary>Calls the named method on every MonoBehaviour of this object (Unity's SendMessage).</summary>

@@ -5,37 +5,23 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Stand-in for Unity's KeyCode (Unity's numeric values).</summary>
+    /// <summary>Stand-in for Unity's KeyCode (the keys the game reads, Unity's numeric values).</summary>
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        B = 98,
+        K = 107,
+        L = 108,
+        N = 110
     }
 
-    /// <summary>Stand-in for Unity's DeviceOrientation.</summary>
+    /// <summary>Stand-in for Unity's DeviceOrientation (Unity's numeric values).</summary>
     public enum DeviceOrientation
     {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        FaceUp,
-        FaceDown
+        Unknown = 0,
+        Portrait = 1,
+        FaceUp = 5,
+        FaceDown = 6
     }
 
     /// <summary>Stand-in for Unity's Input: reads the state EngineHost set for the current frame.</summary>
@@ -55,17 +41,14 @@ namespace UnityEngine
 
         public static DeviceOrientation deviceOrientation => DeviceOrientation.Portrait;
 
-        public static bool GetKey(KeyCode key) => key >= KeyCode.Mouse0 ? GetMouseButton(key - KeyCode.Mouse0) : s_Down.Contains(key);
+        /// <summary>True in the frame the key went down (a host key press lasts one frame).</summary>
+        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
 
-        public static bool GetKeyDown(KeyCode key) => key >= KeyCode.Mouse0 ? GetMouseButtonDown(key - KeyCode.Mouse0) : s_Down.Contains(key);
+        /// <summary>True in the frame after the key went down, when it is released.</summary>
+        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
 
-        public static bool GetKeyUp(KeyCode key) => key >= KeyCode.Mouse0 ? GetMouseButtonUp(key - KeyCode.Mouse0) : s_Up.Contains(key);
-
-        public static bool GetKey(string name) => GetKey(Parse(name));
-
+        /// <summary>By Unity's key name ("k", "escape", ...).</summary>
         public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
 
         public static bool GetMouseButton(int button) => button == 0 && s_MouseHeld;
 
@@ -73,24 +56,10 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) => button == 0 && s_MouseUp;
 
-        /// <summary>Unity's key names: "a", "escape", "space", "return", "up", "mouse 0", ...</summary>
+        /// <summary>Unity's key names of the KeyCodes here: a letter ("k") or the key's name ("escape").</summary>
         private static KeyCode Parse(string name)
         {
-            name = name.Trim().ToLowerInvariant();
-            switch (name)
-            {
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "enter": return KeyCode.Return;
-                case "mouse 0": return KeyCode.Mouse0;
-            }
-            if (name.Length == 1 && char.IsDigit(name[0]))
-            {
-                return KeyCode.Alpha0 + (name[0] - '0');
-            }
-            if (Enum.TryParse(name, true, out KeyCode key))
+            if (Enum.TryParse(name.Trim(), true, out KeyCode key))
             {
                 return key;
             }
@@ -111,15 +80,14 @@ namespace UnityEngine
             s_MouseHeld = held;
             if (s_MouseDown)
             {
-                s_MouseTarget = Collider2D.HitAtScreenPoint(mousePosition)?.gameObject;
+                s_MouseTarget = CircleCollider2D.HitAtScreenPoint(mousePosition)?.gameObject;
                 SendMouse(s_MouseTarget, "OnMouseDown");
             }
             if (s_MouseUp && s_MouseTarget != null)
             {
                 GameObject target = s_MouseTarget;
                 s_MouseTarget = null;
-                SendMouse(target, "OnMouseUp");
-                if (Collider2D.HitAtScreenPoint(mousePosition)?.gameObject == target)
+                if (CircleCollider2D.HitAtScreenPoint(mousePosition)?.gameObject == target)
                 {
                     SendMouse(target, "OnMouseUpAsButton");
                 }

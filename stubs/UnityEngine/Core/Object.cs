@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Object: base of every engine object, with Unity's null semantics for
 // destroyed objects, Instantiate (deep hierarchy clone), Destroy and the FindObjectsOfType queries.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -10,25 +9,14 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
     /// <summary>Stand-in for Unity's Object.</summary>
     public class Object
     {
-        private static int s_NextId;
-
         internal string m_Name = "";
         internal bool m_Destroyed;
-        private readonly int m_InstanceId = --s_NextId;
 
         public string name
         {
@@ -48,10 +36,7 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => m_InstanceId;
-
-        public override int GetHashCode() => m_InstanceId;
-
+        /// <summary>Equal to null once destroyed; otherwise the same object (hash codes stay by reference).</summary>
         public override bool Equals(object other) => other is Object o ? Compare(this, o) : other == null && !IsAlive(this);
 
         public override string ToString() => IsAlive(this) ? $"{name} ({GetType().FullName})" : "null";
@@ -81,25 +66,17 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) => !Compare(x, y);
         public static implicit operator bool(Object exists) => IsAlive(exists);
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null);
 
-        /// <summary>Destroys the object at the end of the current frame (or after t seconds of scaled time).</summary>
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        /// <summary>The clone under parent, keeping its local position, rotation and scale.</summary>
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent);
 
-        public static void Destroy(Object obj, float t)
+        /// <summary>Destroys the object at the end of the current frame.</summary>
+        public static void Destroy(Object obj)
         {
             if (IsAlive(obj))
             {
-                World.PendingDestroy.Add((obj, Time.time + t));
+                World.PendingDestroy.Add(obj);
             }
         }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -32,41 +31,22 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
 
+        /// <summary>Sets the key as an int (a string value of that key goes).</summary>
         public static void SetInt(string key, int value)
         {
-            DeleteKey(key);
+            Data.Strings.Remove(key);
             Data.Ints[key] = value;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            Data.Floats[key] = value;
-        }
-
+        /// <summary>Sets the key as a string (an int value of that key goes).</summary>
         public static void SetString(string key, string value)
         {
-            DeleteKey(key);
+            Data.Ints.Remove(key);
             Data.Strings[key] = value;
         }
-
-        public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
-            Data.Strings.Remove(key);
-        }
-
-        public static void DeleteAll() => s_Store = new Store();
 
         public static void Save()
         {

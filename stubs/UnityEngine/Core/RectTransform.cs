@@ -5,11 +5,10 @@ namespace UnityEngine
     /// <summary>Stand-in for Unity's RectTransform.</summary>
     public class RectTransform : Transform
     {
-        /// <summary>Stand-in for RectTransform.Axis.</summary>
+        /// <summary>Stand-in for RectTransform.Axis (only the axis the game sizes).</summary>
         public enum Axis
         {
-            Horizontal,
-            Vertical
+            Horizontal
         }
 
         private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
@@ -101,12 +100,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sets the width (the only axis here), keeping the anchors.</summary>
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            int i = (int)axis;
-            Vector2 sd = m_SizeDelta;
-            sd[i] = size - ParentSize()[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
+            m_SizeDelta.x = size - ParentSize().x * (m_AnchorMax.x - m_AnchorMin.x);
         }
 
         private Vector2 ParentSize() => m_Parent is RectTransform p ? p.rect.size : Vector2.zero;

@@ -9,28 +9,14 @@ namespace UnityEngine
     /// <summary>Stand-in for Unity's TextAsset.</summary>
     public class TextAsset : Object
     {
-        private readonly byte[] m_Bytes;
         private readonly string m_Text;
-
-        public TextAsset() : this("")
-        {
-        }
 
         public TextAsset(string text)
         {
             m_Text = text;
-            m_Bytes = System.Text.Encoding.UTF8.GetBytes(text);
-        }
-
-        internal TextAsset(string text, byte[] bytes)
-        {
-            m_Text = text;
-            m_Bytes = bytes;
         }
 
         public string text => m_Text;
-
-        public byte[] bytes => m_Bytes;
 
         public override string ToString() => m_Text;
     }
@@ -61,7 +47,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            return new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+            return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
         }
     }
 }

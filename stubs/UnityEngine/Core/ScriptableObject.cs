@@ -12,20 +12,13 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            so.m_Name = "";
             Cloner.FillDefaults(so);
-            Register(so);
-            return so;
-        }
-
-        internal static void Register(ScriptableObject so)
-        {
             if (World.AssetDepth == 0)
             {
-                World.ScriptableObjects.Add(so);
                 Messages.Send(so, "Awake");
                 Messages.Send(so, "OnEnable");
             }
+            return so;
         }
     }
 }

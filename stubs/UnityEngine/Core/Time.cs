@@ -9,10 +9,13 @@ namespace UnityEngine
         public static float deltaTime { get; private set; } = EngineHost.FrameTime;
         public static float unscaledDeltaTime { get; private set; } = EngineHost.FrameTime;
         public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
+
+        /// <summary>Stand-in only: the scaled time FixedUpdate has been run up to (Unity's fixedTime).</summary>
+        internal static float fixedTime;
 
         public static float timeScale
         {
@@ -34,7 +37,7 @@ namespace UnityEngine
             s_TimeScale = 1f;
             deltaTime = EngineHost.FrameTime;
             unscaledDeltaTime = EngineHost.FrameTime;
-            fixedDeltaTime = 0.02f;
+            fixedTime = 0f;
             time = 0f;
             realtimeSinceStartup = 0f;
             frameCount = 0;

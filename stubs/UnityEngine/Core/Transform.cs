@@ -74,12 +74,6 @@ namespace UnityEngine
             set => localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
         }
 
-        public Quaternion localRotation
-        {
-            get => m_LocalRotation;
-            set => m_LocalRotation = value;
-        }
-
         public Quaternion rotation
         {
             get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
@@ -97,8 +91,6 @@ namespace UnityEngine
 
         public Transform root => m_Parent == null ? this : m_Parent.root;
 
-        public int childCount => m_Children.Count;
-
         public Transform GetChild(int index) => m_Children[index];
 
         /// <summary>Finds a descendant by name or relative path "a/b" (inactive ones too).</summary>
@@ -115,8 +107,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {

@@ -13,9 +13,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<Behaviour> Behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
-        internal static readonly List<(Object obj, float time)> PendingDestroy = new List<(Object, float)>();
-        internal static readonly List<Invocation> Invokes = new List<Invocation>();
-        internal static readonly List<ScriptableObject> ScriptableObjects = new List<ScriptableObject>();
+        internal static readonly List<Object> PendingDestroy = new List<Object>();
         internal static readonly List<string> SceneNames = new List<string>();
         internal static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         internal static readonly Dictionary<string, Object> Resources = new Dictionary<string, Object>();
@@ -26,25 +24,7 @@ namespace UnityEngine
         internal static bool InFrame;
         internal static bool Loading;
         internal static string PendingScene;
-        internal static LoadSceneMode PendingMode;
         internal static Scene ActiveScene;
-
-        /// <summary>A pending Invoke/InvokeRepeating call.</summary>
-        internal sealed class Invocation
-        {
-            public readonly MonoBehaviour Owner;
-            public readonly string Method;
-            public float Time;
-            public readonly float Repeat;
-
-            public Invocation(MonoBehaviour owner, string method, float time, float repeat)
-            {
-                Owner = owner;
-                Method = method;
-                Time = time;
-                Repeat = repeat;
-            }
-        }
 
         internal static void Register(GameObject go)
         {
@@ -99,10 +79,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Components of the subtree, depth first, skipping inactive objects unless asked.</summary>
-        internal static IEnumerable<Component> InChildren(Transform t, bool includeInactive)
+        /// <summary>Components of the active objects of the subtree, depth first.</summary>
+        internal static IEnumerable<Component> InChildren(Transform t)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy)
+            if (!t.gameObject.activeInHierarchy)
             {
                 yield break;
             }
@@ -112,7 +92,7 @@ namespace UnityEngine
             }
             foreach (Transform child in t.m_Children.ToArray())
             {
-                foreach (Component c in InChildren(child, includeInactive))
+                foreach (Component c in InChildren(child))
                 {
                     yield return c;
                 }
@@ -132,18 +112,10 @@ namespace UnityEngine
             return !rooted || t == null;
         }
 
+        /// <summary>The components of that type on active objects (the game asks for components only).</summary>
         internal static IEnumerable<Object> FindObjects(Type type)
         {
-            if (typeof(ScriptableObject).IsAssignableFrom(type))
-            {
-                return ScriptableObjects.Where(s => !s.m_Destroyed && type.IsInstanceOfType(s)).ToArray();
-            }
-            IEnumerable<GameObject> active = LiveObjects().Where(o => o.activeInHierarchy);
-            if (type == typeof(GameObject))
-            {
-                return active.ToArray();
-            }
-            return active.SelectMany(o => o.m_Components).Where(c => type.IsInstanceOfType(c)).ToArray();
+            return LiveObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.m_Components).Where(c => type.IsInstanceOfType(c)).ToArray();
         }
 
         // ---- scene building -------------------------------------------------------------------
@@ -181,20 +153,20 @@ namespace UnityEngine
             }
         }
 
-        internal static void RequestScene(string name, LoadSceneMode mode)
+        internal static void RequestScene(string name)
         {
             if (InFrame || Loading)
             {
                 PendingScene = name;
-                PendingMode = mode;
             }
             else
             {
-                LoadSceneNow(name, mode);
+                LoadSceneNow(name);
             }
         }
 
-        internal static void LoadSceneNow(string name, LoadSceneMode mode)
+        /// <summary>Destroys the scene's objects (not DontDestroyOnLoad ones) and builds the named scene.</summary>
+        internal static void LoadSceneNow(string name)
         {
             if (!SceneBuilders.TryGetValue(name, out Action build))
             {
@@ -208,18 +180,15 @@ namespace UnityEngine
             {
                 int index = SceneNames.IndexOf(name);
                 bool first = ActiveScene.name == null;
-                if (mode == LoadSceneMode.Single)
+                foreach (GameObject go in LiveObjects())
                 {
-                    foreach (GameObject go in LiveObjects())
+                    if (go.transform.m_Parent == null && !go.m_DontDestroy)
                     {
-                        if (go.transform.m_Parent == null && !go.m_DontDestroy)
-                        {
-                            DestroyNow(go);
-                        }
+                        DestroyNow(go);
                     }
-                    Compact();
-                    ActiveScene = new Scene(name, index);
                 }
+                Compact();
+                ActiveScene = new Scene(name);
                 Build(build);
                 // As in Unity, the first scene of the run gets no OnLevelWasLoaded.
                 foreach (Behaviour b in first ? new Behaviour[0] : Behaviours.ToArray())
@@ -263,7 +232,6 @@ namespace UnityEngine
                     }
                 }
                 StopCoroutines(co => co.m_Owner.m_GameObject.m_Destroying);
-                Invokes.RemoveAll(i => i.Owner.m_GameObject.m_Destroying);
                 foreach (Behaviour b in behaviours)
                 {
                     if (b.m_Awoken)
@@ -293,7 +261,6 @@ namespace UnityEngine
                         Messages.Send(b, "OnDisable");
                     }
                     StopCoroutines(co => co.m_Owner == b);
-                    Invokes.RemoveAll(i => i.Owner == b);
                     if (b.m_Awoken)
                     {
                         Messages.Send(b, "OnDestroy");
@@ -323,7 +290,6 @@ namespace UnityEngine
         {
             Objects.RemoveAll(o => o.m_Destroyed);
             Behaviours.RemoveAll(b => b.m_Destroyed);
-            ScriptableObjects.RemoveAll(s => s.m_Destroyed);
         }
 
         // ---- the frame loop -------------------------------------------------------------------
@@ -345,10 +311,14 @@ namespace UnityEngine
                         Messages.Send(b, "Start");
                     }
                 }
-                Call("FixedUpdate");
+                // As in Unity, FixedUpdate runs once per fixedDeltaTime of scaled time: zero or more times a frame.
+                while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
+                {
+                    Time.fixedTime += Time.fixedDeltaTime;
+                    Call("FixedUpdate");
+                }
                 Call("Update");
                 MainThreadContext.Instance.RunPosted();
-                RunInvokes();
                 foreach (Coroutine co in Coroutines.ToArray())
                 {
                     if (co.Ready())
@@ -364,14 +334,12 @@ namespace UnityEngine
                         co.Step();
                     }
                 }
-                for (int i = 0; i < PendingDestroy.Count; i++)
+                // Objects destroyed by an OnDestroy here go in the same pass.
+                while (PendingDestroy.Count > 0)
                 {
-                    if (PendingDestroy[i].time <= Time.time + 1e-5f)
-                    {
-                        Object obj = PendingDestroy[i].obj;
-                        PendingDestroy.RemoveAt(i--);
-                        DestroyNow(obj);
-                    }
+                    Object obj = PendingDestroy[0];
+                    PendingDestroy.RemoveAt(0);
+                    DestroyNow(obj);
                 }
                 Compact();
             }
@@ -384,7 +352,7 @@ namespace UnityEngine
             {
                 string scene = PendingScene;
                 PendingScene = null;
-                LoadSceneNow(scene, PendingMode);
+                LoadSceneNow(scene);
             }
         }
 
@@ -396,26 +364,6 @@ namespace UnityEngine
                 {
                     Messages.Send(b, message);
                 }
-            }
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (Invocation inv in Invokes.ToArray())
-            {
-                if (!Invokes.Contains(inv) || inv.Time > Time.time + 1e-5f)
-                {
-                    continue;
-                }
-                if (inv.Repeat >= 0f)
-                {
-                    inv.Time += Math.Max(inv.Repeat, Time.deltaTime);
-                }
-                else
-                {
-                    Invokes.Remove(inv);
-                }
-                Messages.Send(inv.Owner, inv.Method);
             }
         }
 
@@ -431,13 +379,10 @@ namespace UnityEngine
             {
                 co.m_Done = true;
             }
-            ScriptableObjects.ForEach(s => s.m_Destroyed = true);
             Objects.Clear();
             Behaviours.Clear();
             Coroutines.Clear();
             PendingDestroy.Clear();
-            Invokes.Clear();
-            ScriptableObjects.Clear();
             SceneNames.Clear();
             SceneBuilders.Clear();
             Resources.Clear();

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     /// <summary>Stand-in for Unity's Color (components 0..1).</summary>
     [Serializable]
-    public struct Color : IEquatable<Color>
+    public struct Color
     {
         public float r;
         public float g;
@@ -36,15 +36,8 @@ namespace UnityEngine
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
 
-        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-        public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
-        public static bool operator ==(Color a, Color b) => a.Equals(b);
-        public static bool operator !=(Color a, Color b) => !a.Equals(b);
-
-        public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-        public override bool Equals(object other) => other is Color c && Equals(c);
-        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => $"RGBA({Fmt.F3(r)}, {Fmt.F3(g)}, {Fmt.F3(b)}, {Fmt.F3(a)})";
+        public static bool operator ==(Color a, Color b) => a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a;
+        public static bool operator !=(Color a, Color b) => !(a == b);
     }
 
     /// <summary>Stand-in for Unity's Color32 (components 0..255).</summary>
@@ -72,7 +65,5 @@ namespace UnityEngine
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
         private static byte ToByte(float v) => (byte)Math.Round(Mathf.Clamp01(v) * 255f);
-
-        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 }

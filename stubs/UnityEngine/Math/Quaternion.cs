@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     /// <summary>Stand-in for Unity's Quaternion.</summary>
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -28,8 +28,6 @@ namespace UnityEngine
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 n = axis.normalized;
@@ -43,8 +41,6 @@ namespace UnityEngine
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
-
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
@@ -62,13 +58,5 @@ namespace UnityEngine
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        public override bool Equals(object other) => other is Quaternion q && Equals(q);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => $"({Fmt.F(x)}, {Fmt.F(y)}, {Fmt.F(z)}, {Fmt.F(w)})";
     }
 }

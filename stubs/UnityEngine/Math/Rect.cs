@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     /// <summary>Stand-in for Unity's Rect.</summary>
     [Serializable]
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         private float m_XMin;
         private float m_YMin;
@@ -20,36 +20,17 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y)
-        {
-        }
-
-        public float x { get => m_XMin; set => m_XMin = value; }
-        public float y { get => m_YMin; set => m_YMin = value; }
-        public float width { get => m_Width; set => m_Width = value; }
+        public float x => m_XMin;
+        public float y => m_YMin;
+        public float width => m_Width;
         public float height { get => m_Height; set => m_Height = value; }
-        public Vector2 position { get => new Vector2(m_XMin, m_YMin); set { m_XMin = value.x; m_YMin = value.y; } }
-        public Vector2 size { get => new Vector2(m_Width, m_Height); set { m_Width = value.x; m_Height = value.y; } }
-        public Vector2 center
-        {
-            get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
-            set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
-        }
+        public Vector2 size => new Vector2(m_Width, m_Height);
         public Vector2 min => new Vector2(xMin, yMin);
-        public Vector2 max => new Vector2(xMax, yMax);
-        public float xMin { get => Math.Min(m_XMin, m_XMin + m_Width); set { float old = xMax; m_XMin = value; m_Width = old - m_XMin; } }
-        public float yMin { get => Math.Min(m_YMin, m_YMin + m_Height); set { float old = yMax; m_YMin = value; m_Height = old - m_YMin; } }
-        public float xMax { get => Math.Max(m_XMin, m_XMin + m_Width); set => m_Width = value - m_XMin; }
-        public float yMax { get => Math.Max(m_YMin, m_YMin + m_Height); set => m_Height = value - m_YMin; }
+        public float xMin => Math.Min(m_XMin, m_XMin + m_Width);
+        public float yMin => Math.Min(m_YMin, m_YMin + m_Height);
+        public float xMax => Math.Max(m_XMin, m_XMin + m_Width);
+        public float yMax => Math.Max(m_YMin, m_YMin + m_Height);
 
         public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        public bool Contains(Vector3 point) => Contains((Vector2)point);
-
-        public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-        public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
-        public bool Equals(Rect other) => m_XMin.Equals(other.m_XMin) && m_YMin.Equals(other.m_YMin) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height);
-        public override bool Equals(object other) => other is Rect r && Equals(r);
-        public override int GetHashCode() => HashCode.Combine(m_XMin, m_YMin, m_Width, m_Height);
-        public override string ToString() => $"(x:{Fmt.F(x)}, y:{Fmt.F(y)}, width:{Fmt.F(width)}, height:{Fmt.F(height)})";
     }
 }

@@ -1,49 +1,20 @@
-// Stand-in for UnityEngine.Canvas and CanvasGroup. A root screen-space-overlay canvas drives its own
-// RectTransform as Unity does: centred on the screen in pixels, scaled by scaleFactor and sized
-// to the screen divided by it.
+// Stand-in for UnityEngine.Canvas and CanvasGroup. A root canvas (screen-space overlay, the only
+// render mode here) drives its own RectTransform as Unity does: centred on the screen in pixels,
+// scaled by scaleFactor and sized to the screen divided by it.
 namespace UnityEngine
 {
-    /// <summary>Stand-in for Unity's RenderMode.</summary>
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
     /// <summary>Stand-in for Unity's Canvas.</summary>
     [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
-        [SerializeField]
-        private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
-
         [SerializeField]
         private float m_ScaleFactor = 1f;
 
         [SerializeField]
         private int m_SortingOrder;
 
-        public RenderMode renderMode
-        {
-            get => m_RenderMode;
-            set
-            {
-                m_RenderMode = value;
-                UpdateRect();
-            }
-        }
-
-        /// <summary>Canvas units to screen pixels; a root screen-space canvas rescales itself to it.</summary>
-        public float scaleFactor
-        {
-            get => m_ScaleFactor;
-            set
-            {
-                m_ScaleFactor = value;
-                UpdateRect();
-            }
-        }
+        /// <summary>Canvas units to screen pixels; a root canvas scales itself by it.</summary>
+        public float scaleFactor => m_ScaleFactor;
 
         public int sortingOrder
         {
@@ -54,11 +25,10 @@ namespace UnityEngine
         /// <summary>The screen area the canvas covers, in pixels.</summary>
         public Rect pixelRect => new Rect(0f, 0f, Screen.width, Screen.height);
 
-        /// <summary>Stand-in only: places a root overlay canvas as Unity does (called on Awake and on changes).</summary>
-        public void UpdateRect()
+        /// <summary>Places a root canvas over the screen, as Unity does.</summary>
+        private void Awake()
         {
-            if (m_RenderMode != RenderMode.ScreenSpaceOverlay || !(transform is RectTransform rt)
-                || (transform.parent != null && transform.parent.GetComponentInParent<Canvas>() != null))
+            if (!(transform is RectTransform rt) || (transform.parent != null && transform.parent.GetComponentInParent<Canvas>() != null))
             {
                 return;
             }
@@ -68,11 +38,6 @@ namespace UnityEngine
             rt.sizeDelta = new Vector2(Screen.width / m_ScaleFactor, Screen.height / m_ScaleFactor);
             rt.localScale = new Vector3(m_ScaleFactor, m_ScaleFactor, m_ScaleFactor);
             rt.position = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
-        }
-
-        private void Awake()
-        {
-            UpdateRect();
         }
     }
 

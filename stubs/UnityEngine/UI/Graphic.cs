@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI.Graphic and MaskableGraphic: a UI element's colour, material and
-// mesh. Nothing is drawn; SetAllDirty only marks the graphic for a rebuild that never renders.
+// mesh. Nothing is drawn, so nothing is ever rebuilt (SetAllDirty does nothing).
 using System.Collections.Generic;
 
 namespace UnityEngine.UI
@@ -16,49 +16,24 @@ namespace UnityEngine.UI
         [SerializeField]
         protected Material m_Material;
 
-        private bool m_VerticesDirty = true;
-
         /// <summary>The white texture a graphic without a texture draws with.</summary>
         protected static Texture2D s_WhiteTexture => s_White ??= Texture2D.whiteTexture;
 
         public virtual Color color
         {
             get => m_Color;
-            set
-            {
-                if (m_Color != value)
-                {
-                    m_Color = value;
-                    SetVerticesDirty();
-                }
-            }
+            set => m_Color = value;
         }
 
-        public virtual Material material
-        {
-            get => m_Material;
-            set
-            {
-                if (m_Material != value)
-                {
-                    m_Material = value;
-                    SetAllDirty();
-                }
-            }
-        }
+        public virtual Material material => m_Material;
 
         public virtual Texture mainTexture => s_WhiteTexture;
 
         public RectTransform rectTransform => transform as RectTransform;
 
+        /// <summary>Marks the graphic for a rebuild in Unity; nothing is drawn here.</summary>
         public virtual void SetAllDirty()
         {
-            SetVerticesDirty();
-        }
-
-        public virtual void SetVerticesDirty()
-        {
-            m_VerticesDirty = true;
         }
 
         /// <summary>The rect transform's rect (no pixel snapping without a canvas renderer).</summary>

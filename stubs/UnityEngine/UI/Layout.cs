@@ -1,15 +1,10 @@
-// Stand-in for UnityEngine.UI's layout groups, ScrollRect and the Shadow/Outline effects: they keep
+// Stand-in for UnityEngine.UI's layout groups, ScrollRect and the Outline effect: they keep
 // their settings; ScrollRect's normalized position and a mouse drag over it move its content as Unity's do.
 namespace UnityEngine.UI
 {
-    /// <summary>Stand-in for Unity's LayoutGroup (children are not rearranged).</summary>
+    /// <summary>Stand-in for Unity's HorizontalOrVerticalLayoutGroup (children are not rearranged).</summary>
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : MonoBehaviour
-    {
-    }
-
-    /// <summary>Stand-in for Unity's HorizontalOrVerticalLayoutGroup.</summary>
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    public abstract class HorizontalOrVerticalLayoutGroup : MonoBehaviour
     {
         [SerializeField]
         protected float m_Spacing;
@@ -31,8 +26,8 @@ namespace UnityEngine.UI
     {
     }
 
-    /// <summary>Stand-in for Unity's Shadow effect.</summary>
-    public class Shadow : MonoBehaviour
+    /// <summary>Stand-in for Unity's Outline effect.</summary>
+    public class Outline : MonoBehaviour
     {
         [SerializeField]
         private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
@@ -44,35 +39,14 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>Stand-in for Unity's Outline effect.</summary>
-    public class Outline : Shadow
-    {
-    }
-
-    /// <summary>Stand-in for Unity's ScrollRect (vertical scrolling of content inside viewport).</summary>
+    /// <summary>Stand-in for Unity's ScrollRect (vertical scrolling of content inside the ScrollRect's own rect).</summary>
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : MonoBehaviour
     {
         [SerializeField]
         private RectTransform m_Content;
 
-        [SerializeField]
-        private RectTransform m_Viewport;
-
-        public RectTransform content
-        {
-            get => m_Content;
-            set => m_Content = value;
-        }
-
-        /// <summary>The visible area; the ScrollRect's own rect when none is set.</summary>
-        public RectTransform viewport
-        {
-            get => m_Viewport;
-            set => m_Viewport = value;
-        }
-
-        private RectTransform ViewRect => m_Viewport != null ? m_Viewport : (RectTransform)transform;
+        private RectTransform ViewRect => (RectTransform)transform;
 
         /// <summary>0 shows the bottom of the content, 1 its top.</summary>
         public float verticalNormalizedPosition

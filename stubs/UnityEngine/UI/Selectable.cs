@@ -2,7 +2,6 @@
 // off under a CanvasGroup that is not interactable), the click events and the toggle's value.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -14,10 +13,7 @@ namespace UnityEngine.UI
         public enum Mode
         {
             None = 0,
-            Horizontal = 1,
-            Vertical = 2,
-            Automatic = 3,
-            Explicit = 4
+            Automatic = 3
         }
 
         [SerializeField]
@@ -63,7 +59,7 @@ namespace UnityEngine.UI
             }
             for (Transform t = transform; t != null; t = t.parent)
             {
-                foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+                foreach (CanvasGroup g in t.gameObject.GetComponents<CanvasGroup>())
                 {
                     if (g.enabled && !g.interactable)
                     {
@@ -78,8 +74,8 @@ namespace UnityEngine.UI
         public bool IsActive() => isActiveAndEnabled;
     }
 
-    /// <summary>Stand-in for Unity's Button: a click invokes onClick when active and interactable.</summary>
-    public class Button : Selectable, IPointerClickHandler
+    /// <summary>Stand-in for Unity's Button: its onClick event (the host invokes it for a click).</summary>
+    public class Button : Selectable
     {
         /// <summary>The event a click raises.</summary>
         [Serializable]
@@ -90,24 +86,11 @@ namespace UnityEngine.UI
         [SerializeField]
         private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            m_OnClick.Invoke();
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
     }
 
     /// <summary>Stand-in for Unity's Toggle: setting isOn to a new value raises onValueChanged.</summary>
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         /// <summary>The event a value change raises, with the new value.</summary>
         [Serializable]
@@ -143,16 +126,6 @@ namespace UnityEngine.UI
                     }
                 }
             }
-        }
-
-        /// <summary>A left click flips isOn when active and interactable.</summary>
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            isOn = !isOn;
         }
     }
 

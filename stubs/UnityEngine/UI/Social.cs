@@ -21,7 +21,7 @@ namespace UnityEngine.SocialPlatforms
     /// <summary>Stand-in for Unity's IAchievement.</summary>
     public interface IAchievement
     {
-        string id { get; set; }
+        string id { get; }
         bool completed { get; }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's legacy Animation (AnimationClip, AnimationState, WrapMode) and the Animator
 // (AnimatorStateInfo). Nothing is animated: a playing clip only runs its length over scaled time,
-// so isPlaying turns false when a non-looping clip has run out.
+// so its state turns itself off when it has run out (no clip loops here).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -11,20 +11,14 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
-        Clamp = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
+        Loop = 2
     }
 
-    /// <summary>Stand-in for Unity's AnimationClip: a name, a length and a wrap mode.</summary>
+    /// <summary>Stand-in for Unity's AnimationClip: a name and a length.</summary>
     public sealed class AnimationClip : Object
     {
         /// <summary>Seconds; settable here so the host can describe the clips it adds.</summary>
         public float length { get; set; }
-
-        public WrapMode wrapMode { get; set; }
     }
 
     /// <summary>Stand-in for Unity's AnimationState: the play head of one clip, advanced by scaled time while enabled.</summary>
@@ -34,24 +28,19 @@ namespace UnityEngine
         private float m_Stamp;
         private bool m_Enabled;
 
-        internal AnimationState(string name, AnimationClip clip)
+        internal AnimationState(AnimationClip clip)
         {
-            this.name = name;
             this.clip = clip;
-            wrapMode = clip.wrapMode;
         }
-
-        public string name { get; }
 
         public AnimationClip clip { get; }
 
         public float length => clip.length;
 
-        public WrapMode wrapMode { get; set; }
+        /// <summary>Default: no clip is set to loop here.</summary>
+        public WrapMode wrapMode => WrapMode.Default;
 
-        public float speed { get; set; } = 1f;
-
-        /// <summary>Playing; a Once/Default clip turns itself off (and rewinds) once its length has run.</summary>
+        /// <summary>Playing; the state turns itself off (and rewinds) once its length has run.</summary>
         public bool enabled
         {
             get
@@ -90,8 +79,8 @@ namespace UnityEngine
         {
             if (m_Enabled)
             {
-                m_Time += (Time.time - m_Stamp) * speed;
-                if (m_Time >= length && (wrapMode == WrapMode.Default || wrapMode == WrapMode.Once))
+                m_Time += Time.time - m_Stamp;
+                if (m_Time >= length)
                 {
                     m_Enabled = false;
                     m_Time = 0f;
@@ -112,21 +101,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] => States.TryGetValue(name, out AnimationState s) ? s : null;
 
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in States.Values)
-                {
-                    if (s.enabled)
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
-
         private Dictionary<string, AnimationState> States
         {
             get
@@ -136,7 +110,7 @@ namespace UnityEngine
                     m_States = new Dictionary<string, AnimationState>();
                     foreach (AnimationClip c in m_Clips)
                     {
-                        m_States[c.name] = new AnimationState(c.name, c);
+                        m_States[c.name] = new AnimationState(c);
                     }
                 }
                 return m_States;
@@ -146,9 +120,9 @@ namespace UnityEngine
         /// <summary>Adds clip under newName (a copy named newName, as Unity does).</summary>
         public void AddClip(AnimationClip clip, string newName)
         {
-            AnimationClip copy = new AnimationClip { name = newName, length = clip.length, wrapMode = clip.wrapMode };
+            AnimationClip copy = new AnimationClip { name = newName, length = clip.length };
             m_Clips.Add(copy);
-            States[newName] = new AnimationState(newName, copy);
+            States[newName] = new AnimationState(copy);
         }
 
         /// <summary>Plays the clip of that name, stopping the others; false when there is none. A clip already playing is not rewound.</summary>
@@ -198,34 +172,15 @@ namespace UnityEngine
 
         public int shortNameHash => Animator.StringToHash(m_Name);
 
-        public int fullPathHash => Animator.StringToHash("Base Layer." + m_Name);
-
-        public float length { get; internal set; }
-
-        public float normalizedTime { get; internal set; }
-
-        public bool IsName(string name) => name == m_Name || name == "Base Layer." + m_Name;
+        /// <summary>Seconds; an Animator here has no clips, so every state is 0 s long.</summary>
+        public float length => 0f;
     }
 
     /// <summary>Stand-in for Unity's Animator: the current state (set by Play) and the triggers it was given.</summary>
     public class Animator : Behaviour
     {
-        /// <summary>Stand-in only: a state the host declares, with its length in seconds.</summary>
-        [Serializable]
-        public class State
-        {
-            public string name;
-            public float length;
-        }
-
-        /// <summary>Stand-in only: the states the host declared (lengths for GetCurrentAnimatorStateInfo).</summary>
-        public List<State> states = new List<State>();
-
         [NonSerialized]
         private string m_Current = string.Empty;
-
-        [NonSerialized]
-        private float m_StartTime;
 
         private readonly HashSet<string> m_Triggers = new HashSet<string>();
 
@@ -236,25 +191,11 @@ namespace UnityEngine
         }
 
         /// <summary>Enters the state at once.</summary>
-        public void Play(string stateName)
-        {
-            m_Current = stateName;
-            m_StartTime = Time.time;
-        }
+        public void Play(string stateName) => m_Current = stateName;
 
-        /// <summary>Kept until reset; nothing here takes transitions.</summary>
+        /// <summary>Kept; nothing here takes transitions.</summary>
         public void SetTrigger(string name) => m_Triggers.Add(name);
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            State s = states.Find(x => x.name == m_Current);
-            float length = s != null ? s.length : 0f;
-            return new AnimatorStateInfo
-            {
-                m_Name = m_Current,
-                length = length,
-                normalizedTime = length > 0f ? (Time.time - m_StartTime) / length : 0f
-            };
-        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_Name = m_Current };
     }
 }

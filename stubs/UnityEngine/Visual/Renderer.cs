@@ -49,8 +49,6 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
 
         public void SetColor(string name, Color value) => m_Colors[name] = value;
-
-        public Color GetColor(string name) => m_Colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f);
     }
 
     /// <summary>Stand-in for Unity's Renderer: enabled flag and materials; reading material makes this renderer's own copy, as Unity does.</summary>
@@ -71,16 +69,7 @@ namespace UnityEngine
             set => m_Enabled = value;
         }
 
-        public Material sharedMaterial
-        {
-            get => m_SharedMaterial;
-            set
-            {
-                m_SharedMaterial = value;
-                m_OwnMaterial = false;
-            }
-        }
-
+        /// <summary>This renderer's own material: a copy of the shared one (or a new one) on first use.</summary>
         public Material material
         {
             get
@@ -92,7 +81,6 @@ namespace UnityEngine
                 }
                 return m_SharedMaterial;
             }
-            set => sharedMaterial = value;
         }
     }
 
@@ -131,11 +119,7 @@ namespace UnityEngine
         }
 
         /// <summary>The filter's mesh, created empty on first use.</summary>
-        public Mesh mesh
-        {
-            get => m_Mesh != null ? m_Mesh : (m_Mesh = new Mesh());
-            set => m_Mesh = value;
-        }
+        public Mesh mesh => m_Mesh != null ? m_Mesh : (m_Mesh = new Mesh());
     }
 
     /// <summary>Stand-in for Unity's ParticleSystem: Play emits nothing.</summary>

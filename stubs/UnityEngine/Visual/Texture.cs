@@ -8,17 +8,15 @@ using System.Text;
 
 namespace UnityEngine
 {
-    /// <summary>Stand-in for Unity's TextureFormat (only the formats the game names).</summary>
+    /// <summary>Stand-in for Unity's TextureFormat (only the format the game names).</summary>
     public enum TextureFormat
     {
-        ARGB32 = 5,
-        RGBA32 = 4
+        ARGB32 = 5
     }
 
-    /// <summary>Stand-in for Unity's RenderTextureFormat (only the formats the game names).</summary>
+    /// <summary>Stand-in for Unity's RenderTextureFormat (only the format the game names).</summary>
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
         ARGBHalf = 2
     }
 
@@ -38,19 +36,17 @@ namespace UnityEngine
         private Color32[] m_Pixels;
 
         public Texture2D(int width, int height)
-            : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             base.width = width;
             base.height = height;
-            format = textureFormat;
             m_Pixels = new Color32[width * height];
         }
 
-        public TextureFormat format { get; }
+        /// <summary>Pixels are kept as RGBA whatever the format; there are no mipmaps.</summary>
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+            : this(width, height)
+        {
+        }
 
         /// <summary>A shared 4x4 white texture.</summary>
         public static Texture2D whiteTexture
@@ -157,17 +153,12 @@ namespace UnityEngine
     /// <summary>Stand-in for Unity's RenderTexture: a target nothing is ever drawn into.</summary>
     public class RenderTexture : Texture
     {
+        /// <summary>Only the size matters here (no depth buffer or pixel format is kept).</summary>
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             base.width = width;
             base.height = height;
-            this.depth = depth;
-            this.format = format;
         }
-
-        public int depth { get; }
-
-        public RenderTextureFormat format { get; }
 
         /// <summary>The texture ReadPixels reads from.</summary>
         public static RenderTexture active { get; set; }
@@ -195,7 +186,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Stand-in for Unity's Sprite: a rect of a texture.</summary>
+    /// <summary>Stand-in for Unity's Sprite: its texture (the rect and pivot are not kept; nothing is drawn).</summary>
     public sealed class Sprite : Object
     {
         private Sprite()
@@ -204,11 +195,7 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
 
-        public Rect rect { get; private set; }
-
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
     }
 
     /// <summary>Stand-in for Unity's ScreenCapture: writes a PNG of the (empty) screen.</summary>

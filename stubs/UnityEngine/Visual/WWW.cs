@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -20,7 +19,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 Task.Run(() => Fetch(url));
@@ -39,18 +37,10 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; }
-
-        public bool isDone => m_Done;
-
         public override bool keepWaiting => !m_Done;
 
         /// <summary>Null while fetching and after success; the failure's message otherwise.</summary>
         public string error => m_Done ? m_Error : null;
-
-        public byte[] bytes => m_Done && m_Bytes != null ? m_Bytes : new byte[0];
-
-        public string text => Encoding.UTF8.GetString(bytes);
 
         /// <summary>The fetched image as a texture (an 8x8 one when the data is no PNG).</summary>
         public Texture2D texture => m_Texture ??= (m_Done ? Texture2D.FromImageBytes(m_Bytes) : null);
