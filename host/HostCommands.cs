@@ -173,6 +173,11 @@ public static class HostCommands
         var data = GameData.Get();
         var lives = data.PlayerLives;
         sb.Append("HUD: lives " + lives.LivesCount + "/" + lives.MaxLivesCount + (lives.IsUserHasUnlimitedLives ? " (unlimited)" : ""));
+        if (StatsPanelView.Instance != null)
+        {
+            var filler = (Image)Build.Get(Build.Get(StatsPanelView.Instance, "m_LifeView"), "m_LifeFiller");
+            sb.Append(", life icon fill " + filler.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+        }
         sb.Append(", carrots " + data.Carrots + ", last unlocked level " + (data.lastUnlockLevelId + 1));
         if (GameManager.Instance != null)
         {

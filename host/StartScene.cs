@@ -83,11 +83,14 @@ public static class StartScene
         var panel = Build.UI("StatsPanel", root.transform);
         var stats = root.AddComponent<StatsPanelView>();
         Build.Button("LivesButton", panel.transform, stats.OnLivesClick);
+        var lifeIcon = Build.UI("LifeIcon", panel.transform);
         Build.Set(stats, "m_Panel", panel,
             "m_LivesText", Build.Text("LivesText", panel.transform),
             "m_CarrotsText", Build.Text("CarrotsText", panel.transform),
             "m_ScoreText", Build.Text("ScoreText", panel.transform),
-            "m_CarrotIcon", Build.Image("CarrotIcon", panel.transform).gameObject);
+            "m_CarrotIcon", Build.Image("CarrotIcon", panel.transform).gameObject,
+            "m_LifeView", Build.Add<PlayerLifeView>(lifeIcon,
+                "m_EmptyLife", Build.Image("EmptyLife", lifeIcon.transform), "m_LifeFiller", Build.Image("LifeFiller", lifeIcon.transform)));
     }
 
     /// <summary>The detailed lives panel on its own canvas, kept across scenes; shown from the HUD.</summary>

@@ -63,7 +63,23 @@ public class BriefingScreenView : BasePopupView
     }
 
     /// <summary>
-    /// Starts GameData.CurrentLevelId: one life is spent (a win gives it back), the HUD keeps
+    /// A briefing opened by the debriefing's Next has already moved GameData.CurrentLevelId on, so
+    /// closing it goes back to the map, as the debriefing's Main menu does.
+    /// </summary>
+    public override void Close()
+    {
+        if (!UIViewManager.Instance.Contains(ScreenType.Debriefing))
+        {
+            base.Close();
+            return;
+        }
+
+        UIViewManager.DoReturnToMainMenu();
+        StatsPanelView.Instance.Show();
+    }
+
+    /// <summary>
+    /// Starts GameData.CurrentLevelId: one life is spent (a win gives it back), the HUD is shown and keeps
     /// counting it while the level is played, the popup stack is cleared and the game scene loads.
     /// </summary>
     public static void DoStartLevelRoutine()
@@ -71,6 +87,7 @@ public class BriefingScreenView : BasePopupView
         GameData.Get().PlayerLives.SpendLife(1);
 
         StatsPanelView.ShowExtraLife = true;
+        StatsPanelView.Instance.Show();
         StatsPanelView.Instance.UpdateLivesInfo();
 
         UIViewManager.Instance.Clear();

@@ -123,6 +123,7 @@ public class FBAnalyticsProxy : AbstractAnalyticProxy
     public override void StopTutorial(bool isSkipped)
     {
         string eventLog = isSkipped ? "Tutorial was skipped" : "Tutorial was finished";
+        FB.LogAppEvent(eventLog);
     }
 
     public override void TrackEvent(string eventName, Dictionary<string, object> param = null)

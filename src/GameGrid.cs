@@ -501,11 +501,12 @@ public class GameGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Local position of a cell under PlayRoot, the same space the tiles use.
+    /// Local position of a cell under PlayRoot, the same space the tiles use, at GridEvent.DEPTH:
+    /// what is placed there (enemies, line effectors) is in front of the tiles, and a tap reaches it.
     /// </summary>
     public Vector3 GetTilesPosition(int x, int y)
     {
-        return new Vector3(x * CellSizeUnits, y * CellSizeUnits, 0f);
+        return new Vector3(x * CellSizeUnits, y * CellSizeUnits, GridEvent.DEPTH);
     }
 
     public bool IsTileEmpty(int x, int y)

@@ -222,6 +222,7 @@ public class GameManager : MonoBehaviour
         // init per level
         UpdateMovesUI();
 		LanguageManager.Instance.OnChangeLanguage += onLanguageChange;
+		onLanguageChange(LanguageManager.Instance);
         Color fadercolor = faderImage.color;
         fadercolor.a = 0;
         faderImage.color = fadercolor;

@@ -184,6 +184,7 @@ public class HiResScreenShots : MonoBehaviour
         }
 
         currentDeviceType = oldType;
+        updateParameters();
         yield return null;
     }
 
@@ -214,6 +215,7 @@ public class HiResScreenShots : MonoBehaviour
         LanguageManager.ClearFromFile();
 
         currentDeviceType = oldType;
+        updateParameters();
         yield return null;
     }
 

@@ -111,6 +111,7 @@ public class InputManager : MonoBehaviour
         if (!IsInputBlocked)
         {
             AllButtons.ForEach(b => b.interactable = true);
+            UpdateAllLevels();
             AllPPButtons.ForEach(b => b.Interactable = true);
             m_DisabledButtons.ForEach(dis => dis.interactable = false);
             m_DisabledButtons.Clear();

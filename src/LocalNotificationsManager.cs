@@ -47,6 +47,7 @@ public class LocalNotificationsManager: FlurryAnalyticsWrapper.MonoSingleton<Loc
 	{
 		try {
 			if (GameData.Get().PlayerLives.IsUserHasUnlimitedLives) {
+				SheduleUnlimLivesNotifications();
 			} else if (GameData.Get().PlayerLives.LivesCount < 5) {
 					ScheduleNotificationAfter(GetLifeRefillDelay(), Loc.Get("ELEMENTIX"), Loc.Get("LIVES_RESTORED"), false);
 			} 

@@ -103,7 +103,7 @@ public class SettingsScreenView : BasePopupView
 
 	public void RestorePurchases()
 	{
-
+		Purchaser.Instance.RestorePurchases();
 	}
 
     public override void Close ()

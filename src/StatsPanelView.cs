@@ -32,6 +32,9 @@ public class StatsPanelView : MonoBehaviour
     [SerializeField]
     private GameObject m_CarrotIcon = null;
 
+    [SerializeField]
+    private PlayerLifeView m_LifeView = null;
+
     private bool m_IsUpdatePending = false;
 
     /// <summary>
@@ -47,12 +50,24 @@ public class StatsPanelView : MonoBehaviour
 
         Instance = this;
         DontDestroyOnLoad(transform.root);
+        TimerManager.Instance.AddListener(1f, OnLivesTimer);
     }
 
     private void OnDestroy()
     {
         if (Instance == this)
+        {
             Instance = null;
+            TimerManager.Instance.RemoveListener(1f, OnLivesTimer);
+        }
+    }
+
+    /// <summary>
+    /// Once a second the lives follow time: the count, unlimited lives ending and the refill.
+    /// </summary>
+    private void OnLivesTimer(float elapsed)
+    {
+        UpdateLivesInfo();
     }
 
     /// <summary>
@@ -99,6 +114,8 @@ public class StatsPanelView : MonoBehaviour
             m_LivesText.text = "\u221E";
         else
             m_LivesText.text = (lives.LivesCount + (ShowExtraLife ? 1 : 0)).ToString();
+
+        m_LifeView.Setup(lives.NormalizedRefill);
     }
 
     public void UpdateScoreInfo()

@@ -175,10 +175,9 @@ public class TimerManager : MonoBehaviour {
             TimerManager.Instance.IsTimeSkippedForLives = true;
             double dtRealTime = (DateTime.UtcNow - GameData.Get().lastTime).TotalSeconds;
             double timePeriod = LivesManager.GetRefillLifeTime();
-            // Whole refill periods, rounded to nearest. Example: 700 s away with a 300 s period
-            // gives 2 periods plus a 100 s remainder. Rounding can turn the remainder negative:
-            // 800 s gives 3 periods and -100 s.
-            int timeInt = Mathf.RoundToInt(System.Convert.ToSingle(dtRealTime / timePeriod));
+            // Whole refill periods, rounded down. Example: 800 s away with a 300 s period gives
+            // 2 periods plus a 200 s remainder.
+            int timeInt = Mathf.FloorToInt(System.Convert.ToSingle(dtRealTime / timePeriod));
             double timeFloat = dtRealTime - (timePeriod * timeInt);
             for (int i = 0; i < timeInt; i++) {
                 // Each full period goes in as a separate tick, so 1-second listeners fire once per

@@ -190,7 +190,12 @@ namespace UnityEngine
                 Compact();
                 ActiveScene = new Scene(name);
                 Build(build);
-                // As in Unity, the first scene of the run gets no OnLevelWasLoaded.
+                // As in Unity, the scripts that initialize as the app starts get OnApplicationPause(false) after
+                // their Awake, and the first scene of the run gets no OnLevelWasLoaded.
+                if (first)
+                {
+                    EngineHost.SendToAll("OnApplicationPause", false);
+                }
                 foreach (Behaviour b in first ? new Behaviour[0] : Behaviours.ToArray())
                 {
                     if (b.m_Awoken && !b.m_Destroyed && b.gameObject.activeInHierarchy)
