@@ -1,5 +1,5 @@
 // Issue 8 jobs 7 and 8 through the host's InGame scene: enemies and line effectors acting on each
-// move (levels 4-13), and the carrot boosters with the new-booster popup.
+// move (levels 4-13), and the carrot boosters.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,8 +23,8 @@ public class EnemyJobsTests
         return !g.isInMove() && !g.DisabledControl && !InputManager.Instance.IsInputBlocked;
     }
 
-    /// <summary>Saves a game with the levels up to this one open, the tutorial passed, the carrots set (and the boosters unlocked), boots on it and starts the one-based level.</summary>
-    private static GameGrid StartLevel(int level, double carrots = 10, bool boosters = true)
+    /// <summary>Saves a game with the levels up to this one open, the tutorial passed, 10 carrots and the boosters unlocked, boots on it and starts the one-based level.</summary>
+    private static GameGrid StartLevel(int level)
     {
         string path = HostFixture.BootToMap();
         GameData d = GameData.Get();
@@ -32,19 +32,15 @@ public class EnemyJobsTests
         d.tutorialSteps.Add(TutorialStep.Finished);
         foreach (EBoosterType t in new[] { EBoosterType.FrostX1, EBoosterType.Chameleon, EBoosterType.Demolisher, EBoosterType.Undo })
         {
-            if (boosters) d.UnlockedBoosters[t] = true;
+            d.UnlockedBoosters[t] = true;
         }
         d.SpendCarrots(d.Carrots);
-        d.ReceiveCarrots(carrots);
+        d.ReceiveCarrots(10);
         d.Save();
         HostFixture.BootToMap(path);
         HostFixture.Do("click Level" + level);
         RunUntil(() => UIViewManager.Instance.TopScreen.Type == ScreenType.Briefing && !UIViewManager.Instance.IsBusy);
         HostFixture.Do("click PlayButton");
-        if (!boosters)
-        {
-            return null;
-        }
         RunUntil(() => SceneManager.GetActiveScene().name == "InGame" && GameManager.Instance != null
             && GameManager.Instance.CurrentState == GameManager.State.RUNNING && Idle(GameGrid.Instance));
         EngineHost.RunSeconds(1.2f);
@@ -198,6 +194,7 @@ public class EnemyJobsTests
         Assert.Equal(board, Enumerable.Range(0, 16).Select(i => g.GetTilesId(i % 4, i / 4)).ToArray());
         Assert.Equal(enemies, g.CurrentMap.enemies.Select(e => (e.X, e.Y)).ToArray());
         Assert.Equal(20, GameManager.Instance.MovesLeft);
+        Assert.Equal(0, g.MovesSinceStart);
         Assert.Equal(9, GameData.Get().Carrots);
     }
 
@@ -241,16 +238,5 @@ public class EnemyJobsTests
         HostFixture.Do("click BoosterChameleon");
         Assert.Null(GameManager.Instance.ActiveBooster);
         Assert.Equal(0, GameData.Get().Carrots);
-    }
-
-    [Fact]
-    public void NewBoosterPopupUnlocksUndo()
-    {
-        StartLevel(4, 10, boosters: false);
-        RunUntil(() => UIViewManager.Instance.TopScreen != null && UIViewManager.Instance.TopScreen.Type == ScreenType.NewBooster && !UIViewManager.Instance.IsBusy);
-        Assert.True(GameData.Get().HasUnlockedBooster(EBoosterType.Undo));
-        Assert.False(GameData.Get().HasUnlockedBooster(EBoosterType.Demolisher));
-        HostFixture.Do("click OkButton");
-        RunUntil(() => SceneManager.GetActiveScene().name == "InGame" && GameGrid.Instance != null);
     }
 }

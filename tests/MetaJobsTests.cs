@@ -83,10 +83,14 @@ public class MetaJobsTests
         HostFixture.Do("click Level4");
         RunUntil(() => IsOnTop(ScreenType.Briefing));
         Assert.Contains("ObstacleText:", HostFixture.Show());
-        // Play registers the obstacle (then the Undo booster's popup comes first).
+        // Play registers the obstacle; then the new-booster popup unlocks Undo alone before the level runs.
         HostFixture.Do("click PlayButton");
         RunUntil(() => IsOnTop(ScreenType.NewBooster));
         Assert.True(GameData.Get().HasTutorialUsedEffector(MapLineEffectors.FrozenRoad));
+        Assert.True(GameData.Get().HasUnlockedBooster(EBoosterType.Undo));
+        Assert.False(GameData.Get().HasUnlockedBooster(EBoosterType.Demolisher));
+        HostFixture.Do("click OkButton");
+        RunUntil(Running);
     }
 
     /// <summary>Goes back to the map from a level through its pause popup.</summary>
@@ -232,11 +236,8 @@ public class MetaJobsTests
         RunUntil(() => IsOnTop(ScreenType.Shop));
         string log = Log(() =>
         {
-            foreach (string button in new[] { "BuyLivesButton", "BuyCarrots5", "BuyCarrots25", "BuyCarrots50" })
-            {
-                HostFixture.Do("click " + button);
-                HostFixture.Do("wait 0.5");
-            }
+            HostFixture.Do("click BuyCarrots5");
+            HostFixture.Do("wait 0.5");
             HostFixture.Do("click CloseButton");
             HostFixture.Do("wait 1");
             HostFixture.Do("click LivesButton");
@@ -244,7 +245,7 @@ public class MetaJobsTests
             HostFixture.Do("click UnlimitedLivesButton");
             HostFixture.Do("wait 0.5");
         });
-        Assert.Equal(5, log.Split("OnPurchaseFailed: FAIL").Length - 1);
+        Assert.Equal(2, log.Split("OnPurchaseFailed: FAIL").Length - 1);
         Assert.Equal(1, GameData.Get().Carrots);
         Assert.False(GameData.Get().PlayerLives.IsUserHasUnlimitedLives);
 

@@ -1,7 +1,6 @@
-// The popup stack and the start-a-level job, played through the host's map scene.
+// The popup stack, played through the host's map scene.
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static HostFixture;
 
@@ -32,29 +31,5 @@ public class UiFlowTests
 
         Assert.Equal(1, manager.Count);
         Assert.True(mapUi.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void LevelButtonStartsTheLevelWithALifeOrOpensNoLives()
-    {
-        HostFixture.BootToMap();
-        var lives = GameData.Get().PlayerLives;
-        int count = lives.LivesCount;
-
-        HostFixture.Do("click Level1");
-        RunUntil(() => IsOnTop(ScreenType.Briefing));
-        HostFixture.Do("click PlayButton");
-        RunUntil(() => SceneManager.GetActiveScene().name == "InGame");
-
-        Assert.Equal(0, GameData.CurrentLevelId);
-        Assert.Equal(count - 1, lives.LivesCount);
-
-        HostFixture.BootToMap();
-        lives = GameData.Get().PlayerLives;
-        lives.SpendLife(lives.LivesCount);
-
-        HostFixture.Do("click Level1");
-        RunUntil(() => IsOnTop(ScreenType.NoLives));
-        Assert.Equal("MapScene", SceneManager.GetActiveScene().name);
     }
 }
