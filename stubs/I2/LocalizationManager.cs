@@ -17,7 +17,7 @@ namespace I2.Loc
             StringTables.Changed += ApplyCulture;
         }
 
-        /// <summary>The term in the current language (English, then the term itself, if missing).</summary>
+        /// <summary>The term in the current language (English if only it has the term; null, as I2 answers, if no table has it).</summary>
         public static string GetTermTranslation(string Term)
         {
             return StringTables.Get(Term);

@@ -11,7 +11,7 @@ namespace StandIns.Localization
     /// Resources/Localization/ through Resources.Load: languages.txt lists the languages
     /// (code=English name, one a line) and code.txt holds one language (key=value, one a line,
     /// \n for a line break, # starts a comment). A key missing in the current language falls back to
-    /// English, then to the key itself.
+    /// English; a key no table has has no text (null).
     /// </summary>
     internal static class StringTables
     {
@@ -31,7 +31,7 @@ namespace StandIns.Localization
             return new List<KeyValuePair<string, string>>(Read("languages"));
         }
 
-        /// <summary>The text of key in the current language.</summary>
+        /// <summary>The text of key in the current language, else in English, else null.</summary>
         internal static string Get(string key)
         {
             string value;
@@ -39,7 +39,7 @@ namespace StandIns.Localization
             {
                 return value;
             }
-            return key;
+            return null;
         }
 
         /// <summary>Switches to a supported language; others are refused with an error (no change).</summary>
