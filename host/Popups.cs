@@ -156,13 +156,19 @@ public static class Popups
         var view = Root<ShopPopupView>("ShopPopup");
         var t = view.transform;
         Build.Set(view, "title", Build.Text("ShopTitle", t, "{0}"));
-        Build.Button("BuyLivesButton", t, view.DoBuyLives);
-        foreach (int carrots in new[] { 5, 25, 50 })
+        Price(Build.Button("BuyLivesButton", t, view.DoBuyLives), PurchaseItem.lives_unlim_24);
+        foreach (var (carrots, product) in new[] { (5, PurchaseItem.carrot005), (25, PurchaseItem.carrot025), (50, PurchaseItem.carrot050) })
         {
-            Build.Button("BuyCarrots" + carrots, t, view.DoBuyCarrots, carrots);
+            Price(Build.Button("BuyCarrots" + carrots, t, view.DoBuyCarrots, carrots), product);
         }
         Build.Button("CloseButton", t, view.Close);
         return view.gameObject;
+    }
+
+    /// <summary>The store's price of product on the buy button (a Text with LocalizePrice).</summary>
+    private static void Price(Button button, PurchaseItem product)
+    {
+        Build.Add<LocalizePrice>(Build.Text(button.name + "Price", button.transform).gameObject, "productID", product.ToString());
     }
 
     private static GameObject NoLives()

@@ -1,10 +1,25 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): a billing stand-in that answers every purchase as failed/unpaid.
+// Stand-in for Unity IAP (UnityEngine.Purchasing): a billing stand-in that answers every purchase as
+// failed/unpaid; its products carry the prices of the catalogue below.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using StandIns;
 
 namespace UnityEngine.Purchasing
 {
+    /// <summary>The stand-in store's catalogue (not a Unity IAP type): the price of each product it sells, in US dollars.</summary>
+    internal static class StandInCatalogue
+    {
+        internal static readonly Dictionary<string, decimal> Prices = new Dictionary<string, decimal>
+        {
+            { "lives_unlim_24", 1.99m },
+            { "carrot005", 0.99m },
+            { "carrot025", 3.99m },
+            { "carrot050", 6.99m },
+            { "no_ads", 2.99m },
+        };
+    }
+
     /// <summary>Stand-in for Unity IAP's product types.</summary>
     public enum ProductType
     {
@@ -97,9 +112,20 @@ namespace UnityEngine.Purchasing
         public string storeSpecificId { get; private set; }
     }
 
-    /// <summary>Stand-in for Unity IAP's store metadata of a product (this store has no prices).</summary>
+    /// <summary>Stand-in for Unity IAP's store metadata of a product: its catalogue price (none if not listed).</summary>
     public class ProductMetadata
     {
+        internal ProductMetadata(string id)
+        {
+            decimal price;
+            if (StandInCatalogue.Prices.TryGetValue(id, out price))
+            {
+                localizedPrice = price;
+                localizedPriceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
+                isoCurrencyCode = "USD";
+            }
+        }
+
         public string localizedPriceString { get; } = "";
         public decimal localizedPrice { get; }
         public string isoCurrencyCode { get; } = "";
@@ -111,7 +137,7 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            metadata = new ProductMetadata();
+            metadata = new ProductMetadata(definition.id);
         }
 
         public ProductDefinition definition { get; private set; }
