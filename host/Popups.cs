@@ -83,7 +83,7 @@ public static class Popups
         var t = view.transform;
         Build.Button("RestartButton", t, view.DoRestart, "FailPopup_RestartButton");
         Build.Set(view, "m_LevelLabel", Build.Text("LevelLabel", t, "Level {0}"),
-            "m_MessageText", Build.Text("FailMessage", t),
+            "m_MessageText", Build.Text("FailMessage", t, Loc.Get("OUT_OF_MOVES_POPUP_TEXT")),
             "m_WatchAdsObj", Build.PPButton("WatchAdButton", t, view.DoBuySomeMoves).gameObject);
         Build.Button("MainMenuButton", t, view.DoMainMenu);
         return view.gameObject;

@@ -99,6 +99,7 @@ public class PlayJobsTests
         SpendMoves(10);
         RunUntil(() => IsOnTop(ScreenType.Fail));
         Assert.Equal(GameManager.State.FAILED, GameManager.Instance.CurrentState);
+        Assert.Contains("FailMessage: Out of moves!", HostFixture.Show());
 
         HostFixture.Do("click WatchAdButton");
         RunUntil(() => IsOnTop(ScreenType.IngameUI) && Running());
