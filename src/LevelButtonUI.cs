@@ -40,9 +40,8 @@ public class LevelButtonUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Bound to the button. InputManager turns every button back on after a transition, so a
-    /// locked level is checked again here. Without a life (and without unlimited lives) the
-    /// no-lives screen opens instead of the briefing.
+    /// Bound to the button. A locked level does nothing. Without a life (and without unlimited
+    /// lives) the no-lives screen opens instead of the briefing.
     /// </summary>
     public void OnClick()
     {

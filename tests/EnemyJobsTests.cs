@@ -238,5 +238,11 @@ public class EnemyJobsTests
         HostFixture.Do("click BoosterChameleon");
         Assert.Null(GameManager.Instance.ActiveBooster);
         Assert.Equal(0, GameData.Get().Carrots);
+
+        // Demolisher on an ice piece of level 4's FrozenRoad: the ice goes and its column is free.
+        g = StartLevel(4);
+        HostFixture.Do("click BoosterDemolisher");
+        Tap(g, 1, 0);
+        Assert.False(g.blockLst.IsColBlocked(1));
     }
 }

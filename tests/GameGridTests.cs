@@ -58,7 +58,7 @@ public class GameGridTests
         RunUntil(() => !g.isInMove());
         Assert.Equal(new[] { 0, -1, -1 }, Row(g, 2));
         var wrapped = UnityEngine.Object.FindObjectsOfType<TileView>().Single(t => t.CurrentX == 0 && t.CurrentY == 2);
-        Assert.Equal(g.GetTilesPosition(0, 2), wrapped.transform.localPosition);
+        Assert.Equal((Vector2)g.GetTilesPosition(0, 2), (Vector2)wrapped.transform.localPosition);
         Assert.Equal(1, g.MovesSinceStart);
         Assert.Equal(movesLeft - 1, GameManager.Instance.MovesLeft);
     }

@@ -41,6 +41,23 @@ public static class HostFixture
         HostCommands.Run(command);
     }
 
+    /// <summary>Runs the action and returns what the game logged meanwhile.</summary>
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     /// <summary>The host's `show` text.</summary>
     public static string Show()
     {

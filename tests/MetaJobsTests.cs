@@ -20,23 +20,6 @@ public class MetaJobsTests
         return HostFixture.Show().Split('\n').First(l => l.StartsWith("Buttons:")).Substring(8).Split(',').Select(b => b.Trim()).ToArray();
     }
 
-    /// <summary>Runs the action and returns what the game logged meanwhile.</summary>
-    private static string Log(Action action)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
-
     /// <summary>Boots to the map once for a save, edits the save file, and boots again on it (a later launch).</summary>
     private static string BootWithSave(Action<JObject> edit)
     {
@@ -107,6 +90,17 @@ public class MetaJobsTests
     [Fact]
     public void LivesRefillOnTheMapAndNoLivesGivesAFreeLifeForAnAd()
     {
+        // 25 minutes away with a 10-minute refill: two whole lives at the start, half the third one refilled.
+        BootWithSave(s =>
+        {
+            s["lastTime"] = DateTime.UtcNow.AddMinutes(-25);
+            s["PlayerLives"]["LivesCount"] = 1;
+            s["PlayerLives"]["LifeRefillTimer"] = LivesManager.GetRefillLifeTime();
+        });
+        Assert.Equal(3, GameData.Get().PlayerLives.LivesCount);
+        HostFixture.Do("wait 1");
+        Assert.Matches(@"LivesText: 3\n[\s\S]*life icon fill 0\.5", HostFixture.Show());
+
         BootWithSave(s =>
         {
             s["PlayerLives"]["LivesCount"] = 0;
@@ -174,6 +168,7 @@ public class MetaJobsTests
 
         HostFixture.Do("wait 20");
         Assert.False(lives.IsUserHasUnlimitedLives);
+        Assert.Contains("LivesText: 3", HostFixture.Show());
         Assert.Contains("FreeLifeButton", Buttons());
         // A bonus life goes before the regular ones.
         lives.SpendLife(2);
@@ -280,6 +275,7 @@ public class MetaJobsTests
         HostFixture.Do("click MusicOn");
         Assert.Equal((1, 0), (GameData.Get().musicEnabled, GameData.Get().sfxEnabled));
         Assert.False(MasterAudio.PlaylistsMuted);
+        Assert.Contains("RestorePurchases FAIL. Not supported on this platform", Log(() => HostFixture.Do("click RestorePurchasesButton")));
 
         HostFixture.Do("click QuitButton");
         RunUntil(() => IsOnTop(ScreenType.Confirm));

@@ -72,6 +72,22 @@ public class PlayJobsTests
         RunUntil(Running);
         Assert.Equal((1, lives - 1), (GameData.CurrentLevelId, GameData.Get().PlayerLives.LivesCount));
         Assert.Equal(12, GameManager.Instance.MovesLeft);
+        Assert.Matches(@"LevelNo: Level 1-2\n[\s\S]*Buttons: LivesButton", HostFixture.Show());
+    }
+
+    [Fact]
+    public void BackFromTheNextLevelsBriefingGoesToTheMapWithTheOneWin()
+    {
+        PressPlay();
+        Win(OneDragFromWin());
+        RunUntil(() => IsOnTop(ScreenType.Debriefing) && !InputManager.Instance.IsInputBlocked);
+        double carrots = GameData.Get().Carrots;
+        HostFixture.Do("click NextButton");
+        RunUntil(() => IsOnTop(ScreenType.Briefing));
+        HostFixture.Do("key Escape");
+        RunUntil(() => SceneManager.GetActiveScene().name == "MapScene" && IsOnTop(ScreenType.MainUI));
+        Assert.Equal((1, carrots), (GameData.Get().lastUnlockLevelId, GameData.Get().Carrots));
+        Assert.Contains("LivesButton", HostFixture.Show());
     }
 
     [Fact]
@@ -169,7 +185,7 @@ public class PlayJobsTests
         Assert.DoesNotContain("RestartButton", HostFixture.Show());
         HostFixture.Do("click ContinueButton");
 
-        Win(OneDragFromWin());
+        Assert.Contains("FB event: Tutorial was finished", Log(() => Win(OneDragFromWin())));
         RunUntil(() => IsOnTop(ScreenType.BonusCarrot));
         Assert.Equal(new[] { TutorialStep.Finished, TutorialStep.BonusCarrot }, GameData.Get().tutorialSteps);
         Assert.True(GameData.Get().IsTutorialPassed);

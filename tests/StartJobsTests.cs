@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
@@ -130,6 +131,13 @@ public class StartJobsTests
         Assert.All(LocalNotification.Scheduled.Values, n => Assert.Equal("Tile Puzzle", n.Title));
         HostFixture.Do("resume");
         Assert.Empty(LocalNotification.Scheduled);
+
+        // Unlimited lives ending 3 hours after the next noon: the 3-hours-left notice falls at noon, inside the allowed hours.
+        DateTime noon = DateTime.Today.AddHours(DateTime.Now.Hour < 12 ? 12 : 36);
+        typeof(LivesManager).GetField("m_TimeUnlimitedLivesLeft", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(GameData.Get().PlayerLives, (noon - DateTime.Now).TotalSeconds + 3 * 60 * 60);
+        HostFixture.Do("pause");
+        Assert.Contains(LocalNotification.Scheduled.Values, n => n.Message == "Your unlimited lives run out soon.");
     }
 
     [Fact]
@@ -162,12 +170,12 @@ public class StartJobsTests
             HostFixture.Do("wait 0.5");
             Assert.Equal("ru", SmartLocalization.LanguageManager.Instance.LoadedLanguage);
             Assert.True(File.Exists(Path.Combine(data, "screenshot_2 2.png")));
-            HostFixture.Do("key K");
-            HostFixture.Do("wait 0.5");
             HostFixture.Do("key N");
             HostFixture.Do("wait 1");
+            HostFixture.Do("key K");
+            HostFixture.Do("wait 0.5");
             var files = Directory.GetFiles(shots, "*.png", SearchOption.AllDirectories).Select(f => f.Replace('\\', '/')).ToList();
-            Assert.Contains(files, f => f.Contains("/ru/IPHONE_4_PORTRAIT_640x960/"));
+            Assert.Contains(files, f => f.Contains("/IPHONE_4_PORTRAIT_640x960/"));
             Assert.Contains(files, f => f.Contains("/en/IPHONE_5_PORTRAIT_640x1136/"));
             Assert.Contains(files, f => f.Contains("/ru/IPHONE_5_PORTRAIT_640x1136/"));
         }

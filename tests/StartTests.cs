@@ -13,6 +13,7 @@ public class StartTests
         Assert.Contains("Scene: MapScene", screen);
         Assert.Contains("Popups: MainUI", screen);
         Assert.Contains("Level buttons: 1 open, 2 locked", screen);
+        Assert.Contains("ShopButton, Level1\n", screen);
         Assert.True(File.Exists(GameData.GetSavePath()));
     }
 }
