@@ -229,8 +229,8 @@ public class MetaJobsTests
         EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         HostFixture.Do("click ShopButton");
         RunUntil(() => IsOnTop(ScreenType.Shop));
-        string[] buyButtons = { "BuyLivesButton", "BuyCarrots5", "BuyCarrots25", "BuyCarrots50" };
-        Assert.All(buyButtons, b => Assert.Matches(b + @"Price: \$\d+\.\d\d", HostFixture.Show()));
+        string shop = HostFixture.Show();
+        Assert.All(new[] { "BuyLivesButton", "BuyCarrots5", "BuyCarrots25", "BuyCarrots50" }, b => Assert.Matches(b + @"Price: \$\d+\.\d\d", shop));
         string log = Log(() =>
         {
             HostFixture.Do("click BuyCarrots5");
