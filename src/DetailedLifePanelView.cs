@@ -102,7 +102,9 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 
 	public void Hide()
 	{
-		if (currentStep == AnimState.Started)
+		// A panel already hidden stays so; hiding it again would play the steps back through the
+		// shown pose.
+		if (currentStep == AnimState.Started || !IsShowing)
 			return;
 
 		cGroup.interactable = false;
@@ -186,8 +188,8 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 				endAlpha = animConfig.animationSteps[startIndex].alpha;
 			}
 
-			// A step with zero or negative duration is skipped with no frame, leaving the content
-			// at the previous position for that step.
+			// A step with zero or negative duration takes no frame; the content is put on its
+			// target below.
 			while (passedTime < duration)
 			{
 				passedTime += Time.smoothDeltaTime;
@@ -204,6 +206,12 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 				}
 
 				yield return null;
+			}
+
+			targetToAnim.anchoredPosition = endPos;
+			if (containsCanvasGroup)
+			{
+				cGroup.alpha = endAlpha;
 			}
 
 			startIndex += step;
@@ -542,8 +550,10 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 			TimerManager.Instance.RemoveListener(updatePeriodMin, OnUnlimLifeTimerCallback);
 
 			// Once unlimited time runs out the panel switches in place to the normal lives view
-			// without closing.
+			// without closing, and its buttons are worked out again.
 			NotUnlimLives();
+			CheckForAdTimer();
+			CheckIAPs();
 		}
 		else
 		{

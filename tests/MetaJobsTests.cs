@@ -151,6 +151,30 @@ public class MetaJobsTests
     }
 
     [Fact]
+    public void LivesPanelWakesItsButtonsWhenUnlimitedLivesEndAndHidesOnceForTheFreeLife()
+    {
+        BootWithSave(s =>
+        {
+            s["PlayerLives"]["LivesCount"] = 3;
+            s["PlayerLives"]["TimeUnlimitedLivesLeft"] = 20;
+        });
+        EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        HostFixture.Do("click LivesButton");
+        HostFixture.Do("wait 62");
+        Assert.Contains("UnlimitedLivesButton", Buttons());
+        Assert.Contains("PanelFreeLifeButton", Buttons());
+
+        // The free life hides the panel; confirming the ad keeps it hidden.
+        var panel = GameObject.Find("LifePanelContent").GetComponent<CanvasGroup>();
+        HostFixture.Do("click PanelFreeLifeButton");
+        RunUntil(() => IsOnTop(ScreenType.Confirm));
+        Assert.Equal(0f, panel.alpha);
+        HostFixture.Do("click ConfirmButton");
+        HostFixture.Do("wait 0.1");
+        Assert.Equal(0f, panel.alpha);
+    }
+
+    [Fact]
     public void UnlimitedLivesSpendNothingUntilTheyRunOut()
     {
         BootWithSave(s =>
