@@ -54,8 +54,6 @@ public class MapManager : MonoBehaviour
     {
         blocksOnMap = new List<MapBlock>();
 
-        ChangeBackUIColorByLevel(GameData.Get().lastUnlockLevelId);
-
         GlobalActions.Instance.InvokeWithDelay(() => 
         {
             if (firstLaunch)
@@ -70,6 +68,8 @@ public class MapManager : MonoBehaviour
                 InitMapBlocks(GameData.Get().lastOpenedLevelId);
                 PositionOnLastUnlockLevel(GameData.Get().lastOpenedLevelId);
             }
+            // The colours come from the loaded blocks, so they are set once the blocks are in.
+            ChangeBackUIColorByLevel(GameData.Get().lastUnlockLevelId);
         }, GlobalActions._waitForEndOfFrame);
     }
 	

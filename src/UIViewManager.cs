@@ -271,6 +271,14 @@ public class UIViewManager : MonoBehaviour
 
         yield return GlobalActions._waitForEndOfFrame;
 
+        // Another request may have started a transition meanwhile; ShowScreen then refuses this
+        // screen, so it is not left in the scene outside the stack.
+        if (go != null && IsBusy)
+        {
+            Destroy(go);
+            yield break;
+        }
+
         ShowScreen(go);
     }
 
@@ -397,8 +405,11 @@ public class UIViewManager : MonoBehaviour
                 m_UIScreenStack.Remove(viewScript);
 
                 viewScript.Hide(OnHide);
+
+                // Only this transition ends in OnHide and OnShow; the persistent one above has
+                // already released the stack through Clear.
+                IsBusy = true;
             }
-            IsBusy = true;
 
             foreach (var s in _cantBeFaded)
             {

@@ -1,5 +1,6 @@
-// The popup stack, played through the host's map scene.
+// The popup stack and the map's start, played through the host's map scene.
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static HostFixture;
@@ -16,12 +17,14 @@ public class UiFlowTests
 
         manager.PrepareConfirmView(true, "Sure?", () => confirmed = true);
         manager.ShowScreen(ScreenType.Confirm);
+        // A screen asked for in the same frame or during the transition is ignored and left nowhere.
+        manager.ShowScreen(ScreenType.Settings);
         RunUntil(() => manager.IsBusy);
-        // A screen asked for during a transition is ignored.
         manager.ShowScreen(ScreenType.Settings);
         RunUntil(() => IsOnTop(ScreenType.Confirm));
 
         Assert.Equal(2, manager.Count);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<SettingsScreenView>());
         Assert.False(mapUi.gameObject.activeSelf);
 
         HostFixture.Do("click ConfirmButton");
@@ -31,5 +34,18 @@ public class UiFlowTests
 
         Assert.Equal(1, manager.Count);
         Assert.True(mapUi.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void MapStartSetsTheColoursOfTheLastUnlockedLevelsBlock()
+    {
+        string path = HostFixture.BootToMap();
+        GameData.Get().lastUnlockLevelId = GameData.Get().lastOpenedLevelId = 11;
+        GameData.Get().Save();
+        UIColorizer.IngameBeginColor = Color.white;
+        HostFixture.BootToMap(path);
+        MapBlock block = MapManager.Instance.blocksOnMap.Last();
+        Assert.Equal(10, block.levelIdOffet);
+        Assert.Equal(block.bgInGameBeginColor, UIColorizer.IngameBeginColor);
     }
 }
