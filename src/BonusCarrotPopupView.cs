@@ -13,8 +13,8 @@ public class BonusCarrotPopupView : BasePopupView
     public override ScreenType Type { get { return ScreenType.BonusCarrot; } }
 
     /// <summary>
-    /// GameData.IsScoreCarrotEarned stays true until the BonusCarrot tutorial step is completed,
-    /// so the step is registered before paying, or the payout would never end.
+    /// GameData.IsScoreCarrotEarned, which opens this popup, stays true until the BonusCarrot
+    /// tutorial step is completed, so the step is registered here, before paying.
     /// </summary>
     protected override void PreviewSetup()
     {

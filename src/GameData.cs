@@ -467,8 +467,10 @@ public class GameData
     {
         var carrotCount = 0;
         // Grants one carrot for each threshold the total score has passed. A jump of score can pay
-        // out several carrots at once, and each carrot saves the file.
-        while (IsScoreCarrotEarned)
+        // out several carrots at once, and each carrot saves the file. Only the score part of
+        // IsScoreCarrotEarned counts here: its open BonusCarrot tutorial step would never end the
+        // loop.
+        while (lastScoreCarrot < 3276800 && NextBonusCarrotScore < GetTotalScore() && NextBonusCarrotScore != -1)
         {
             if (lastScoreCarrot == 0)
                 lastScoreCarrot += 100;
@@ -854,12 +856,18 @@ public class GameData
     {
         string jsonData = JsonConvert.SerializeObject(this);
         string path = GetSavePath();
-        // The old file is deleted before the new text is written.
+        // The new text is written to a temp file that then replaces the old file in one step, so a
+        // write that fails or a kill in between leaves the old save whole.
+        string tempPath = path + ".tmp";
+        File.WriteAllText(tempPath, jsonData);
         if (File.Exists(path))
         {
-            File.Delete(path);
+            File.Replace(tempPath, path, null);
         }
-        File.WriteAllText(path, jsonData);
+        else
+        {
+            File.Move(tempPath, path);
+        }
     }
 	
     public GameData Load()

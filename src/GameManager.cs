@@ -299,10 +299,9 @@ public class GameManager : MonoBehaviour
         else
         {
             setState(State.SHUFFLING);
-            rg.GameAnalytics.Instance.StartLevel();
         }
-        // These run again whichever branch was taken; setState ignores SHUFFLING if the state is
-        // already SHUFFLING, but StartLevel is called a second time.
+        // These run whichever branch was taken; setState ignores SHUFFLING if the state is already
+        // SHUFFLING, and StartLevel reports the level once.
         setState(State.SHUFFLING);
         rg.GameAnalytics.Instance.StartLevel();
 
