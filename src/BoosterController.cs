@@ -189,13 +189,13 @@ public class BoosterController : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads Logic without a null check, so it assumes Awake set a logic for this type.
+    /// False when Awake set no logic for this type (Unknown or unlisted).
     /// </summary>
     public bool IsEnabled
     {
         get
         {
-            return Logic.IsEnabled();
+            return Logic != null && Logic.IsEnabled();
         }
     }
 

@@ -70,7 +70,8 @@ public class ButtonIcon:BaseImageDisplayerElement
 
 	public override void Hide()
 	{
-		if (activeImg.gameObject.activeInHierarchy && !alwaysVisible)
+		// The icon's own flag, so a hide under an inactive parent still holds once it is active.
+		if (activeImg.gameObject.activeSelf && !alwaysVisible)
 		{
 			activeImg.gameObject.SetActive(false);
 		}

@@ -15,6 +15,13 @@ public class FailPopupView : BasePopupView
 	[SerializeField]
 	private GameObject m_WatchAdsObj = null;
 
+	/// <summary>
+	/// The label's format string and the message as the popup first had them, kept so each Init
+	/// starts from them again.
+	/// </summary>
+	private string m_LevelFormat = null;
+	private string m_Message = null;
+
 	public override ScreenType Type { get { return ScreenType.Fail; } }
 	private FailScrenType FailType { get { return GetFailType(); } }
 
@@ -82,12 +89,17 @@ public class FailPopupView : BasePopupView
 		StatsPanelView.ShowExtraLife = false;
 
 		InputManager.Instance.AddPPButtonToDisabledList(m_WatchAdsObj, !GameManager.Instance.IsAdsButtonUsed);
+		if (m_LevelFormat == null)
+		{
+			m_LevelFormat = m_LevelLabel.text;
+			m_Message = m_MessageText.text;
+		}
 		// When the ad was already used, the lost-life text replaces the message.
-		m_MessageText.text = !GameManager.Instance.IsAdsButtonUsed ? m_MessageText.text : Loc.Get("LOST_LIFE_POPUP_TEXT");
+		m_MessageText.text = !GameManager.Instance.IsAdsButtonUsed ? m_Message : Loc.Get("LOST_LIFE_POPUP_TEXT");
 
-		// The label text serves as the format string, so showing the popup again formats text that
-		// was already formatted.
-		m_LevelLabel.text = string.Format(m_LevelLabel.text, (GameData.CurrentLevelId + 1));
+		// The label's first text serves as the format string, so showing the popup again formats it
+		// afresh.
+		m_LevelLabel.text = string.Format(m_LevelFormat, (GameData.CurrentLevelId + 1));
 
 		// Activate proper buttons caption based on lifes the player have.
 		switch(FailType)

@@ -99,7 +99,9 @@ public class GradientsController : MonoBehaviour
                 rect.anchorMax = new Vector2(1, 0);
                 rect.pivot = new Vector2(0.5f, 0);
 
-                GradientGO[i].transform.localPosition = new Vector3(0, (i - 1) * height);
+                // Strip i sits i strip heights above the rect's bottom edge, which its anchors name
+                // whatever the rect's pivot.
+                rect.anchoredPosition = new Vector2(0, i * height);
 
                 UnityEngine.UI.Extensions.Gradient tempGradient = GradientGO[i].GetComponent<UnityEngine.UI.Extensions.Gradient>();
                 // Each strip blends from colors[i] to colors[i + 1].

@@ -77,6 +77,8 @@ public class InfoOverlay : MonoBehaviour
 	{
 		if (gameObject.activeSelf)return;
 		gameObject.SetActive(true);
+		// Each showing counts its own time to the auto-close.
+		timeOnShow = 0.0F;
 		StartCoroutine(gameObject.GetComponent<Animation>().Play("wait_overlay_appear", false, delegate() {}));
 	}
 

@@ -127,6 +127,10 @@ public class MapUIView : BasePopupView
 
         PrepareForNonStandardScreen();
 
+        // A timer set by an earlier showing is keyed by the cooldown left then, so it is removed
+        // by its callback before a new one is set.
+        TimerManager.Instance.RemoveListener(FreeLifeForAdTimer);
+
         LivesManager livesManager = GameData.Get().PlayerLives;
         if (livesManager.LivesCount < livesManager.MaxLivesCount && !livesManager.IsUserHasUnlimitedLives && livesManager.CanGetFreeLife)
         {

@@ -7,6 +7,11 @@ public class ShopPopupView : BasePopupView
     [SerializeField]
     private Text title;
 
+    /// <summary>
+    /// The title's first text, kept as the format string for every preview.
+    /// </summary>
+    private string m_TitleFormat = null;
+
     public override ScreenType Type
     {
         get { return ScreenType.Shop; }
@@ -73,18 +78,21 @@ public class ShopPopupView : BasePopupView
 	{
         base.PreviewSetup ();
 
+        if (m_TitleFormat == null)
+        {
+            m_TitleFormat = title.text;
+        }
         // The no-lives title is used only when the player has neither unlimited lives nor any
         // lives left.
         if (!GameData.Get ().PlayerLives.IsUserHasUnlimitedLives &&
             !GameData.Get ().PlayerLives.IsGotLives)
         {
-            // title.text is used as the format string and then overwritten. After the first
-            // preview the text no longer has a placeholder, so later calls leave it unchanged.
-            title.text = string.Format (title.text, Loc.Get ("WAREHOUSE_NO_LIVES"));
+            // The title's first text is the format string, so each preview formats it afresh.
+            title.text = string.Format (m_TitleFormat, Loc.Get ("WAREHOUSE_NO_LIVES"));
         }
         else
         {
-            title.text = string.Format (title.text, Loc.Get ("WAREHOUSE"));
+            title.text = string.Format (m_TitleFormat, Loc.Get ("WAREHOUSE"));
         }
 	}
 

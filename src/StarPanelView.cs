@@ -21,19 +21,21 @@ public class StarPanelView : MonoBehaviour
 	private int m_EarnedStars = 0;
 
 	/// <summary>
-	/// Empties every star, then fills the first count stars one at a time.
+	/// Empties every star, then fills the first count stars one at a time, from the first star on
+	/// each call; with no stars earned nothing fills.
 	/// </summary>
 	public void SetupStars(int count, float secPerStar = 1.0f)
 	{
 		m_AnimatePeriod = secPerStar;
 		m_EarnedStars = count;
+		m_AnimateIndex = 0;
 
 		for (int i = 0; i < m_Stars.Length; i++)
 		{
 			m_Stars[i].fillAmount = 0f;
 		}
 
-		m_IsAnimating = true;
+		m_IsAnimating = count > 0;
 
 	}
 
