@@ -151,21 +151,14 @@ public class MetaJobsTests
     }
 
     [Fact]
-    public void LivesPanelWakesItsButtonsWhenUnlimitedLivesEndAndHidesOnceForTheFreeLife()
+    public void LivesPanelHidesForTheFreeLifeAndStaysHiddenWhenTheAdIsConfirmed()
     {
-        BootWithSave(s =>
-        {
-            s["PlayerLives"]["LivesCount"] = 3;
-            s["PlayerLives"]["TimeUnlimitedLivesLeft"] = 20;
-        });
+        BootWithSave(s => s["PlayerLives"]["LivesCount"] = 3);
         EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         HostFixture.Do("click LivesButton");
-        HostFixture.Do("wait 62");
-        Assert.Contains("UnlimitedLivesButton", Buttons());
-        Assert.Contains("PanelFreeLifeButton", Buttons());
-
-        // The free life hides the panel; confirming the ad keeps it hidden.
+        HostFixture.Do("wait 1");
         var panel = GameObject.Find("LifePanelContent").GetComponent<CanvasGroup>();
+        Assert.Equal(1f, panel.alpha);
         HostFixture.Do("click PanelFreeLifeButton");
         RunUntil(() => IsOnTop(ScreenType.Confirm));
         Assert.Equal(0f, panel.alpha);

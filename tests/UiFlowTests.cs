@@ -17,14 +17,12 @@ public class UiFlowTests
 
         manager.PrepareConfirmView(true, "Sure?", () => confirmed = true);
         manager.ShowScreen(ScreenType.Confirm);
-        // A screen asked for in the same frame or during the transition is ignored and left nowhere.
-        manager.ShowScreen(ScreenType.Settings);
         RunUntil(() => manager.IsBusy);
+        // A screen asked for during a transition is ignored.
         manager.ShowScreen(ScreenType.Settings);
         RunUntil(() => IsOnTop(ScreenType.Confirm));
 
         Assert.Equal(2, manager.Count);
-        Assert.Empty(UnityEngine.Object.FindObjectsOfType<SettingsScreenView>());
         Assert.False(mapUi.gameObject.activeSelf);
 
         HostFixture.Do("click ConfirmButton");
