@@ -7,6 +7,7 @@ using UnityEngine;
 using System;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
+using System.Reflection;
 
 public partial class RemoteLevelsConfig
 {
@@ -14,8 +15,8 @@ public partial class RemoteLevelsConfig
     public void UpdateAllLevels()
     {
         // Both coroutines run side by side; the loading bar one stays up until isUpdateCompleted
-        // turns true.
-        StartCoroutine(StartUpdateProcess());
+        // turns true. The update is started by name, so the no-internet check can stop it.
+        StartCoroutine("StartUpdateProcess");
         StartCoroutine(StartShowingLoadingBar());
     }
 
@@ -79,6 +80,7 @@ public partial class RemoteLevelsConfig
         StartCoroutine(CheckInternetCoroutine());
 
         bool isVersionCheckWasCompleted = false;
+        bool isVersionCheckFailed = false;
         int serverVersion = 0;
 
         // Sets the validation callback for the whole process, so every later HTTPS request in the
@@ -99,6 +101,12 @@ public partial class RemoteLevelsConfig
                 Debug.LogWarning(exc.Message);
                 serverVersion = -1;
             }
+            catch (TargetInvocationException exc)
+            {
+                // A network error or timeout, which Result throws wrapped.
+                Debug.LogWarning(exc.InnerException.Message);
+                isVersionCheckFailed = true;
+            }
 
             isVersionCheckWasCompleted = true;
         };
@@ -112,6 +120,13 @@ public partial class RemoteLevelsConfig
             yield return GlobalActions._waitForEndOfFrame;
         }
 
+        // A failed request leaves the run to the no-internet check, which shows its notice and
+        // ends the run once its grace period is over.
+        if (isVersionCheckFailed)
+        {
+            yield break;
+        }
+
         // The new version is saved before the download, so if the zip fails or is cut off the same
         // version is not fetched again.
         if (serverVersion > GameData.Get().levelsVersion)
@@ -119,7 +134,7 @@ public partial class RemoteLevelsConfig
             GameData.Get().levelsVersion = serverVersion;
             GameData.Get().Save();
 
-            yield return LoadAndCacheLevels();
+            yield return StartCoroutine("LoadAndCacheLevels");
         }
 
         Debug.Log("Levels loading process was completed!");
@@ -138,6 +153,7 @@ public partial class RemoteLevelsConfig
         }
 
         bool isZipDownloaded = false;
+        bool isZipDownloadFailed = false;
         int downloadProgress = 0;
         var client = new WebClient();
         client.DownloadProgressChanged += (o, args) =>
@@ -153,9 +169,10 @@ public partial class RemoteLevelsConfig
 
         client.DownloadFileCompleted += (o, args) =>
         {
-            // Set on error too, so the wait below always ends; the file is still opened
-            // afterwards.
+            // Set on error too, so the wait below always ends; a failed or cancelled download is
+            // not opened.
             isZipDownloaded = true;
+            isZipDownloadFailed = args.Error != null || args.Cancelled;
 
             if (args.Error != null)
             {
@@ -180,6 +197,12 @@ public partial class RemoteLevelsConfig
         {
             loadingBar.ShowLoadingPercents(downloadProgress);
             yield return GlobalActions._waitForEndOfFrame;
+        }
+
+        if (isZipDownloadFailed)
+        {
+            loadingBar.HideLoadingPercents();
+            yield break;
         }
 
         ZipFile zip = new ZipFile(zipPath);
@@ -224,6 +247,8 @@ public partial class RemoteLevelsConfig
             loadingBar.ShowLoadingPercents(extractProgress);
             yield return GlobalActions._waitForEndOfFrame;
         }
+
+        zip.Dispose();
 
         Debug.Log("Levels were extracted from zip !");
         loadingBar.HideLoadingPercents();

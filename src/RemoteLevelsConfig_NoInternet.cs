@@ -36,7 +36,7 @@ public partial class RemoteLevelsConfig
             isUpdateCompleted = true;
             isInited = true;
 
-            // Stopping by name acts only on coroutines that were started by that string name.
+            // Both were started by name, so they stop by name.
             StopCoroutine("StartUpdateProcess");
             StopCoroutine("LoadAndCacheLevels");
         }
@@ -60,6 +60,12 @@ public partial class RemoteLevelsConfig
 
         if (currentTimeout >= maximalTimeout)
         {
+            // No URL came: the run ends here with the notice, as when the no-internet check fires,
+            // since that check is started only after this wait.
+            NoInternetConnectionView.Instance.Show();
+            isUpdateCompleted = true;
+            isInited = true;
+
             StopCoroutine("StartUpdateProcess");
             StopCoroutine("LoadAndCacheLevels");
         }

@@ -3,11 +3,13 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,16 +52,54 @@ public class StartJobsTests
         Assert.Contains("No-internet view: shown", HostFixture.Show());
         Assert.Equal(10, GameData.Get().GetLevelMap(0).MovesLimit);
 
-        // Online, but nothing answers at the URL: the no-internet view after the grace period.
+        // Online, but nothing answers at the URL, or no URL is set: the no-internet view, no error.
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        HostFixture.Boot(0f, "http://127.0.0.1:" + port + "/");
-        RunUntil(() => RemoteLevelsConfig.Instance != null && RemoteLevelsConfig.Instance.IsInitialized);
-        Assert.Contains("No-internet view: shown", HostFixture.Show());
+        foreach (var url in new[] { "http://127.0.0.1:" + port + "/", "" })
+        {
+            string log = HostFixture.Log(() =>
+            {
+                HostFixture.Boot(0f, url);
+                RunUntil(() => RemoteLevelsConfig.Instance != null && RemoteLevelsConfig.Instance.IsInitialized);
+            });
+            Assert.DoesNotContain("Error:", log);
+            Assert.Contains("No-internet view: shown", HostFixture.Show());
+        }
         Assert.Equal(0, GameData.Get().levelsVersion);
         Assert.Equal(10, GameData.Get().GetLevelMap(0).MovesLimit);
+    }
+
+    [Fact]
+    public void CutOffOrLateZipEndsTheUpdate()
+    {
+        // The zip breaks off halfway: the update ends, the part is not opened and the loading bar goes.
+        string log = HostFixture.Log(() =>
+        {
+            HostFixture.Boot(0f, ZipServer(new byte[200000], 100000, null));
+            RunUntil(() => RemoteLevelsConfig.Instance != null && RemoteLevelsConfig.Instance.IsInitialized);
+        });
+        Assert.True(RemoteLevelsConfig.Instance.IsInitialized);
+        Assert.DoesNotContain("ZipException", log);
+        Assert.DoesNotContain("Loading bar: shown", HostFixture.Show());
+
+        // The zip comes only after the no-internet view: the update was stopped and unpacks nothing.
+        var zip = new MemoryStream();
+        using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+        {
+            foreach (var file in HostSetup.LevelFiles())
+            {
+                archive.CreateEntryFromFile(file, Path.GetFileName(file));
+            }
+        }
+        var release = new ManualResetEventSlim();
+        var data = HostFixture.Boot(0f, ZipServer(zip.ToArray(), (int)zip.Length, release));
+        RunUntil(() => RemoteLevelsConfig.Instance != null && RemoteLevelsConfig.Instance.IsInitialized);
+        Assert.Contains("No-internet view: shown", HostFixture.Show());
+        release.Set();
+        RunUntil(() => File.Exists(Path.Combine(data, "level_001.json")));
+        Assert.False(File.Exists(Path.Combine(data, "level_001.json")));
     }
 
     [Fact]
@@ -204,6 +244,39 @@ public class StartJobsTests
             EngineHost.RunFrames(1);
             Thread.Sleep(2);
         }
+    }
+
+    /// <summary>A level server on a free port: version 5, then the zip's first `sent` bytes (after release, when given) and a close.</summary>
+    private static string ZipServer(byte[] zip, int sent, ManualResetEventSlim release)
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        new Thread(() =>
+        {
+            while (true)
+            {
+                using var client = listener.AcceptTcpClient();
+                var stream = client.GetStream();
+                var reader = new StreamReader(stream);
+                bool version = reader.ReadLine().Contains("version");
+                while (reader.ReadLine() != "")
+                {
+                }
+                byte[] body = version ? Encoding.ASCII.GetBytes("5") : zip;
+                int length = version ? body.Length : sent;
+                if (!version)
+                {
+                    release?.Wait();
+                }
+                stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\nContent-Length: " + body.Length + "\r\n\r\n"));
+                // Two writes, so the game sees the download progress before it breaks off.
+                stream.Write(body, 0, length / 2);
+                stream.Flush();
+                Thread.Sleep(100);
+                stream.Write(body, length / 2, length - length / 2);
+            }
+        }) { IsBackground = true }.Start();
+        return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
     }
 
     /// <summary>The level server stand-in on a free port, serving the given level folder; stopped on Dispose.</summary>

@@ -74,15 +74,18 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
+        /// <summary>The method name it was started by, else null.</summary>
+        internal readonly string m_MethodName;
         internal bool m_Done;
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         private object m_Wait;
         private float m_ResumeAt;
         private int m_SteppedFrame = -1;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName = null)
         {
             m_Owner = owner;
+            m_MethodName = methodName;
             m_Stack.Push(routine);
         }
 
