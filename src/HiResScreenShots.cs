@@ -175,8 +175,8 @@ public class HiResScreenShots : MonoBehaviour
         DeviceType oldType = currentDeviceType;
         DeviceType[] batches = bathedOrientation == Orientation.PORTRAIT ? DevicePortraits : DeviceLandscapes;
 
+        foreach (DeviceType type in batches)
         {
-            DeviceType type = DeviceType.IPHONE_5_PORTRAIT;
             currentDeviceType = type;
             updateParameters();
 
@@ -201,9 +201,8 @@ public class HiResScreenShots : MonoBehaviour
             // Waits two frames after switching language so localized UI can update before capture.
             yield return null; yield return null;
 
+            foreach (DeviceType type in batches)
             {
-                DeviceType type = DeviceType.IPHONE_5_PORTRAIT;
-
                 currentDeviceType = type;
                 updateParameters();
 
@@ -230,7 +229,7 @@ public class HiResScreenShots : MonoBehaviour
         // The buffer side is the larger dimension, e.g. 640x1136 gives a 1136x1136 buffer.
         int max_size = Mathf.Max(new_width, new_height); // makes it square!
         var sizeDelta = new Vector2(max_size, max_size);
-        var buffRect = new Rect(0, 0, max_size, max_size);
+        var buffRect = new Rect(0, 0, new_width, new_height);
 
         RenderTexture bigBufferRT = null;
         RenderTexture rt = null;
@@ -260,6 +259,7 @@ public class HiResScreenShots : MonoBehaviour
         bigBufferRT = RenderTexture.GetTemporary(max_size, max_size, 32, RenderTextureFormat.ARGBHalf);
 
         // Поставили у камер рендер в текстуру
+        List<Rect> cameraRects = cameras.ConvertAll(c => c.rect);
         foreach (Camera c in cameras)
         {
             c.rect = renderViewport;
@@ -278,9 +278,9 @@ public class HiResScreenShots : MonoBehaviour
         }
 
         // Отдали слоям их камерный рект обратно
-        foreach (Camera c in cameras)
+        for (int i = 0; i < cameras.Count; i++)
         {
-            c.rect = renderViewport;
+            cameras[i].rect = cameraRects[i];
         }
 
         RenderTexture.ReleaseTemporary(rt);

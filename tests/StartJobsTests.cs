@@ -210,10 +210,14 @@ public class StartJobsTests
             HostFixture.Do("wait 0.5");
             Assert.Equal("ru", SmartLocalization.LanguageManager.Instance.LoadedLanguage);
             Assert.True(File.Exists(Path.Combine(data, "screenshot_2 2.png")));
+            HostFixture.Do("key B");
+            HostFixture.Do("wait 1");
+            Assert.Equal(5, Directory.GetDirectories(Path.Combine(shots, "ru")).Length);
             HostFixture.Do("key N");
             HostFixture.Do("wait 1");
             HostFixture.Do("key K");
             HostFixture.Do("wait 0.5");
+            Assert.Equal(new Rect(0f, 0f, 1f, 1f), Camera.main.rect);
             var files = Directory.GetFiles(shots, "*.png", SearchOption.AllDirectories).Select(f => f.Replace('\\', '/')).ToList();
             Assert.Contains(files, f => f.Contains("/IPHONE_4_PORTRAIT_640x960/"));
             Assert.Contains(files, f => f.Contains("/en/IPHONE_5_PORTRAIT_640x1136/"));
