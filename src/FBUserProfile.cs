@@ -39,6 +39,7 @@ public class FBUserProfile {
 			yield return www;
 			if (string.IsNullOrEmpty(www.error) && www.texture!=null)
 				this.PictureTexture = www.texture;
+			www.Dispose();
 		}
 	}
 

@@ -60,6 +60,8 @@ public class GamesGenerator : MonoBehaviour {
         if (GUILayout.Button("Stop"))
         {
             runToCreate = false;
+            // The creation loop is this script's only coroutine.
+            StopAllCoroutines();
             cEnum = null;
         }
 

@@ -53,7 +53,9 @@ public class PlatformSocial {
 		"ACHIEVEMENT_ID_4", //days
 		"ACHIEVEMENT_ID_5", //days
 		"ACHIEVEMENT_ID_6", //days
-		"ACHIEVEMENT_ID_7" //days
+		"ACHIEVEMENT_ID_7", //days
+		"ACHIEVEMENT_ID_8", //2048 tile
+		"ACHIEVEMENT_ID_9" //4096 tile
 	};
 
 
@@ -217,8 +219,9 @@ public class PlatformSocial {
 					PlayerPrefs.Save();
 					return;
 				}else{
-					// The last-play time is only updated when the streak resets, so the 48-hour
-					// check measures time since the streak began.
+					// A play within 48 hours keeps the streak and becomes the last-play time.
+					PlayerPrefs.SetString(keyTrackDaysLastStart, newSeconds.ToString());
+					PlayerPrefs.Save();
 					if((newSeconds-dayStart)>days*24*60*60){
 						Social.ReportProgress(achId, 100, (bool r)=>{
 							LogLog.Log("Report completed id="+achId+" = "+r);
@@ -244,7 +247,7 @@ public class PlatformSocial {
 	public void trackTile4096(){
 		Social.ReportProgress(achievements[8], 100, (bool r)=>{
 			this.completedAchievements.Add(this.achievements[8]);
-			LogLog.Log("PlatformSocial: track 2048 tile = "+r);
+			LogLog.Log("PlatformSocial: track 4096 tile = "+r);
 		});
 	}
 }

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
     /// <summary>Stand-in for Unity's WWW.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private static readonly HttpClient s_Http = new HttpClient();
 
@@ -44,6 +44,11 @@ namespace UnityEngine
 
         /// <summary>The fetched image as a texture (an 8x8 one when the data is no PNG).</summary>
         public Texture2D texture => m_Texture ??= (m_Done ? Texture2D.FromImageBytes(m_Bytes) : null);
+
+        /// <summary>Holds nothing native here, so there is nothing to free.</summary>
+        public void Dispose()
+        {
+        }
 
         private async Task Fetch(string address)
         {
