@@ -15,8 +15,8 @@ public static class AnimationExtensions {
     }
 
     /// <summary>
-    /// Run with StartCoroutine. Waits the layer 0 state length in scaled time; with no Animator it
-    /// ends without calling onComplete.
+    /// Run with StartCoroutine. Waits one frame, then the layer 0 state length in scaled time; with
+    /// no Animator it ends without calling onComplete.
     /// </summary>
     public static IEnumerator AnimatorPlayState(this GameObject gameObject, string stateName, Action onComplete)
     {
@@ -24,6 +24,8 @@ public static class AnimationExtensions {
         if (animator != null)
         {
             animator.Play(stateName);
+            // Play takes effect on the next animator update, so the state info is read a frame on.
+            yield return null;
             AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
             yield return new WaitForSeconds(info.length);
             if (onComplete != null)

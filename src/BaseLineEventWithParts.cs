@@ -21,10 +21,9 @@ public class BaseLineEventWithParts : GridEvent
         this.cellIndex = cellIndex;
 
 
-        // Both arrays are sized for either orientation; only the first lineObjects.Length entries
-        // are filled.
-        x = new int[map.width];
-        y = new int[map.height];
+        // One entry per part: a row has width parts, a column height parts.
+        x = new int[IsHorizontal ? map.width : map.height];
+        y = new int[x.Length];
 
         mainPrefab = (IsHorizontal) ? prefabHorizontal : prefabVertical;
 
@@ -95,18 +94,18 @@ public class BaseLineEventWithParts : GridEvent
     }
 
     /// <summary>
-    /// Checks only the first part; if it is already gone the others are not destroyed, but the
-    /// array is dropped either way.
+    /// Destroys every part still there, even when the first one is already gone, then drops the
+    /// array.
     /// </summary>
     public override void DestroyGridEvent()
     {
-        if(lineObjects[0] != null)
+        for(int i=0;i< lineObjects.Length;++i)
         {
-            for(int i=0;i< lineObjects.Length;++i)
+            if(lineObjects[i] != null)
             {
                 Object.Destroy(lineObjects[i]);
-                lineObjects[i] = null;
             }
+            lineObjects[i] = null;
         }
 
         lineObjects = null;

@@ -243,7 +243,11 @@ public class ChipController : MonoBehaviour
                     animator.DORewind();
                 }
             }
-            savedMainColor = mainColor;
+            // A chameleon shows the white tint, so its saved real colour stays for SwapToNormal.
+            if (!isChameleon)
+            {
+                savedMainColor = mainColor;
+            }
             UpdateColor(mainColor);
 		}
 	}

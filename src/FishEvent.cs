@@ -245,7 +245,7 @@ public class FishEvent : GridEvent
 
     /// <summary>
     /// Copies fields by reference, including the random generator and actions list, but the enemy
-    /// record is replaced by a saved copy.
+    /// record is replaced by a copy of the saved one.
     /// </summary>
     public override void ApplyState(GridEvent source)
     {
@@ -280,9 +280,11 @@ public class FishEvent : GridEvent
             Grid.blockLst.SetColBlockedStatus(Map.enemies[enemyIndex].X, false);
         }
 
+        // The map gets a copy of the source's snapshot and this event keeps another, so later
+        // moves change neither snapshot.
         Map.enemies[enemyIndex] = castedSource.savedEnemyState;
-
-        // Takes its own copy, so the map entry and this snapshot stay apart.
+        SaveEnemy();
+        Map.enemies[enemyIndex] = savedEnemyState;
         SaveEnemy();
 
         if(Map.enemies[enemyIndex].IsAlive && GO != null)
@@ -359,7 +361,10 @@ public class FishEvent : GridEvent
             y = Map.height - 1;
         }
 
-        if (!Grid.AreCurrentAndInitialTilesEmpty(x, Map.height - y - 1) && !Grid.IsTileHasEnemy(x, y))
+        // As for a normal move, the cell must be empty now and at start and hold no other enemy;
+        // its own cell (a start position kept) always takes it.
+        bool isOwnCell = x == Map.enemies[enemyIndex].X && y == Map.enemies[enemyIndex].Y;
+        if (!isOwnCell && (!Grid.AreCurrentAndInitialTilesEmpty(x, Map.height - y - 1) || Grid.IsTileHasEnemy(x, y)))
         {//Original position have no tile anymore. You are dead.
             DestroyGridEvent();
         }

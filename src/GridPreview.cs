@@ -59,11 +59,14 @@ public class GridPreview : MonoBehaviour
 
 
     /// <summary>
-    /// The lists are never cleared, so each call appends to the quads already in them.
+    /// Starts from empty lists, so a second map replaces the quads of the first.
     /// </summary>
     void generateMesh()
     {
         mesh.Clear();
+        verts.Clear();
+        tris.Clear();
+        cols.Clear();
         Vector3 anchor = Vector3.zero;
 
         // The larger side fits maxSize, e.g. 0.125 / 10 = 0.0125 per tile.

@@ -60,7 +60,8 @@ public class LineAnimationController : MonoBehaviour {
 
     /// <summary>
     /// Instantly snaps both parts back and calls the action right away; otherwise tweens them,
-    /// skipping the main effect when it is being destroyed.
+    /// skipping the main effect when it is being destroyed, and the action runs once after the
+    /// main effect's move or shrink, or else the dummy's return.
     /// </summary>
     public void ReturnEffect(Vector3 startPos, bool isForDestroy, bool isInstantly = true, AfterMoveAction action = null) {
         lastAction = action;
@@ -73,7 +74,14 @@ public class LineAnimationController : MonoBehaviour {
                 lastAction = null;
             }
         } else {
-            MoveEffectDummy(startPos);
+            // When the main effect is skipped for destroy, its shrink may have ended already, so
+            // the dummy's return runs the stored action if nothing has yet.
+            MoveEffectDummy(startPos, () => {
+                if (isForDestroy && lastAction != null) {
+                    lastAction();
+                    lastAction = null;
+                }
+            });
             if (!isForDestroy) {
                 MoveMainEffect(startPos, isForDestroy, lastAction);
             }

@@ -111,8 +111,8 @@ public class GameMap
 	private MapLineEffectors GetEffector(int pos, bool isRow = true){
 		int actualPos = (int)pos;
 		if (!isRow){
-			// Column effectors are stored after the width row entries.
-			actualPos = actualPos + width;
+			// Column effectors are stored after the height row entries, one per row.
+			actualPos = actualPos + height;
 		}
 		return Effectors[actualPos];
 	}

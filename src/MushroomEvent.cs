@@ -78,9 +78,9 @@ public class MushroomEvent : GridEvent {
             }
             if (!Grid.IsTileEmpty(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].ReverseY)) {
                 int newColor = 0;
-                if (Map.palette != null) {
-                    // Draws until the color differs from the current one; a palette of only one
-                    // color that matches the tile would loop forever.
+                // Draws until the color differs from the current one, so it needs a palette of at
+                // least two colors; with fewer there is nothing else to paint.
+                if (Map.palette != null && Map.palette.Count > 1) {
                     do {
                         newColor = generator.Next(0, Map.palette.Count);
                     } while (Grid.GetTilesId(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].ReverseY) == newColor);
@@ -114,7 +114,7 @@ public class MushroomEvent : GridEvent {
     /// <summary>
     /// Picks a random cell whose current and initial tiles are empty, holds no enemy and differs
     /// from the enemy's own cell; after 100 failed draws it scans row by row. Returns false when
-    /// none qualifies, yet the coordinates are still overwritten.
+    /// none qualifies, and the coordinates are then left as they were.
     /// </summary>
     private bool ChooseNewPosition() {
         int chosenX, chosenY;  //where hole is located
@@ -152,8 +152,10 @@ public class MushroomEvent : GridEvent {
                 }
             }
         }
-        Map.enemies[enemyIndex].X = chosenX;
-        Map.enemies[enemyIndex].Y = chosenY;
+        if (isPositionFound) {
+            Map.enemies[enemyIndex].X = chosenX;
+            Map.enemies[enemyIndex].Y = chosenY;
+        }
         return isPositionFound;
     }
 
@@ -164,8 +166,8 @@ public class MushroomEvent : GridEvent {
     }
 
     /// <summary>
-    /// Copies state for undo. The enemy is restored from the source's snapshot, taken on first use,
-    /// and then snapshotted again for this event.
+    /// Copies state for undo. The enemy is restored from a copy of the source's snapshot, taken on
+    /// first use, and then snapshotted again for this event.
     /// </summary>
     public override void ApplyState(GridEvent source) {
         MushroomEvent src = (MushroomEvent)source;
@@ -187,7 +189,11 @@ public class MushroomEvent : GridEvent {
         if (src.savedEnemyState == null) {
             src.SaveEnemy();
         }
+        // The map gets a copy of the source's snapshot and this event keeps another, so later
+        // moves change neither snapshot.
         Map.enemies[enemyIndex] = src.savedEnemyState;
+        SaveEnemy();
+        Map.enemies[enemyIndex] = savedEnemyState;
         SaveEnemy();
     }
 
@@ -268,8 +274,8 @@ public class MushroomEvent : GridEvent {
     }
 
     public override void DestroyGridEvent() {
-        // Keeps the enemy marked alive even after the event is destroyed.
+        // A destroyed mushroom no longer holds its cell.
         base.DestroyGridEvent();
-        Map.enemies[enemyIndex].IsAlive = true;
+        Map.enemies[enemyIndex].IsAlive = false;
     }
 }

@@ -132,16 +132,20 @@ public class TileView : MonoBehaviour {
 
     public void updatePosition (int x, int y) {
         Vector2 p = new Vector2(x, y);
-        // A move to the current cell returns early, so no beginTileMove is issued without its
-        // matching end.
-        if(this.currentPosition == p){
+        // A move to the cell the tile is at or already gliding to returns early, so no
+        // beginTileMove is issued without its matching end.
+        if(this.newPosition == p){
             return;
         }
+        // A tile still gliding is only redirected: its one endTileMove comes on arrival.
+        bool wasInMove = this.isInMove;
         this.isInMove = true;
         this.newPosition = p;
         // Resetting velocity stops a redirected tile from carrying speed over from its last glide.
         this.curVel = Vector3.zero;
-        grid.beginTileMove();
+        if (!wasInMove) {
+            grid.beginTileMove();
+        }
     }
 
     public void updateOffsetPosition (float aX, float aY) {

@@ -60,7 +60,7 @@ public class VolcanoEvent : GridEvent {
         GO = null;
         generator = new System.Random();
         // A column outside the map removes the event at once.
-        if (X > Map.width) {
+        if (X >= Map.width) {
             DestroyAll();
         }
     }
@@ -231,7 +231,8 @@ public class VolcanoEvent : GridEvent {
     public override void UpdateGoPosition() {
         if (GO == null) {
             CreateGO();
-            // Throws when X lies beyond the map, because CreateGO then leaves GO null.
+            // CreateGO leaves GO null only for X beyond the map, and such an event is removed at
+            // creation, so it never gets here.
             GO.transform.localScale = currentStepScale;
             GO.SetActive(true);
         } else {

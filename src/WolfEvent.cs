@@ -81,8 +81,9 @@ public class WolfEvent : GridEvent
                 MoveEnemy ();
                 PlayAnimation ();
             } else {
-                // With no free tile the wolf stays hidden, so nothing gets blocked.
+                // With no free tile the wolf stays hidden, so nothing gets blocked or released.
                 shown = false;
+                return;
             }
         } else
         {
@@ -96,7 +97,7 @@ public class WolfEvent : GridEvent
 
     /// <summary>
     /// Tries up to 101 random tiles, then scans the whole board row by row. X and Y are written
-    /// even on failure, so they may hold the last tile tried.
+    /// only when a free tile is found.
     /// </summary>
     private bool ChooseNewPosition()
     {
@@ -138,8 +139,10 @@ public class WolfEvent : GridEvent
                 break;
             }
         }
-        Map.enemies [enemyIndex].X = x;
-        Map.enemies [enemyIndex].Y = y;
+        if (foundFreeTile) {
+            Map.enemies [enemyIndex].X = x;
+            Map.enemies [enemyIndex].Y = y;
+        }
         return foundFreeTile;
     }
 
@@ -189,7 +192,11 @@ public class WolfEvent : GridEvent
                 Grid.blockLst.SetColBlockedStatus(Map.enemies [enemyIndex].X, false);
             }
             shown = wEvent.shown;
+            // The map gets a copy of the source's snapshot and this event keeps another, so later
+            // moves change neither snapshot.
             Map.enemies [enemyIndex] = wEvent.savedEnemyState;
+            SaveEnemy ();
+            Map.enemies [enemyIndex] = savedEnemyState;
             SaveEnemy ();
             if (shown) { //block if shown
                 Grid.blockLst.SetRowBlockedStatus(Map.enemies [enemyIndex].ReverseY, shown);
@@ -218,12 +225,15 @@ public class WolfEvent : GridEvent
     }
 
     /// <summary>
-    /// Rebuilds the object if it was destroyed, then puts back its position and visibility.
+    /// Rebuilds the object if it was destroyed, then puts back its position and visibility; the
+    /// rebuild keeps the restored shown flag.
     /// </summary>
     public override void UpdateGoPosition()
     {
         if (GO == null) {
+            bool wasShown = shown;
             CreateGO ();
+            shown = wasShown;
         }
         MoveEnemy ();
         PlayAnimation ();

@@ -2,6 +2,7 @@
 // move (levels 4-13), and the carrot boosters.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -23,10 +24,14 @@ public class EnemyJobsTests
         return !g.isInMove() && !g.DisabledControl && !InputManager.Instance.IsInputBlocked;
     }
 
-    /// <summary>Saves a game with the levels up to this one open, the tutorial passed, 10 carrots and the boosters unlocked, boots on it and starts the one-based level.</summary>
-    private static GameGrid StartLevel(int level)
+    /// <summary>Saves a game with the levels up to this one open, the tutorial passed, 10 carrots and the boosters unlocked, boots on it and starts the one-based level (json: a downloaded file of it).</summary>
+    private static GameGrid StartLevel(int level, string json = null)
     {
         string path = HostFixture.BootToMap();
+        if (json != null)
+        {
+            File.WriteAllText(Path.Combine(path, $"level_{level:000}.json"), json);
+        }
         GameData d = GameData.Get();
         d.lastUnlockLevelId = level - 1;
         d.tutorialSteps.Add(TutorialStep.Finished);
@@ -45,6 +50,11 @@ public class EnemyJobsTests
             && GameManager.Instance.CurrentState == GameManager.State.RUNNING && Idle(GameGrid.Instance));
         EngineHost.RunSeconds(1.2f);
         return GameGrid.Instance;
+    }
+
+    private static string Shipped(int level)
+    {
+        return File.ReadAllText(Path.Combine(EngineHost.ResourcesPath, "levels", $"level_{level:000}.json"));
     }
 
     private static List<GridEvent> Events()
@@ -105,6 +115,10 @@ public class EnemyJobsTests
             Assert.True((dx == 1 || dx == 3) && dy == 0 || (dy == 1 || dy == 3) && dx == 0);
             AssertBlocksFollow(g, enemies[i]);
         }
+
+        // Pushed onto the jellyfish's cell, the fish is refused as a normal move is: it dies.
+        Events()[0].MoveEvent(enemies[1].X, enemies[1].Y);
+        Assert.False(enemies[0].IsAlive);
     }
 
     [Fact]
@@ -143,6 +157,22 @@ public class EnemyJobsTests
             int[] now = Enumerable.Range(0, 4).Select(x => g.GetTilesId(x, r)).ToArray();
             Assert.True(Enumerable.Range(0, 4).All(x => now[x] == rows[r][(x + 1) % 4]) || Enumerable.Range(0, 4).All(x => now[x] == rows[r][(x + 3) % 4]));
         }
+
+        // Two volcanoes sweep together, shifting each row twice the same way: the board takes drags again.
+        g = StartLevel(5, Shipped(5).Replace("[0, 0, 3", "[3, 0, 3"));
+        Events().ForEach(e => typeof(VolcanoEvent).GetField("generator", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(e, new RightAlways()));
+        Enumerable.Range(0, 3).ToList().ForEach(r => DragRow(g, r));
+        RunUntil(() => Events().All(e => e.Destroyed) && Idle(g));
+
+        // A volcano past the last column goes at once, so undoing a move leaves it gone.
+        g = StartLevel(5, Shipped(5).Replace("[0, 0, 3, 0, 0", "[0, 0, 0, 0, 3"));
+        DragRow(g);
+        HostFixture.Do("click BoosterUndo");
+        RunUntil(() => Idle(g) && GameManager.Instance.ActiveBooster == null && g.MovesSinceStart == 0);
+
+        // A board wider than tall with an ice row (the first row effector): the row is blocked.
+        g = StartLevel(4, "{'width':5,'height':4,'mapArray':[0,0,0,0,0,0,-1,-1,-1,0,0,-1,-1,-1,0,0,0,0,0,0],'Effectors':[0,0,0,0,2,0,0,0,0]}");
+        Assert.True(g.blockLst.IsRowBlocked(3));
     }
 
     [Fact]
@@ -165,6 +195,15 @@ public class EnemyJobsTests
         DragRow(g, 0);
         Assert.NotEqual(0, g.GetTilesId(1, 2));
         Assert.True(Events()[0].IsHidden());
+
+        // With a one-colour palette it has nothing to repaint with and stays; demolished, it frees its cell.
+        g = StartLevel(11, "{'width':4,'height':4,'mapArray':[0,0,-1,-1,0,0,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1],'isColored':true,'palette':[{'r':230,'a':255}],'enemies':[{'type':6,'CellIndex':5}]}");
+        ArrangeIdle(g, (x, row) => x < 2 && (row == 2 || row == 1) ? 0 : -1);
+        DragRow(g, 1);
+        Assert.False(Events()[0].IsHidden());
+        HostFixture.Do("click BoosterDemolisher");
+        Tap(g, 1, 2);
+        Assert.False(g.IsTileHasEnemy(1, 1));
 
         // Whale on the bottom row moving right: its fountain shifts every other row whose cell in its column holds a tile.
         g = StartLevel(9);
