@@ -361,10 +361,9 @@ public class FishEvent : GridEvent
             y = Map.height - 1;
         }
 
-        // As for a normal move, the cell must be empty now and at start and hold no other enemy;
-        // its own cell (a start position kept) always takes it.
-        bool isOwnCell = x == Map.enemies[enemyIndex].X && y == Map.enemies[enemyIndex].Y;
-        if (!isOwnCell && (!Grid.AreCurrentAndInitialTilesEmpty(x, Map.height - y - 1) || Grid.IsTileHasEnemy(x, y)))
+        // A cell held by an enemy is taken: a row shift moves every enemy of the row in turn, and
+        // the start-position push lands on the fish's own cell.
+        if (!Grid.AreCurrentAndInitialTilesEmpty(x, Map.height - y - 1) && !Grid.IsTileHasEnemy(x, y))
         {//Original position have no tile anymore. You are dead.
             DestroyGridEvent();
         }

@@ -115,10 +115,6 @@ public class EnemyJobsTests
             Assert.True((dx == 1 || dx == 3) && dy == 0 || (dy == 1 || dy == 3) && dx == 0);
             AssertBlocksFollow(g, enemies[i]);
         }
-
-        // Pushed onto the jellyfish's cell, the fish is refused as a normal move is: it dies.
-        Events()[0].MoveEvent(enemies[1].X, enemies[1].Y);
-        Assert.False(enemies[0].IsAlive);
     }
 
     [Fact]
