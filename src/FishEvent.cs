@@ -245,7 +245,7 @@ public class FishEvent : GridEvent
 
     /// <summary>
     /// Copies fields by reference, including the random generator and actions list, but the enemy
-    /// record is replaced by a saved copy.
+    /// record is replaced by a copy of the saved one.
     /// </summary>
     public override void ApplyState(GridEvent source)
     {
@@ -280,9 +280,11 @@ public class FishEvent : GridEvent
             Grid.blockLst.SetColBlockedStatus(Map.enemies[enemyIndex].X, false);
         }
 
+        // The map gets a copy of the source's snapshot and this event keeps another, so later
+        // moves change neither snapshot.
         Map.enemies[enemyIndex] = castedSource.savedEnemyState;
-
-        // Takes its own copy, so the map entry and this snapshot stay apart.
+        SaveEnemy();
+        Map.enemies[enemyIndex] = savedEnemyState;
         SaveEnemy();
 
         if(Map.enemies[enemyIndex].IsAlive && GO != null)
@@ -359,6 +361,8 @@ public class FishEvent : GridEvent
             y = Map.height - 1;
         }
 
+        // A cell held by an enemy is taken: a row shift moves every enemy of the row in turn, and
+        // the start-position push lands on the fish's own cell.
         if (!Grid.AreCurrentAndInitialTilesEmpty(x, Map.height - y - 1) && !Grid.IsTileHasEnemy(x, y))
         {//Original position have no tile anymore. You are dead.
             DestroyGridEvent();
