@@ -192,7 +192,7 @@ public class PlatformSocial {
 			// Seconds since the Unix epoch in UTC, stored as a string so that it survives
 			// restarts.
 			TimeSpan t = (DateTime.UtcNow - new DateTime(1970, 1, 1));
-			double newSeconds = (double)t.TotalSeconds;
+			double newSeconds = t.TotalSeconds;
 
 			string sDayStart = PlayerPrefs.GetString(keyTrackDaysSinceStart, "");
 			double dayStart = 0;

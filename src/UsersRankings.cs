@@ -60,7 +60,7 @@ public class UsersRankings : MonoBehaviour {
 		IList<Game.Score> scoreList = g.GetScoreList();
 		foreach (Game.Score s in scoreList) {
 			// Scores are cast to int and made positive; for example, -1200 is shown as 1200.
-			int score = (int)Mathf.Abs((int)s.GetValue());
+			int score = Mathf.Abs((int)s.GetValue());
 			// Entries without a social profile show the name "Anonymous" and no icon.
 			string usename = "Anonymous";
 			string iconUrl = null;
