@@ -48,7 +48,7 @@ public class LocalNotificationsManager: FlurryAnalyticsWrapper.MonoSingleton<Loc
 		try {
 			if (GameData.Get().PlayerLives.IsUserHasUnlimitedLives) {
 				SheduleUnlimLivesNotifications();
-			} else if (GameData.Get().PlayerLives.LivesCount < 5) {
+			} else if (GameData.Get().PlayerLives.LivesCount < Constants.kMaximumConstantLivesCount) {
 					ScheduleNotificationAfter(GetLifeRefillDelay(), Loc.Get("ELEMENTIX"), Loc.Get("LIVES_RESTORED"), false);
 			} 
 			SheduleComeBackNotifications();
@@ -145,14 +145,14 @@ public class LocalNotificationsManager: FlurryAnalyticsWrapper.MonoSingleton<Loc
 	{
 		// Time for the missing lives up to 5, in seconds as passed to ScheduleNotificationAfter.
 		// For example, LifeRefillTime 1800 with 3 lives gives 1800 * 2 = 3600.
-		return RemoteConfig.Instance.LifeRefillTime * (5 - GameData.Get().PlayerLives.LivesCount);
+		return RemoteConfig.Instance.LifeRefillTime * (Constants.kMaximumConstantLivesCount - GameData.Get().PlayerLives.LivesCount);
 	}
 
 	private bool IsAllowedTime(double delay)
 	{
 		var dateTime = DateTime.Now.AddSeconds(delay);
 		// The allowed window is local hours 8 through 19. 20:00 itself is already outside it.
-		return dateTime.Hour >= 8 && dateTime.Hour < 20;
+		return dateTime.Hour >= Constants.kPushLowerHourLimit && dateTime.Hour < Constants.kPushHigherHourLimit;
 	}
 	
 	private double GetAllowedDeltaTime(double delay)
@@ -160,7 +160,7 @@ public class LocalNotificationsManager: FlurryAnalyticsWrapper.MonoSingleton<Loc
 		var dateTime = DateTime.Now.AddSeconds(delay);
 		// Moves the time to hour 9 and keeps the minutes. 03:40 plus (8 - 3 + 1) = 6 h gives
 		// 09:40. 22:15 plus (24 - 22 + 8 + 1) = 11 h gives 09:15 the next day.
-		var newDateTime = dateTime.AddHours(dateTime.Hour < 8 ? 8 - dateTime.Hour + 1 : (dateTime.Hour >= 20) ? 24 - dateTime.Hour + 8 + 1 : 0);
+		var newDateTime = dateTime.AddHours(dateTime.Hour < Constants.kPushLowerHourLimit ? Constants.kPushLowerHourLimit - dateTime.Hour + 1 : (dateTime.Hour >= Constants.kPushHigherHourLimit) ? Constants.kHoursInDay - dateTime.Hour + Constants.kPushLowerHourLimit + 1 : 0);
 		var ts = newDateTime - dateTime;
 		return ts.TotalSeconds;
 	}

@@ -8,9 +8,9 @@ public class RemoteConfig : MonoBehaviour
     public string googleFormURL = "";
     public string googleStoreURL = "";
     public string appleStoreURL = "";
-    public int periodFreeLifeForAdMin = 10;
+    public int periodFreeLifeForAdMin = Constants.kFreeLifeAdPeriodMin;
     public int lifeRefillTimeMin = 10;
-    public float tilesSpeedMultiplier = 10f;
+    public float tilesSpeedMultiplier = Constants.kTilesSpeedMultiplier;
     public int LifeRefillTime {
         // Converts minutes to seconds: 10 minutes gives 600.
         get { return lifeRefillTimeMin * 60; }
