@@ -3,9 +3,7 @@ namespace PrefabEvolution {
 
 		public static T Create<T>() where T : class, new() {
 
-			T target = null;
-
-			return target;
+			return null;
 		}
 
 
