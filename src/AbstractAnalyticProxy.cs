@@ -17,7 +17,7 @@ public abstract class AbstractAnalyticProxy
             return;
         }
 
-        isInited = true; ;
+        isInited = true;
     }
 
     public abstract void StartSession();
