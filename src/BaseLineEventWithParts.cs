@@ -74,7 +74,7 @@ public class BaseLineEventWithParts : GridEvent
         lineObjects[pos] = Object.Instantiate(mainPrefab, parent);
         lineObjects[pos].GetComponent<GridEventController>().Logic = this;
 
-        lineObjects[pos].transform.localScale = Grid.GetTilesScale() * 35f;
+        lineObjects[pos].transform.localScale = Grid.GetTilesScale() * SCALE_MULTIPLIER;
         // Rows are flipped for placement: with height 8, y = 0 is placed at tile row 7.
         lineObjects[pos].transform.localPosition = Grid.GetTilesPosition(x[pos], Map.height - y[pos] - 1);
     }

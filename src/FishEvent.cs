@@ -47,7 +47,7 @@ public class FishEvent : GridEvent
     private void CreateGO()
     {
         GO = GameObject.Instantiate(mainPrefab, Grid.GetTilesParent());
-        GO.transform.localScale = Grid.GetTilesScale() * 35f;
+        GO.transform.localScale = Grid.GetTilesScale() * SCALE_MULTIPLIER;
 
         Map.enemies[enemyIndex].IsAlive = true;
 
@@ -207,7 +207,7 @@ public class FishEvent : GridEvent
 
         Vector3 whereTo = Grid.GetTilesPosition(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].ReverseY);
         // Fixed z keeps the enemy in front of the tiles.
-        whereTo.z = -2f;
+        whereTo.z = DEPTH;
 
         GO.transform.DOScale(newScale, rotationDuration);
         GO.transform.DOLocalMove(whereTo, movementDuration).OnComplete(() => {
@@ -327,7 +327,7 @@ public class FishEvent : GridEvent
     private void ForceGOPosition()
     {
         Vector3 whereTo = Grid.GetTilesPosition(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].ReverseY);
-        whereTo.z = -2f;
+        whereTo.z = DEPTH;
 
         GO.transform.localPosition = whereTo;
     }

@@ -124,7 +124,7 @@ public abstract class GridEvent
                 if (action.IsActive)
                 {
                     int result = action.DoAction();
-                    if (result == 0)
+                    if (result == ActionWithGridEvent.CANT_DO_EVENT)
                     {
                         return;
                     }

@@ -61,7 +61,7 @@ public class WolfEvent : GridEvent
         shown = false;
 
         var sprite = GO.GetComponent(typeof(tk2dSprite)) as tk2dSprite;
-        GO.transform.localScale = Grid.GetTilesScale() * 35f;
+        GO.transform.localScale = Grid.GetTilesScale() * SCALE_MULTIPLIER;
 
         var gos = new GameObject[] { GO };
         foreach (var a in actionsList) {
