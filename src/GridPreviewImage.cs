@@ -102,8 +102,8 @@ public class GridPreviewImage : MaskableGraphic, ISerializationCallbackReceiver,
         vh.Clear();
 
         // Cell size in local units; a 100-wide rect over an 8-wide map gives 12.5 per cell.
-        float chipX = (float)r.width / gameMap.width;
-        float chipY = (float)r.height / gameMap.height;
+        float chipX = r.width / gameMap.width;
+        float chipY = r.height / gameMap.height;
 
         for (int y = 0; y<gameMap.height; y++)
         {

@@ -93,7 +93,7 @@ public class GameMap
         if (src != null) {
             result = new List<Color32>();
             for (var i = 0; i < src.Count; i++) {
-                result.Add((Color32)src[i]);
+                result.Add(src[i]);
             }
         }
         return result;
@@ -109,7 +109,7 @@ public class GameMap
         return result;
     }
 	private MapLineEffectors GetEffector(int pos, bool isRow = true){
-		int actualPos = (int)pos;
+		int actualPos = pos;
 		if (!isRow){
 			// Column effectors are stored after the height row entries, one per row.
 			actualPos = actualPos + height;

@@ -54,7 +54,7 @@ public class MushroomEvent : GridEvent {
     protected MushroomEvent() { }
 
     private void CreateGO() {
-        GO = GameObject.Instantiate(mainPrefab, Grid.GetTilesParent()) as GameObject;
+        GO = GameObject.Instantiate(mainPrefab, Grid.GetTilesParent());
         Map.enemies[enemyIndex].IsAlive = true;
         tk2dSprite spr = GO.GetComponent(typeof(tk2dSprite)) as tk2dSprite;
         GO.transform.localScale = Grid.GetTilesScale() * LineAnimationController.SCALE_MULTIPLIER;

@@ -49,7 +49,7 @@ public class VolcanoEvent : GridEvent {
         currentStepScale.z = 0.0f;
         // Grows by a third of the full scale per step, with y kept at zero and x and z starting at
         // zero, so after three steps x reaches full size.
-        stepScaleDelta = GetGOScale() / (float)eventCountDown;
+        stepScaleDelta = GetGOScale() / eventCountDown;
         stepScaleDelta.y = 0.0f;
         this.cellIndex = cellIndex;
         mainPrefab = prefab;
@@ -90,7 +90,7 @@ public class VolcanoEvent : GridEvent {
         if (X >= Map.width) {
             return;
         }
-        GO = GameObject.Instantiate(mainPrefab, Grid.GetTilesParent()) as GameObject;
+        GO = GameObject.Instantiate(mainPrefab, Grid.GetTilesParent());
         GO.transform.localScale = currentStepScale;
         GO.SetActive(false);
 
@@ -105,7 +105,7 @@ public class VolcanoEvent : GridEvent {
             action.SetParents(parents);
         }
 
-        effect = GameObject.Instantiate(effectPrefab, Grid.GetTilesParent()) as GameObject;
+        effect = GameObject.Instantiate(effectPrefab, Grid.GetTilesParent());
         effect.SetActive(false);
         effect.GetComponent<LineAnimationController>().OverrideDepth(EFFECTS_DEPTH);
     }
