@@ -42,7 +42,6 @@ public static class AnimationExtensions {
         {
             AnimationState state = animation[clipName];
             bool hasAnim = true;
-            float t1 = 0f;
             float t = 0f;
             float t0 = 0f;
             float dt = 0f;

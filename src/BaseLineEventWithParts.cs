@@ -194,8 +194,7 @@ public class BaseLineEventWithParts : GridEvent
 
     protected override GridEvent GetEmptyEvent()
     {
-        GridEvent e = new BaseLineEventWithParts();
-        return e;
+        return new BaseLineEventWithParts();
     }
 
     public override void MoveEvent(int x, int y)
@@ -205,8 +204,7 @@ public class BaseLineEventWithParts : GridEvent
 
     public override GameGrid.Point GetCoords()
     {
-        GameGrid.Point coords = new GameGrid.Point(x[0], y[0]);
-        return coords;
+        return new GameGrid.Point(x[0], y[0]);
     }
 
     public override void UndoLastAction()

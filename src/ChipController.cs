@@ -139,7 +139,6 @@ public class ChipController : MonoBehaviour
                     this.mask.SetActive(false);
                     mainSprite.SetActive(false);
                     mainOnBaseSprite.SetActive(true);
-                    Color targetColor = curInactiveColor;
                     additionalSprites[i].DOColor(curInactiveColor, 1f);
                 } else {
                     if (i != 0) {

@@ -334,8 +334,7 @@ public class FishEvent : GridEvent
 
     protected override GridEvent GetEmptyEvent()
     {
-        GridEvent e = new FishEvent();
-        return e;
+        return new FishEvent();
     }
 
     /// <summary>
@@ -386,8 +385,7 @@ public class FishEvent : GridEvent
 
     public override GameGrid.Point GetCoords()
     {
-        GameGrid.Point coords = new GameGrid.Point(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].Y);
-        return coords;
+        return new GameGrid.Point(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].Y);
     }
 
     public override void UndoLastAction()

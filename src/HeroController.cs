@@ -61,8 +61,7 @@ public class HeroController : MonoBehaviour
 		Vector3 dif = mapRoot.position;
 		float y = Mathf.Abs (dif.y);
 		// Divides out the canvas scale so the distance is in canvas units.
-		float res = y / canv.transform.localScale.x;
-        return res;
+		return y / canv.transform.localScale.x;
 	}
 
 	private void CreateAvatar(int id = 0)

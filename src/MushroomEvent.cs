@@ -56,7 +56,6 @@ public class MushroomEvent : GridEvent {
     private void CreateGO() {
         GO = GameObject.Instantiate(mainPrefab, Grid.GetTilesParent());
         Map.enemies[enemyIndex].IsAlive = true;
-        tk2dSprite spr = GO.GetComponent(typeof(tk2dSprite)) as tk2dSprite;
         GO.transform.localScale = Grid.GetTilesScale() * LineAnimationController.SCALE_MULTIPLIER;
         GameObject[] parents = { GO };
         foreach (var action in actionsList) {
@@ -227,8 +226,7 @@ public class MushroomEvent : GridEvent {
     }
 
     protected override GridEvent GetEmptyEvent() {
-        GridEvent emptyEvent = new MushroomEvent();
-        return emptyEvent;
+        return new MushroomEvent();
     }
 
     /// <summary>
@@ -246,8 +244,7 @@ public class MushroomEvent : GridEvent {
     }
 
     public override GameGrid.Point GetCoords() {
-        var enemyPoint = new GameGrid.Point(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].Y);
-        return enemyPoint;
+        return new GameGrid.Point(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].Y);
     }
 
     /// <summary>

@@ -167,7 +167,6 @@ public class VolcanoEvent : GridEvent {
         } else {
             int revI = Map.height - i - 1;
             GlobalActions.Instance.InvokeWithDelay(() => {
-                int startIndex = revI;
                 int movementDirection = generator.Next(0, 2) == 0 ? -1 : 1;
                 // Shifts only rows whose crossed cell has a tile or an enemy, moving grid events
                 // with the row.
@@ -221,8 +220,7 @@ public class VolcanoEvent : GridEvent {
     }
 
     protected override GridEvent GetEmptyEvent() {
-        GridEvent emptyEvent = new VolcanoEvent();
-        return emptyEvent;
+        return new VolcanoEvent();
     }
 
     /// <summary>
@@ -251,8 +249,7 @@ public class VolcanoEvent : GridEvent {
     }
 
     public override GameGrid.Point GetCoords() {
-        var dirPoint = new GameGrid.Point(X, Y);
-        return dirPoint;
+        return new GameGrid.Point(X, Y);
     }
 
     public override void UndoLastAction() {

@@ -60,7 +60,6 @@ public class WolfEvent : GridEvent
         Map.enemies [enemyIndex].IsAlive = true;
         shown = false;
 
-        var sprite = GO.GetComponent(typeof(tk2dSprite)) as tk2dSprite;
         GO.transform.localScale = Grid.GetTilesScale() * SCALE_MULTIPLIER;
 
         var gos = new GameObject[] { GO };
