@@ -25,7 +25,7 @@ public class PositionTrigger : MonoBehaviour {
     public DOTweenAnimation tweenAnim;
 
     private float offScreenPosition;
-    private float onnScreenPosition;
+    private float onScreenPosition;
 
     private float currentHeight;
     private float localHeight;
@@ -50,7 +50,7 @@ public class PositionTrigger : MonoBehaviour {
         {
             // Once active, it ends when the object goes above the off line or more than two view
             // heights below the on line.
-            if (followObjTr.position.y > offScreenPosition || followObjTr.position.y < (onnScreenPosition - localHeight - localHeight))
+            if (followObjTr.position.y > offScreenPosition || followObjTr.position.y < (onScreenPosition - localHeight - localHeight))
             {
                 FinishEvent();
             }
@@ -59,7 +59,7 @@ public class PositionTrigger : MonoBehaviour {
         {
             // Starts when the object drops below the on line. isActive stops a restart every
             // frame.
-            if (followObjTr.position.y < onnScreenPosition)
+            if (followObjTr.position.y < onScreenPosition)
             {
                 StartEvent();
             }
@@ -87,7 +87,7 @@ public class PositionTrigger : MonoBehaviour {
             }
             // Both lines are fractions of the converted height, shifted down by half a height when
             // the canvas is rescaled.
-            onnScreenPosition = onScreenPos * localHeight - magicOffsetPosY;
+            onScreenPosition = onScreenPos * localHeight - magicOffsetPosY;
             offScreenPosition = offScreenPos * localHeight - magicOffsetPosY;
         }
     }
