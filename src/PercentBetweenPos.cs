@@ -30,7 +30,7 @@ public class PercentBetweenPos : MonoBehaviour
     public DOTweenAnimation tweenAnim;
     public List<DOTweenAnimation> tweenAnimArray;
 
-    private RectTransform mayRectTr;
+    private RectTransform myRectTr;
 
     private float downYPosition;
     private float upYPosition;
@@ -46,7 +46,7 @@ public class PercentBetweenPos : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        mayRectTr = GetComponent<RectTransform>();
+        myRectTr = GetComponent<RectTransform>();
         canv = MapManager.Instance.canv;
         CalculateUpDownPosition();
 
@@ -108,12 +108,12 @@ public class PercentBetweenPos : MonoBehaviour
         if(type == SETTER_STATE_TYPE.SETTER_STATE_SCALE_CURVE_TYPE)
         {
             float curF = curveScale.Evaluate(percentBetweenPos);
-            Vector3 localScale = mayRectTr.localScale;
+            Vector3 localScale = myRectTr.localScale;
             localScale.x = curF;
             localScale.y = curF;
             localScale.z = curF;
 
-            mayRectTr.localScale = localScale;
+            myRectTr.localScale = localScale;
         }
         else if (type == SETTER_STATE_TYPE.SETTER_STATE_TWEEN_TYPE)
         {
