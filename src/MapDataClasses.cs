@@ -18,7 +18,7 @@ public class GameMap
 	public bool isColored = false;
     [Newtonsoft.Json.JsonProperty("palette")]
 	public List<Color32> xmlPalette {
-        get { return GetXmlPlette(this.palette); }
+        get { return GetXmlPalette(this.palette); }
         set { palette = GetPalette (value); }
     }
 
@@ -88,7 +88,7 @@ public class GameMap
         return 1;
     }
 
-	private static List<Color32> GetXmlPlette (List<Color> src) {
+	private static List<Color32> GetXmlPalette (List<Color> src) {
         List<Color32> result = null;
         if (src != null) {
             result = new List<Color32>();
