@@ -81,10 +81,10 @@ public class TileMaskView : MonoBehaviour{
             self.transform.parent = playRoot.transform;
 
             self.init(pos);
-            GameGrid grid1 = GameGrid.Instance;
+            GameGrid grid = GameGrid.Instance;
             // Previews scale the whole transform by ViewCellSize on top of the sprite scale set in
             // init, so preview art comes out larger than masks or frames for the same prefab size.
-            gameObject.transform.localScale = new Vector3(grid1.ViewCellSize, grid1.ViewCellSize, grid1.ViewCellSize);
+            gameObject.transform.localScale = new Vector3(grid.ViewCellSize, grid.ViewCellSize, grid.ViewCellSize);
         }
         return self;
     }
