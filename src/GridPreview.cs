@@ -94,17 +94,17 @@ public class GridPreview : MonoBehaviour
                     tris.Add( i + 3 );
                     tris.Add( i + 2 );
 
-                    Color m_color = Color.white;
+                    Color color = Color.white;
                     if ( gameMap.isColored )
                     {
                         // Cell values index straight into the palette.
-                        m_color = gameMap.palette[d];
+                        color = gameMap.palette[d];
                     }
 
-                    cols.Add( m_color );
-                    cols.Add( m_color );
-                    cols.Add( m_color );
-                    cols.Add( m_color );
+                    cols.Add( color );
+                    cols.Add( color );
+                    cols.Add( color );
+                    cols.Add( color );
                 }
             }
         }
