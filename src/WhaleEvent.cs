@@ -125,13 +125,13 @@ public class WhaleEvent : FishEvent
                     }
                 }, GlobalActions._waitForEndOfFrame);
             //anim fall down 
-             var seaLife = Grid.GetTilesPosition (Map.enemies [enemyIndex].X, revI);
-            seaLife.x = 0;
-            seaLife.y -= lac.transform.position.y;
+            var dummyTarget = Grid.GetTilesPosition (Map.enemies [enemyIndex].X, revI);
+            dummyTarget.x = 0;
+            dummyTarget.y -= lac.transform.position.y;
 
             // The next row is only handled after this effect move completes, so the rows go one at
             // a time.
-            lac.MoveEffectDummy (seaLife, () => DoIteration (lac, i - 1));
+            lac.MoveEffectDummy (dummyTarget, () => DoIteration (lac, i - 1));
         }
     }
 }
