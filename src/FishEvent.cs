@@ -56,10 +56,10 @@ public class FishEvent : GridEvent
         Grid.blockLst.SetRowBlockedStatus(Map.enemies[enemyIndex].ReverseY, true);
         Grid.blockLst.SetColBlockedStatus(Map.enemies[enemyIndex].X, true);
 
-        GameObject[] obj = { GO };
+        GameObject[] parents = { GO };
         foreach (ActionWithGridEvent action in actionsList)
         {
-            action.SetParents(obj);
+            action.SetParents(parents);
         }
     }
 
