@@ -8,7 +8,7 @@ public class InputManager : MonoBehaviour
 {
 	private List<Button> m_DisabledButtons;
     private List<PPButton> m_DisabledPPButtons;
-    private int m_IsInputBlocked;
+    private int m_InputBlockCount;
     private int m_IsGameGridBlocked;
     private int m_ReleaseGameMovesCount;
     private List<BoosterController> m_boosters = new List<BoosterController>();
@@ -21,7 +21,7 @@ public class InputManager : MonoBehaviour
 
     public bool IsInputBlocked
     {
-        get { return m_IsInputBlocked > 0; }
+        get { return m_InputBlockCount > 0; }
     }
 
 	public bool IsGameGridBlocked
@@ -47,7 +47,7 @@ public class InputManager : MonoBehaviour
 		Instance = this;
 		m_DisabledButtons = new List<Button> ();
         m_DisabledPPButtons = new List<PPButton>();
-        m_IsInputBlocked = 0;
+        m_InputBlockCount = 0;
         m_IsGameGridBlocked = 0;
         m_ReleaseGameMovesCount = 0;
 		Input.multiTouchEnabled = false;
@@ -96,7 +96,7 @@ public class InputManager : MonoBehaviour
 
 	public void DisableInput()
 	{
-		m_IsInputBlocked++;
+		m_InputBlockCount++;
         AllButtons.ForEach(b => b.interactable = false);
         AllPPButtons.ForEach(b => b.Interactable = false);
         m_boosters.ForEach(b => b.ResolveEnabledStatus(true));
@@ -105,9 +105,9 @@ public class InputManager : MonoBehaviour
 	}
     public void EnableInput ()
 	{
-        m_IsInputBlocked -= IsInputBlocked ? 1 : 0;
+        m_InputBlockCount -= IsInputBlocked ? 1 : 0;
 		EnableGameMoves();
-        Debug.LogFormat("Input attempts left to be enabled: {0}", m_IsInputBlocked);
+        Debug.LogFormat("Input attempts left to be enabled: {0}", m_InputBlockCount);
         if (!IsInputBlocked)
         {
             AllButtons.ForEach(b => b.interactable = true);
