@@ -9,7 +9,7 @@ public class InputManager : MonoBehaviour
 	private List<Button> m_DisabledButtons;
     private List<PPButton> m_DisabledPPButtons;
     private int m_InputBlockCount;
-    private int m_IsGameGridBlocked;
+    private int m_GameGridBlockCount;
     private int m_ReleaseGameMovesCount;
     private List<BoosterController> m_boosters = new List<BoosterController>();
 	private static InputManager _instance=null;
@@ -26,7 +26,7 @@ public class InputManager : MonoBehaviour
 
 	public bool IsGameGridBlocked
     {
-        get { return m_IsGameGridBlocked > 0; }
+        get { return m_GameGridBlockCount > 0; }
     }
 
     public static InputManager Instance
@@ -48,7 +48,7 @@ public class InputManager : MonoBehaviour
 		m_DisabledButtons = new List<Button> ();
         m_DisabledPPButtons = new List<PPButton>();
         m_InputBlockCount = 0;
-        m_IsGameGridBlocked = 0;
+        m_GameGridBlockCount = 0;
         m_ReleaseGameMovesCount = 0;
 		Input.multiTouchEnabled = false;
 		DontDestroyOnLoad(this);
@@ -229,15 +229,15 @@ public class InputManager : MonoBehaviour
         if (GameGrid.Instance != null)
         {
             GameGrid.Instance.DisabledControl = true;
-            m_IsGameGridBlocked++;
+            m_GameGridBlockCount++;
         }
-        Debug.LogWarningFormat("GameGrid Blocked {0}", m_IsGameGridBlocked);
+        Debug.LogWarningFormat("GameGrid Blocked {0}", m_GameGridBlockCount);
     }
 
     public void EnableGameMoves()
     {
-        m_IsGameGridBlocked -= IsGameGridBlocked ? 1 : 0;
-        Debug.LogWarningFormat("GameGrid Blocked {0}", m_IsGameGridBlocked);
+        m_GameGridBlockCount -= IsGameGridBlocked ? 1 : 0;
+        Debug.LogWarningFormat("GameGrid Blocked {0}", m_GameGridBlockCount);
         if (GameGrid.Instance == null)
             return;
         if (!IsGameGridBlocked)
