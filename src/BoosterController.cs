@@ -76,7 +76,7 @@ public class BoosterController : MonoBehaviour
     {
         while (true)
         {
-            if(GameManager.Instance != null && GameGrid.Instance != null && GameManager.Instance.gTimer is null == false)
+            if(GameManager.Instance != null && GameGrid.Instance != null && GameManager.Instance.gTimer != null)
             {
                 GameGrid.Instance.OnMoveComplete += this.ResolveEnabledStatus;
                 GameManager.Instance.onBoosterCompletedEvent += this.ResolveEnabledStatus;

@@ -189,7 +189,7 @@ public class ChipController : MonoBehaviour
             }
         }
         UpdateColor(savedMainColor);
-        mask.SetActive (id != -1 ? true : false);
+        mask.SetActive (id != -1);
 	}
 
     public int Id
