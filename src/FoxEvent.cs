@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Behaves as WolfEvent; this INITIAL_COUNTDOWN is private and not used by the code shown.
+/// Behaves as WolfEvent; its private INITIAL_COUNTDOWN is not used.
 /// </summary>
 public class FoxEvent : WolfEvent
 {
