@@ -74,7 +74,7 @@ public class BaseLineEventWithParts : GridEvent
         lineObjects[pos] = Object.Instantiate(mainPrefab, parent);
         lineObjects[pos].GetComponent<GridEventController>().Logic = this;
 
-        lineObjects[pos].transform.localScale = Grid.GetTilesScale() * 35f;
+        lineObjects[pos].transform.localScale = Grid.GetTilesScale() * SCALE_MULTIPLIER;
         // Rows are flipped for placement: with height 8, y = 0 is placed at tile row 7.
         lineObjects[pos].transform.localPosition = Grid.GetTilesPosition(x[pos], Map.height - y[pos] - 1);
     }
@@ -194,8 +194,7 @@ public class BaseLineEventWithParts : GridEvent
 
     protected override GridEvent GetEmptyEvent()
     {
-        GridEvent e = new BaseLineEventWithParts();
-        return e;
+        return new BaseLineEventWithParts();
     }
 
     public override void MoveEvent(int x, int y)
@@ -205,8 +204,7 @@ public class BaseLineEventWithParts : GridEvent
 
     public override GameGrid.Point GetCoords()
     {
-        GameGrid.Point coords = new GameGrid.Point(x[0], y[0]);
-        return coords;
+        return new GameGrid.Point(x[0], y[0]);
     }
 
     public override void UndoLastAction()

@@ -139,7 +139,6 @@ public class ChipController : MonoBehaviour
                     this.mask.SetActive(false);
                     mainSprite.SetActive(false);
                     mainOnBaseSprite.SetActive(true);
-                    Color targetColor = curInactiveColor;
                     additionalSprites[i].DOColor(curInactiveColor, 1f);
                 } else {
                     if (i != 0) {
@@ -190,7 +189,7 @@ public class ChipController : MonoBehaviour
             }
         }
         UpdateColor(savedMainColor);
-        mask.SetActive (id != -1 ? true : false);
+        mask.SetActive (id != -1);
 	}
 
     public int Id

@@ -47,7 +47,7 @@ public class FishEvent : GridEvent
     private void CreateGO()
     {
         GO = GameObject.Instantiate(mainPrefab, Grid.GetTilesParent());
-        GO.transform.localScale = Grid.GetTilesScale() * 35f;
+        GO.transform.localScale = Grid.GetTilesScale() * SCALE_MULTIPLIER;
 
         Map.enemies[enemyIndex].IsAlive = true;
 
@@ -56,10 +56,10 @@ public class FishEvent : GridEvent
         Grid.blockLst.SetRowBlockedStatus(Map.enemies[enemyIndex].ReverseY, true);
         Grid.blockLst.SetColBlockedStatus(Map.enemies[enemyIndex].X, true);
 
-        GameObject[] obj = { GO };
+        GameObject[] parents = { GO };
         foreach (ActionWithGridEvent action in actionsList)
         {
-            action.SetParents(obj);
+            action.SetParents(parents);
         }
     }
 
@@ -207,7 +207,7 @@ public class FishEvent : GridEvent
 
         Vector3 whereTo = Grid.GetTilesPosition(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].ReverseY);
         // Fixed z keeps the enemy in front of the tiles.
-        whereTo.z = -2f;
+        whereTo.z = DEPTH;
 
         GO.transform.DOScale(newScale, rotationDuration);
         GO.transform.DOLocalMove(whereTo, movementDuration).OnComplete(() => {
@@ -327,15 +327,14 @@ public class FishEvent : GridEvent
     private void ForceGOPosition()
     {
         Vector3 whereTo = Grid.GetTilesPosition(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].ReverseY);
-        whereTo.z = -2f;
+        whereTo.z = DEPTH;
 
         GO.transform.localPosition = whereTo;
     }
 
     protected override GridEvent GetEmptyEvent()
     {
-        GridEvent e = new FishEvent();
-        return e;
+        return new FishEvent();
     }
 
     /// <summary>
@@ -386,8 +385,7 @@ public class FishEvent : GridEvent
 
     public override GameGrid.Point GetCoords()
     {
-        GameGrid.Point coords = new GameGrid.Point(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].Y);
-        return coords;
+        return new GameGrid.Point(Map.enemies[enemyIndex].X, Map.enemies[enemyIndex].Y);
     }
 
     public override void UndoLastAction()

@@ -18,7 +18,7 @@ public class GameMap
 	public bool isColored = false;
     [Newtonsoft.Json.JsonProperty("palette")]
 	public List<Color32> xmlPalette {
-        get { return GetXmlPlette(this.palette); }
+        get { return GetXmlPalette(this.palette); }
         set { palette = GetPalette (value); }
     }
 
@@ -88,12 +88,12 @@ public class GameMap
         return 1;
     }
 
-	private static List<Color32> GetXmlPlette (List<Color> src) {
+	private static List<Color32> GetXmlPalette (List<Color> src) {
         List<Color32> result = null;
         if (src != null) {
             result = new List<Color32>();
             for (var i = 0; i < src.Count; i++) {
-                result.Add((Color32)src[i]);
+                result.Add(src[i]);
             }
         }
         return result;
@@ -109,7 +109,7 @@ public class GameMap
         return result;
     }
 	private MapLineEffectors GetEffector(int pos, bool isRow = true){
-		int actualPos = (int)pos;
+		int actualPos = pos;
 		if (!isRow){
 			// Column effectors are stored after the height row entries, one per row.
 			actualPos = actualPos + height;
