@@ -349,7 +349,7 @@ public class GameData
 		{ 
 			// Bonus levels are placed in blocks of this many levels. UpdateWinBonus picks one
 			// bonus level in each block.
-			return 10;
+			return Constants.kLastCalculatedWinBonusStep;
 		}
 	}
 
@@ -453,7 +453,7 @@ public class GameData
             // The thresholds double from 100: 100, 200, 400, and so on. They stop at 3276800,
             // which is 100 × 2^15. After that NextBonusCarrotScore is -1 and no more score carrots
             // are given.
-            return (TutorialManager.Instance != null && !TutorialManager.Instance.IsStepCompleted(TutorialStep.BonusCarrot)) || (lastScoreCarrot < 3276800 && NextBonusCarrotScore < GetTotalScore() && NextBonusCarrotScore != -1);
+            return (TutorialManager.Instance != null && !TutorialManager.Instance.IsStepCompleted(TutorialStep.BonusCarrot)) || (lastScoreCarrot < Constants.kLastBonusCarrotScore && NextBonusCarrotScore < GetTotalScore() && NextBonusCarrotScore != Constants.kNoBonusCarrotScore);
         }
     }
 
@@ -470,10 +470,10 @@ public class GameData
         // out several carrots at once, and each carrot saves the file. Only the score part of
         // IsScoreCarrotEarned counts here: its open BonusCarrot tutorial step would never end the
         // loop.
-        while (lastScoreCarrot < 3276800 && NextBonusCarrotScore < GetTotalScore() && NextBonusCarrotScore != -1)
+        while (lastScoreCarrot < Constants.kLastBonusCarrotScore && NextBonusCarrotScore < GetTotalScore() && NextBonusCarrotScore != Constants.kNoBonusCarrotScore)
         {
             if (lastScoreCarrot == 0)
-                lastScoreCarrot += 100;
+                lastScoreCarrot += Constants.kFirstBonusCarrotScore;
             else
                 lastScoreCarrot *= 2;
 
@@ -489,11 +489,11 @@ public class GameData
         {
             // 0 means no carrot has been granted yet, so the first threshold is 100.
             if (lastScoreCarrot == 0)
-                return 100;
-            else if (lastScoreCarrot < 3276800)
+                return Constants.kFirstBonusCarrotScore;
+            else if (lastScoreCarrot < Constants.kLastBonusCarrotScore)
                 return lastScoreCarrot * 2;
             else
-                return -1;
+                return Constants.kNoBonusCarrotScore;
         }
     }
 
@@ -946,7 +946,7 @@ public class GameData
     {
         var saveStr = Application.persistentDataPath;
 
-        saveStr += "/elemSaveFile.ele";
+        saveStr += "/" + Constants.kSavesFileName;
 
         return saveStr;
     }
@@ -990,7 +990,7 @@ public class GameData
         // Example: 5 cells that are not -1 on a 4×4 map, MovesForStar[2] = 10, the current star
         // limit 10 and 8 moves used. The score is 5 × 16 × (40 − 10 − 8) / 10 = 176. Negative
         // results are raised to 0.
-        float score = movesCount * currMap.width * currMap.height * (4 * currMap.MovesForStar[2] - movesCountForStar - GameManager.Instance.MovesCount) / 10.0f;
+        float score = movesCount * currMap.width * currMap.height * (4 * currMap.MovesForStar[Constants.kThreeStarIndex] - movesCountForStar - GameManager.Instance.MovesCount) / 10.0f;
         int res = Mathf.FloorToInt(score);
 
         res = (res < 0)?0:res;
@@ -1006,19 +1006,19 @@ public class GameData
 
         // The checks go from the tightest limit to the loosest, so the best star the move count
         // meets wins. Anything over MovesForStar[1] gets index 0.
-        if (movesCount <= currMap.MovesForStar[2])
+        if (movesCount <= currMap.MovesForStar[Constants.kThreeStarIndex])
         {
-            currStar = 2;
+            currStar = Constants.kThreeStarIndex;
         }
 
-        else if (movesCount <= currMap.MovesForStar[1])
+        else if (movesCount <= currMap.MovesForStar[Constants.kTwoStarIndex])
         {
-            currStar = 1;
+            currStar = Constants.kTwoStarIndex;
         }
 
         else
         {
-            currStar = 0;
+            currStar = Constants.kOneStarIndex;
         }
 
         return currStar; // теперь index
