@@ -176,7 +176,7 @@ public class BriefingTutorialManager : MonoBehaviour
     {
         var map = GameData.Get().GetCurrentMap(true);
         if (!GameData.Get().HasUnlockedBooster(EBoosterType.Undo)) {
-            if (GameData.CurrentLevelId >= 3) {
+            if (GameData.CurrentLevelId >= Constants.kUndoMinLevel) {
 
                 lastBooster = EBoosterType.Undo;
                 return true;

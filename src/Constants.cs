@@ -61,9 +61,9 @@ public static class Constants
     /// </summary>
     public static readonly int[] kPushUnlimLivesTimeLeft = new int[]
     {
-        3*60*60,
-        6*60*60,
-        12*60*60
+        k3HoursSeconds,
+        k6HoursSeconds,
+        k12HoursSeconds
     };
 
     public static readonly int[] kComeBackDays = new int[]

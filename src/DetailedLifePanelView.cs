@@ -567,7 +567,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 		float aspectRatio = Camera.main.aspect;
 		// 0.5625 is 9:16; screens narrower than that stack the buttons vertically because they
 		// would not fit side by side.
-		if (aspectRatio < 0.5625f)
+		if (aspectRatio < Constants.kAspectRatio_9_16)
 		{
 			// DestroyImmediate removes the old group at once, since a GameObject cannot hold both
 			// layout groups.

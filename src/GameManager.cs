@@ -960,14 +960,12 @@ public class GameManager : MonoBehaviour
 
     public void GiveExtraMoves()
     {
-        
-        // Each grant adds a fixed five moves to the extra moves bank.
-        int timesClosed = 5;
         // Entering RUNNING first restores the running state after a failure before control is
         // given back to the grid.
         setState(State.RUNNING);
         gameFieldRoot.GetComponent<Animation>().Play("field_fadein");
-        gameData.ExtraMovesBank += timesClosed;
+        // Each grant adds a fixed five moves to the extra moves bank.
+        gameData.ExtraMovesBank += Constants.kExtraMovesCount;
         gameGrid.DisabledControl = false;
         // The baseline is reset after the extra moves are added, so the added moves do not appear
         // as a negative turn cost on the next move.

@@ -150,8 +150,8 @@ public class LivesManager
     
     public LivesManager()
     {
-        m_MaxLivesCount = 5;
-        m_MaxBonusLivesCount = 3;
+        m_MaxLivesCount = Constants.kMaximumConstantLivesCount;
+        m_MaxBonusLivesCount = Constants.kMaximumConstantBonusLivesCount;
         m_TempLivesCount = 0;
         // MaxLivesCount reads m_MaxLivesCount, so that field must be set before this line.
         m_LivesCount = MaxLivesCount;
