@@ -78,7 +78,7 @@ public class LoadingBarView : MonoBehaviour, IUIAnimatorCallback
 	{
 		if (_instance == null)
 		{
-			GameObject temp = (GameObject)GameObject.Instantiate(prefab);
+			GameObject temp = GameObject.Instantiate(prefab);
 			temp.transform.SetParent(UIViewManager.Instance.transform);
 			// Last sibling draws it above the other views. Scale is reset because SetParent keeps
 			// the world scale.

@@ -137,7 +137,7 @@ public class MapManager : MonoBehaviour
         int blockPrefArrPos = blocksOnMap[blocksOnMap.Count - 1].blockIndex;
 
         GameObject blockPrefab = mapBlockPrefabs[blockPrefArrPos + 1];
-        GameObject map = Instantiate(blockPrefab) as GameObject;
+        GameObject map = Instantiate(blockPrefab);
         blocksOnMap.Add(map.GetComponent<MapBlock>());
 
         RectTransform mapRectTr = blocksOnMap[blocksOnMap.Count - 1].GetRectTransform();
@@ -181,7 +181,7 @@ public class MapManager : MonoBehaviour
             return;
 
         GameObject blockPrefab = mapBlockPrefabs[blockPrefArrPos - 1];
-        GameObject map = Instantiate(blockPrefab) as GameObject;
+        GameObject map = Instantiate(blockPrefab);
         blocksOnMap.Insert(0, map.GetComponent<MapBlock>());
 
         RectTransform mapRectTr = blocksOnMap[0].GetRectTransform();
@@ -426,7 +426,7 @@ public class MapManager : MonoBehaviour
         for (int i = curMapBlock; i < (curMapBlock + 2); i++)
         {
             GameObject blockPrefab = mapBlockPrefabs[i];
-            GameObject map = Instantiate(blockPrefab) as GameObject;
+            GameObject map = Instantiate(blockPrefab);
             blocksOnMap.Add(map.GetComponent<MapBlock>());
 
             RectTransform mapRectTr = blocksOnMap[blocksOnMap.Count - 1].GetRectTransform();

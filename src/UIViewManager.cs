@@ -379,7 +379,7 @@ public class UIViewManager : MonoBehaviour
 
         if (viewScript != null)
         {
-            if ((Object)viewScript != (Object)TopScreen)
+            if (viewScript != TopScreen)
             {
                 Debug.Log(viewScript + " is not on top of screens stack!");
                 return;
