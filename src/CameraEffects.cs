@@ -34,7 +34,7 @@ public class CameraEffects : MonoBehaviour
 
     public void disableBlurSmooth(float time)
     {
-        bool played = GetComponent<Animation>().Play(simplifedBlur ? simpleFadeOutAnim : blurFadeOutAnim);
+        GetComponent<Animation>().Play(simplifedBlur ? simpleFadeOutAnim : blurFadeOutAnim);
     }
 
     /// <summary>

@@ -474,9 +474,8 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 	{
 		// timer to refill lifes not reach full count 
 		double timeLeft = GameData.Get().PlayerLives.LifeRefillTimer;
-		string clText = string.Empty;
 		refillLifeTime = TimeSpan.FromSeconds(timeLeft);
-		clText = RefillTimeMessage(refillLifeTime);
+		string clText = RefillTimeMessage(refillLifeTime);
 
 		// timer
 		TimerManager.Instance.AddListener(updatePeriodSec, OnRefillTimerEndedCallback);
@@ -493,9 +492,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 	{
 		// The seconds come from the field, not the parameter; the two are the same for every call
 		// in this file.
-		string res = string.Format(Loc.Get("LIFES_CURRENT_COUNT_TIMER"), GameData.Get().PlayerLives.LivesCount, GameData.Get().PlayerLives.MaxLivesCount, refillTime.Minutes, refillLifeTime.Seconds);
-
-		return res;
+		return string.Format(Loc.Get("LIFES_CURRENT_COUNT_TIMER"), GameData.Get().PlayerLives.LivesCount, GameData.Get().PlayerLives.MaxLivesCount, refillTime.Minutes, refillLifeTime.Seconds);
 	}
 
 	private void OnRefillTimerEndedCallback(float delta)

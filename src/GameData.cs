@@ -666,8 +666,7 @@ public class GameData
 
     public WorldOfMaps GetCurrentWorld()
     {
-        var currentWorldOfMaps = worldsConfig.worlds.Find(m => (m.id == CurrentWorldId));
-        return currentWorldOfMaps;
+        return worldsConfig.worlds.Find(m => (m.id == CurrentWorldId));
     }
 
     public GameDataRes GetWorldsConfig()
@@ -772,8 +771,7 @@ public class GameData
 
     public string GetWorldName(int worldId)
     {
-        string ret =worldsConfig.worlds.Find(m => (m.id == worldId) ).name;
-        return ret;
+        return worldsConfig.worlds.Find(m => (m.id == worldId) ).name;
     }
 
     public bool IsLevelUnlocked(int worldId, int levelId)

@@ -83,8 +83,7 @@ public class RateUsPopUp : BasePopupView {
 
     public static bool AttemptToShow()
     {
-        bool show = false;
-        return show;
+        return false;
     }
 
     /// <summary>

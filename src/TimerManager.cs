@@ -141,7 +141,6 @@ public class TimerManager : MonoBehaviour {
     }
 
     public void RemoveListener (TimerEventDelegate onEvent) {
-        List<float> delList = new List<float>();
         if (m_TimerEvents == null || onEvent == null) {
             return;
         }
