@@ -25,20 +25,20 @@ public class LevelButton: MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The checkmark follows flag only when showCheckmark is set. The frame colour always follows
-	/// flag.
+	/// The checkmark follows passed only when showCheckmark is set. The frame colour always follows
+	/// passed.
 	/// </summary>
-	public void setPassed(bool flag)
+	public void setPassed(bool passed)
 	{
 		if (showCheckmark) {
-			if (flag)
+			if (passed)
 				sprCheckmark.gameObject.SetActive(true);
 			else
 				sprCheckmark.gameObject.SetActive(false);
 		} else {
 				
 		}
-		if (flag) {
+		if (passed) {
 			sprFrame.color = passedColor;
 		} else {
 			sprFrame.color = notPassedColor;
@@ -47,11 +47,11 @@ public class LevelButton: MonoBehaviour
 	
 	void Update()
 	{
-		Vector3 localPos = cachedTransform.position;
+		Vector3 position = cachedTransform.position;
 		
 		// Only a world y between -1 and 1 counts as on screen. Outside that band the widget and
 		// all its children are switched off, and inside it they are switched back on.
-		if (localPos.y > 1f || localPos.y < -1f) {
+		if (position.y > 1f || position.y < -1f) {
 			// Child 0's active flag stands for the whole set, so the toggles run once per crossing
 			// and not every frame. A button with no children throws here.
 			if (cachedTransform.GetChild(0).gameObject.activeSelf) {
