@@ -163,10 +163,10 @@ public class LivesManager
         m_TimeUnlimitedLivesLeft = 0;
     }
 
-    public bool CanGetFreeLifeMethod(TimeSpan timePast)
+    public bool CanGetFreeLifeMethod(TimeSpan timeLeft)
     {
         // True only when the remaining cooldown has gone below zero.
-        return timePast.TotalMinutes < 0;
+        return timeLeft.TotalMinutes < 0;
     }
 
     ~LivesManager() { }

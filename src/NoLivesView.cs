@@ -130,7 +130,7 @@ public class NoLivesView : BasePopupView
         timeLeftToFreeLifeGet = timeLeftToFreeLifeGet.Subtract(TimeSpan.FromSeconds(delta));
 
         string buttonText = string.Empty;
-        bool showBackgroundImage = false;
+        bool hideIcon = false;
         if(timeLeftToFreeLifeGet.TotalSeconds <= 0)
         {
             buttonTimerStarted = false;
@@ -141,8 +141,8 @@ public class NoLivesView : BasePopupView
         else
         {
             buttonText = string.Format(Loc.Get ("LIFES_FREE_FOR_AD_TIMER_BTN"), timeLeftToFreeLifeGet.Minutes, timeLeftToFreeLifeGet.Seconds);
-            showBackgroundImage = true;
-            adsButton.SetCaption(buttonText, showBackgroundImage);
+            hideIcon = true;
+            adsButton.SetCaption(buttonText, hideIcon);
         }
     }
 }
