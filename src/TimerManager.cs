@@ -131,8 +131,8 @@ public class TimerManager : MonoBehaviour {
         if (m_TimerEvents == null || onEvent == null || period == 0 || !m_TimerEvents.ContainsKey(period)){
             return;
         }
-        TimerEvent pair = m_TimerEvents[period];
-        pair.RemoveListener(onEvent);
+        TimerEvent timerEvent = m_TimerEvents[period];
+        timerEvent.RemoveListener(onEvent);
         // Events stay in the dictionary once added, so after the first AddListener the count never
         // drops to zero and ticking never stops.
         if(m_TimerEvents.Count == 0){
@@ -176,14 +176,14 @@ public class TimerManager : MonoBehaviour {
             double timePeriod = LivesManager.GetRefillLifeTime();
             // Whole refill periods, rounded down. Example: 800 s away with a 300 s period gives
             // 2 periods plus a 200 s remainder.
-            int timeInt = Mathf.FloorToInt(System.Convert.ToSingle(dtRealTime / timePeriod));
-            double timeFloat = dtRealTime - (timePeriod * timeInt);
-            for (int i = 0; i < timeInt; i++) {
+            int wholePeriods = Mathf.FloorToInt(System.Convert.ToSingle(dtRealTime / timePeriod));
+            double remainder = dtRealTime - (timePeriod * wholePeriods);
+            for (int i = 0; i < wholePeriods; i++) {
                 // Each full period goes in as a separate tick, so 1-second listeners fire once per
                 // missed refill rather than once overall.
                 TimerManager.Instance.SkipTime(1f, System.Convert.ToSingle(timePeriod));
             }
-            TimerManager.Instance.SkipTime(1f, System.Convert.ToSingle(timeFloat));
+            TimerManager.Instance.SkipTime(1f, System.Convert.ToSingle(remainder));
         }
     }
 }
