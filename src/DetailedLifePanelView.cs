@@ -263,7 +263,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 
 		// we turn off timers if they are currently active!
 		TimerManager.Instance.RemoveListener(updatePeriodSec, OnRefillTimerEndedCallback);
-		TimerManager.Instance.RemoveListener(updatePeriodSec, OnFreeAddButtonTimerEndedCallback);
+		TimerManager.Instance.RemoveListener(updatePeriodSec, OnFreeAdButtonTimerEndedCallback);
 		TimerManager.Instance.RemoveListener(updatePeriodMin, OnUnlimLifeTimerCallback);
 	}
 
@@ -407,10 +407,9 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 
 	private void CheckOnFullLifes()
 	{
-		// Despite the name, this is true when lives are below the maximum, and only then does the
-		// refill countdown start.
-		bool isFullLifes = GameData.Get().PlayerLives.LivesCount < GameData.Get().PlayerLives.MaxLivesCount;
-		if (isFullLifes)
+		// Only lives below the maximum start the refill countdown.
+		bool isBelowMaxLives = GameData.Get().PlayerLives.LivesCount < GameData.Get().PlayerLives.MaxLivesCount;
+		if (isBelowMaxLives)
 		{
 			CheckLifeRefillTimer();
 		}
@@ -433,10 +432,10 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 	{
 		timeLeftToFreeLifeGet = GameData.Get().PlayerLives.TimeLeftToFreeLifeForAdGet;
 
-		bool isAllowToGetFreeLifeMethod= GameData.Get().PlayerLives.CanGetFreeLifeMethod(timeLeftToFreeLifeGet);
+		bool canGetFreeLife= GameData.Get().PlayerLives.CanGetFreeLifeMethod(timeLeftToFreeLifeGet);
 
 		// get button interactable only if user can get it
-		getForFreeBtnInteractable = isAllowToGetFreeLifeMethod && !GameData.Get().PlayerLives.IsUserHasUnlimitedLives && GameData.Get().PlayerLives.LivesCount < GameData.Get().PlayerLives.MaxLivesCount;
+		getForFreeBtnInteractable = canGetFreeLife && !GameData.Get().PlayerLives.IsUserHasUnlimitedLives && GameData.Get().PlayerLives.LivesCount < GameData.Get().PlayerLives.MaxLivesCount;
 		getForFreeBtn.Interactable = getForFreeBtnInteractable;
 
 		// prepare captions
@@ -445,7 +444,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 		string freeLifeBtnTxt = string.Empty;
 
 		// current timer is active (no free lifes for ad left)
-		if (!isAllowToGetFreeLifeMethod && !GameData.Get().PlayerLives.IsUserHasUnlimitedLives)
+		if (!canGetFreeLife && !GameData.Get().PlayerLives.IsUserHasUnlimitedLives)
 		{
 			// Only Minutes and Seconds are shown, so a cooldown of an hour or more loses its hours
 			// in the caption.
@@ -453,7 +452,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 			withTimer = true;
 
 			// timer add free life for ad
-			TimerManager.Instance.AddListener(updatePeriodSec, OnFreeAddButtonTimerEndedCallback);
+			TimerManager.Instance.AddListener(updatePeriodSec, OnFreeAdButtonTimerEndedCallback);
 		}
 		else 
 		{
@@ -515,7 +514,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 		}
 	}
 
-	private void OnFreeAddButtonTimerEndedCallback(float delta)
+	private void OnFreeAdButtonTimerEndedCallback(float delta)
 	{
 		timeLeftToFreeLifeGet = timeLeftToFreeLifeGet.Subtract(TimeSpan.FromSeconds(delta));
 
@@ -524,7 +523,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 
 		if (timeLeftToFreeLifeGet.TotalSeconds <= 0)
 		{
-			TimerManager.Instance.RemoveListener(updatePeriodSec, OnFreeAddButtonTimerEndedCallback);
+			TimerManager.Instance.RemoveListener(updatePeriodSec, OnFreeAdButtonTimerEndedCallback);
 
 			// now user can get new right for new free life for ad
 			CheckForAdTimer();
