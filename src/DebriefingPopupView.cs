@@ -376,32 +376,32 @@ public class DebriefingPopupView : BasePopupView
     {
         if(m_IsAdWasShown)
             return false;
-        int i = GameData.CurrentLevelId;
-        int j = -1;
+        int levelId = GameData.CurrentLevelId;
+        int band = -1;
 
         for (int k = ADS_LEVELS_LOW_LIMIT.Length - 1; k >= 0; k--)
         {
-            if(i >= ADS_LEVELS_LOW_LIMIT[k])
+            if(levelId >= ADS_LEVELS_LOW_LIMIT[k])
             {
-                j = k;
+                band = k;
                 break;
             }
         }
 
-        if(j == -1)
+        if(band == -1)
             return false;
 
         bool res = false;
-        switch (j)
+        switch (band)
         {
             case 0:
-                res = (i+1)%3 == 0;
+                res = (levelId+1)%3 == 0;
                 break;
             case 1:
-                res = (i+1)%2 == 0;
+                res = (levelId+1)%2 == 0;
                 break;
             default:
-                res = (i+1)%3 != 0;
+                res = (levelId+1)%3 != 0;
                 break;
         }
         return res;       
