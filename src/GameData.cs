@@ -743,7 +743,7 @@ public class GameData
 
         int current = startToLook+1;
         int total = GetTotalLevelsInWorld(worldId);
-        int fond = -1;
+        int found = -1;
         while (true)
         {
 
@@ -761,12 +761,12 @@ public class GameData
             }
             else
             {
-                fond = current;
+                found = current;
                 break;
             }
         }
 
-        return fond;
+        return found;
     }
 
     public string GetWorldName(int worldId)
@@ -870,7 +870,7 @@ public class GameData
 	
     public GameData Load()
     {
-        DateTime time1 = DateTime.UtcNow;
+        DateTime loadStart = DateTime.UtcNow;
         string result = null;
         var path = GetSavePath();
         
@@ -932,10 +932,10 @@ public class GameData
                 Debug.LogError("Load error: " + e);
                 return this;
             }
-			DateTime time2 = DateTime.UtcNow;
+			DateTime loadEnd = DateTime.UtcNow;
 	        // The size is given as characters × 2, which is the number of bytes the string takes
 	        // in memory as UTF-16.
-	        LogLog.Log("Loading took:" + (time2 - time1).TotalMilliseconds + " size=" + (result.Length * 2) + " bytes");
+	        LogLog.Log("Loading took:" + (loadEnd - loadStart).TotalMilliseconds + " size=" + (result.Length * 2) + " bytes");
             return obj;
         }
     }
