@@ -52,8 +52,8 @@ public class PausePopupView : BasePopupView
 		}
         else if(!GameData.Get().PlayerLives.IsUserHasUnlimitedLives)
         {
-            bool superGen = GameData.Get().GetLevelStat(GameData.CurrentLevelId) != null;
-            if (!superGen)
+            bool isCompleted = GameData.Get().GetLevelStat(GameData.CurrentLevelId) != null;
+            if (!isCompleted)
             {
                 UIViewManager.Instance.PrepareConfirmView(false, Loc.Get("ConfirmRestartText"), delegate
 				{
@@ -147,8 +147,8 @@ public class PausePopupView : BasePopupView
 
         // Before the tutorial is passed, the restart button is put on the input manager's disabled
         // list.
-        bool superGen = GameData.Get().IsTutorialPassed;
-        if (!superGen)
+        bool isTutorialPassed = GameData.Get().IsTutorialPassed;
+        if (!isTutorialPassed)
         {
             InputManager.Instance.AddButtonToDisabledList (m_RestartBtn);
         }
