@@ -263,7 +263,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 
 		// we turn off timers if they are currently active!
 		TimerManager.Instance.RemoveListener(updatePeriodSec, OnRefillTimerEndedCallback);
-		TimerManager.Instance.RemoveListener(updatePeriodSec, OnFreeAddButtonTimerEndedCallback);
+		TimerManager.Instance.RemoveListener(updatePeriodSec, OnFreeAdButtonTimerEndedCallback);
 		TimerManager.Instance.RemoveListener(updatePeriodMin, OnUnlimLifeTimerCallback);
 	}
 
@@ -407,10 +407,9 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 
 	private void CheckOnFullLifes()
 	{
-		// Despite the name, this is true when lives are below the maximum, and only then does the
-		// refill countdown start.
-		bool isFullLifes = GameData.Get().PlayerLives.LivesCount < GameData.Get().PlayerLives.MaxLivesCount;
-		if (isFullLifes)
+		// Only lives below the maximum start the refill countdown.
+		bool isBelowMaxLives = GameData.Get().PlayerLives.LivesCount < GameData.Get().PlayerLives.MaxLivesCount;
+		if (isBelowMaxLives)
 		{
 			CheckLifeRefillTimer();
 		}
@@ -433,10 +432,10 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 	{
 		timeLeftToFreeLifeGet = GameData.Get().PlayerLives.TimeLeftToFreeLifeForAdGet;
 
-		bool isAllowToGetFreeLifeMethod= GameData.Get().PlayerLives.CanGetFreeLifeMethod(timeLeftToFreeLifeGet);
+		bool canGetFreeLife= GameData.Get().PlayerLives.CanGetFreeLifeMethod(timeLeftToFreeLifeGet);
 
 		// get button interactable only if user can get it
-		getForFreeBtnInteractable = isAllowToGetFreeLifeMethod && !GameData.Get().PlayerLives.IsUserHasUnlimitedLives && GameData.Get().PlayerLives.LivesCount < GameData.Get().PlayerLives.MaxLivesCount;
+		getForFreeBtnInteractable = canGetFreeLife && !GameData.Get().PlayerLives.IsUserHasUnlimitedLives && GameData.Get().PlayerLives.LivesCount < GameData.Get().PlayerLives.MaxLivesCount;
 		getForFreeBtn.Interactable = getForFreeBtnInteractable;
 
 		// prepare captions
@@ -445,7 +444,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 		string freeLifeBtnTxt = string.Empty;
 
 		// current timer is active (no free lifes for ad left)
-		if (!isAllowToGetFreeLifeMethod && !GameData.Get().PlayerLives.IsUserHasUnlimitedLives)
+		if (!canGetFreeLife && !GameData.Get().PlayerLives.IsUserHasUnlimitedLives)
 		{
 			// Only Minutes and Seconds are shown, so a cooldown of an hour or more loses its hours
 			// in the caption.
@@ -453,7 +452,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 			withTimer = true;
 
 			// timer add free life for ad
-			TimerManager.Instance.AddListener(updatePeriodSec, OnFreeAddButtonTimerEndedCallback);
+			TimerManager.Instance.AddListener(updatePeriodSec, OnFreeAdButtonTimerEndedCallback);
 		}
 		else 
 		{
@@ -474,9 +473,8 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 	{
 		// timer to refill lifes not reach full count 
 		double timeLeft = GameData.Get().PlayerLives.LifeRefillTimer;
-		string clText = string.Empty;
 		refillLifeTime = TimeSpan.FromSeconds(timeLeft);
-		clText = RefillTimeMessage(refillLifeTime);
+		string clText = RefillTimeMessage(refillLifeTime);
 
 		// timer
 		TimerManager.Instance.AddListener(updatePeriodSec, OnRefillTimerEndedCallback);
@@ -493,9 +491,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 	{
 		// The seconds come from the field, not the parameter; the two are the same for every call
 		// in this file.
-		string res = string.Format(Loc.Get("LIFES_CURRENT_COUNT_TIMER"), GameData.Get().PlayerLives.LivesCount, GameData.Get().PlayerLives.MaxLivesCount, refillTime.Minutes, refillLifeTime.Seconds);
-
-		return res;
+		return string.Format(Loc.Get("LIFES_CURRENT_COUNT_TIMER"), GameData.Get().PlayerLives.LivesCount, GameData.Get().PlayerLives.MaxLivesCount, refillTime.Minutes, refillLifeTime.Seconds);
 	}
 
 	private void OnRefillTimerEndedCallback(float delta)
@@ -518,7 +514,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 		}
 	}
 
-	private void OnFreeAddButtonTimerEndedCallback(float delta)
+	private void OnFreeAdButtonTimerEndedCallback(float delta)
 	{
 		timeLeftToFreeLifeGet = timeLeftToFreeLifeGet.Subtract(TimeSpan.FromSeconds(delta));
 
@@ -527,7 +523,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 
 		if (timeLeftToFreeLifeGet.TotalSeconds <= 0)
 		{
-			TimerManager.Instance.RemoveListener(updatePeriodSec, OnFreeAddButtonTimerEndedCallback);
+			TimerManager.Instance.RemoveListener(updatePeriodSec, OnFreeAdButtonTimerEndedCallback);
 
 			// now user can get new right for new free life for ad
 			CheckForAdTimer();
@@ -567,7 +563,7 @@ public class DetailedLifePanelView : MonoBehaviour, IPointerClickHandler
 		float aspectRatio = Camera.main.aspect;
 		// 0.5625 is 9:16; screens narrower than that stack the buttons vertically because they
 		// would not fit side by side.
-		if (aspectRatio < 0.5625f)
+		if (aspectRatio < Constants.kAspectRatio_9_16)
 		{
 			// DestroyImmediate removes the old group at once, since a GameObject cannot hold both
 			// layout groups.
