@@ -56,8 +56,7 @@ public static class Constants
         Constants.kMaximumTemporaryLivesCount;
 
     /// <summary>
-    /// 3, 6 and 12 hours in seconds, the same values as k3HoursSeconds, k6HoursSeconds and
-    /// k12HoursSeconds.
+    /// 3, 6 and 12 hours in seconds.
     /// </summary>
     public static readonly int[] kPushUnlimLivesTimeLeft = new int[]
     {
